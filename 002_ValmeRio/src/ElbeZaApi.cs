@@ -12,7 +12,7 @@ namespace ValmeRio {
 		/// </summary>
 		static HttpClient httpClient = new HttpClient();
 
-		string baseAddress = "https://api.elbeza.com";
+		string baseAddress = GlobalConfig.ApiHost("https://api.elbeza.com");
 		string searchUrl = "/resources/v2.0/station/search";
 
 		public ElbeZaApi() {

@@ -7,10 +7,17 @@ namespace ValmeRio
     public enum RegStep
     {
         regEmail, regDetail, regVerify, regPayment, regFinalized, regCompleted,
-        regFromFb, regFbFinalized, regFbCompleted
+        regFromFb, regFbFinalized, regFbCompleted,
+        // Names the Android register screen steps through with ++: e-mail, details (registers),
+        // verify, payment, finalise, completed; the Facebook step is followed by its own completed.
+        REG_EMAIL = regEmail, REG_DETAIL = regDetail, REQ_VERIFY = regVerify, REG_PAYMENT = regPayment,
+        REG_FINALISE = regFinalized, REG_COMPLETED = regCompleted, REG_FB = regFbFinalized, REG_COMPLETED_BACK = regFbCompleted
     }
 
     public enum NetworkStatus { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaWiFiNetwork };
-    public enum Platform { iOS, Android };
     public enum SortOrder { Distance, Price }
+}
+namespace ValmeRio.Helpers
+{
+    public enum Platform { iOS, Android };
 }

@@ -1,4 +1,5 @@
 using ValmeRio.Models;
+using ValmeRio.Helpers;
 using System.Collections.Generic;
 
 namespace ValmeRio
@@ -10,6 +11,10 @@ namespace ValmeRio
 	public static class GlobalConfig
 	{
 		public static readonly string APIVersion = "v4.0";
+		/// <summary>
+		/// Backend host: env VALMERIO_API_URL when set, else the host the caller names.
+		/// </summary>
+		public static string ApiHost(string namedHost) => System.Environment.GetEnvironmentVariable("VALMERIO_API_URL")?.TrimEnd('/') ?? namedHost;
 		/// <summary>
 		/// Case-sensitive regex: matches any text containing one of these words as a whole word,
 		/// e.g. "at home" or "n/a", but not "homework" or "Home".

@@ -7,6 +7,7 @@ using ValmeRio.Services.Geo;
 using System.ComponentModel;
 using Realms;
 using ValmeRio.ViewModels;
+using ValmeRio.Helpers;
 
 namespace ValmeRio
 {

@@ -191,7 +191,14 @@ namespace ValmeRio.Models
             pedesLane = 3,
             nestedEntryLane = 4,
             nestedExitLane = 5,
-            nestedSoftLane = 6
+            nestedSoftLane = 6,
+            // Names the Android lane screen uses for the same numbers.
+            Enter = entryLane,
+            Exit = exitLane,
+            AfterHoursDoor = pedesLane,
+            SoftEnter = nestedEntryLane,
+            SoftExit = nestedExitLane,
+            NestedSoftLane = nestedSoftLane
         }
     }
 

@@ -36,5 +36,20 @@ namespace ValmeRio.Models
         /// </summary>
         [JsonProperty(PropertyName = "carParkLane")]
         public string CarParkLane { get; set; }
+
+        [JsonProperty(PropertyName = "EntryTime")]
+        public DateTime? EntryTime { get; set; }
+
+        [JsonProperty(PropertyName = "ExitTime")]
+        public DateTime? ExitTime { get; set; }
+
+        [JsonProperty(PropertyName = "carParkId")]
+        public int CarParkId { get; set; }
+
+        /// <summary>
+        /// "+08:00" is fixed text, not computed from the value. hh is 12-hour time, so tt is what
+        /// marks AM or PM.
+        /// </summary>
+        public string DateStr => $"{TransactionTime:d/M/yyyy hh:mm tt} +08:00";
     }
 }

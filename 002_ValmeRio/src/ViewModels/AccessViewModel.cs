@@ -1001,7 +1001,19 @@ namespace ValmeRio.ViewModels
             OpeningBoomGate,
             OpenedBoomGate,
             AccessSummaryIn,
-            AccessSummaryOut
+            AccessSummaryOut,
+            // Names the Android access view uses for the same steps, so the order above still
+            // decides which step may follow which.
+            AccessDataConnectionOff = NoDataConnection,
+            AccessBluetoothOff = BluetoothDisabled,
+            AccessSign = NotLogin,
+            AccessScanning = Scanning,
+            AccessAllLanes = LanesFound,
+            AccessOnlyClosestLane = ClosestLaneFound,
+            AccessMoveCloser = NeedMoreCloser,
+            AccessAllLanesDetailed = ShowAllAvailabelLanes,
+            AccessGate = OpeningBoomGate,
+            AccessProceed = OpenedBoomGate
         };
     }
 }

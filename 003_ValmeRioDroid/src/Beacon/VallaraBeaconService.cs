@@ -22,7 +22,7 @@ namespace ValmeRio.Droid.Beacon
     /// notification when a beacon event fires while the app is in the background.
     /// </summary>
     [Service]
-    public class VallaraBeaconService : Service
+    public class VallaraBeaconService : Android.App.Service
     {
         protected static string TAG = "SDKInterfaceService";
         

@@ -30,7 +30,7 @@ namespace ValmeRio.Services.CarPark
         /// </summary>
         public async Task<CarParkDetailModel> GetCarParkDetailAsync(int? carParkID, string beaconID)
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/carpark/detail";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/carpark/detail";
 
             var request = new DetailRequest
             {
@@ -61,7 +61,7 @@ namespace ValmeRio.Services.CarPark
 
         public async Task<VallaraApiResonse> BeaconPayloadAsync(BeaconPayloadModel beaconPayloadModel)
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/carpark/beaconpayload";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/carpark/beaconpayload";
 
             string json = await Post(endpoint, beaconPayloadModel);
 
@@ -71,7 +71,7 @@ namespace ValmeRio.Services.CarPark
 
         public async Task<VallaraApiResonse> EnterAsync(long laneId)
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/carpark/enter";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/carpark/enter";
 
             // The lane id travels as a JSON number under "laneId" in the request body.
             var payload = new Dictionary<string, long>()
@@ -85,7 +85,7 @@ namespace ValmeRio.Services.CarPark
 
         public async Task<VallaraAccessExitResponse> ExitAsync(long laneId)
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/carpark/exit";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/carpark/exit";
 
             var payload = new Dictionary<string, long>()
             {
@@ -98,7 +98,7 @@ namespace ValmeRio.Services.CarPark
 
         public async Task<AccessListResponse> GetVallaraAccessParksAsync()
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/carpark/accesslist";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/carpark/accesslist";
 
             // A null payload still carries the standard app, device and user fields.
             string json = await Post(endpoint, null);
@@ -108,7 +108,7 @@ namespace ValmeRio.Services.CarPark
 
         public async Task<NoticeResponse> GetNotificationAsync(NoticeRequestModel request)
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/carpark/notification";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/carpark/notification";
 
             string json = await Post(endpoint, request);
 

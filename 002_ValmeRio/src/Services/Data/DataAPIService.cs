@@ -26,7 +26,7 @@ namespace ValmeRio.Services.Data
         /// </summary>
         public async Task<Stream> GetAsset(int assetId)
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/asset/{assetId}";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/asset/{assetId}";
 
             Stream responseStream = null;
             try
@@ -53,7 +53,7 @@ namespace ValmeRio.Services.Data
 
         public async Task<StateResponse> GetStateList(int nCountryId)
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/data/states";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/data/states";
 
             Dictionary<string, int> payload = new Dictionary<string, int>()
             {
@@ -88,7 +88,7 @@ namespace ValmeRio.Services.Data
 
         public async Task<CountryResponse> GetCountryList()
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/data/countries";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/data/countries";
 
             CountryResponse response = null;
             // A null payload still sends the standard app, device and user fields that Post adds.
@@ -118,7 +118,7 @@ namespace ValmeRio.Services.Data
         #region Audit
         public async Task<VallaraApiResonse> LogAuditEvent(AuditEventModel auditevent)
         {
-            string endpoint = $"https://api.lotfinder.example/{GlobalConfig.APIVersion}/event";
+            string endpoint = $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/event";
 
             // Post returns null when offline or on any error, which ends up as a Failure response
             // below.
