@@ -1,5 +1,6 @@
 using Android.Content;
 using Android.Gms.Common.Apis;
+using Android.Gms.Location;
 using Java.Lang;
 
 namespace ValmeRio.Droid.DI

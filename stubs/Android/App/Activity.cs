@@ -113,17 +113,11 @@ namespace Android.App
         {
         }
 
-        public virtual void InvalidateOptionsMenu() => Host.Host.Post(CreateOptionsMenu);
-
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
 
         protected virtual void OnStart()
-        {
-        }
-
-        protected virtual void OnRestart()
         {
         }
 
@@ -184,10 +178,6 @@ namespace Android.App
 
         internal void PerformStart()
         {
-            if (State == Life.Stopped)
-            {
-                OnRestart();
-            }
             OnStart();
             State = Life.Started;
             Each(c => c.OnActivityStarted(this));

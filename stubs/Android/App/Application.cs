@@ -45,13 +45,6 @@ namespace Android.App
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ApplicationAttribute : Attribute
     {
-        public string Label { get; set; }
-
-        public string Icon { get; set; }
-
-        public string Theme { get; set; }
-
-        public bool AllowBackup { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -61,17 +54,9 @@ namespace Android.App
 
         public string Icon { get; set; }
 
-        public string Theme { get; set; }
-
         public bool MainLauncher { get; set; }
 
         public bool NoHistory { get; set; }
-
-        public Content.PM.ScreenOrientation ScreenOrientation { get; set; }
-
-        public Content.PM.LaunchMode LaunchMode { get; set; }
-
-        public string ParentActivity { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -96,7 +81,6 @@ namespace Android.App
 
         public string[] Actions { get; }
 
-        public string[] Categories { get; set; }
     }
 
     public enum Result
@@ -113,14 +97,6 @@ namespace Android.Content.PM
     {
         Unspecified = -1,
         Portrait = 1,
-    }
-
-    public enum LaunchMode
-    {
-        Multiple = 0,
-        SingleTop = 1,
-        SingleTask = 2,
-        SingleInstance = 3,
     }
 
     public enum Permission

@@ -32,11 +32,6 @@ namespace Android.App
         /// <summary>Posts the service's ongoing notification, as Android shows it.</summary>
         public void StartForeground(int id, Notification notification) => NotificationManager.Post(id, notification);
 
-        public void StopForeground(bool removeNotification)
-        {
-        }
-
-        public void StopSelf() => StopService(new Intent(this, GetType()));
     }
 
     [Flags]
@@ -71,7 +66,6 @@ namespace Android.App
         {
             Activity,
             Broadcast,
-            Service,
         }
 
         static readonly List<PendingIntent> live = new List<PendingIntent>();
@@ -128,8 +122,6 @@ namespace Android.App
 
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(Kind.Broadcast, context, requestCode, intent, flags);
 
-        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(Kind.Service, context, requestCode, intent, flags);
-
         public void Cancel()
         {
             lock (live)
@@ -155,9 +147,6 @@ namespace Android.App
                     break;
                 case Kind.Broadcast:
                     context.SendBroadcast(copy);
-                    break;
-                case Kind.Service:
-                    context.StartService(copy);
                     break;
             }
         }
@@ -198,11 +187,7 @@ namespace Android.App
     /// <summary>Alarms fire by the stand-in host's clock (see Host.Wait).</summary>
     public class AlarmManager : Java.Lang.Object
     {
-        public virtual void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => Host.Host.SetAlarm(type, triggerAtMillis, 0, operation);
-
         public virtual void SetInexactRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) => Host.Host.SetAlarm(type, triggerAtMillis, intervalMillis, operation);
-
-        public virtual void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation) => Host.Host.SetAlarm(type, triggerAtMillis, intervalMillis, operation);
 
         public virtual void Cancel(PendingIntent operation) => Host.Host.CancelAlarm(operation);
     }

@@ -25,7 +25,6 @@ namespace Android.Content
         public const string NotificationService = "notification";
         public const string PowerService = "power";
         public const string ConnectivityService = "connectivity";
-        public const string BluetoothService = "bluetooth";
 
         public virtual string PackageName => Host.Host.PackageName;
 
@@ -51,23 +50,7 @@ namespace Android.Content
 
         public virtual ComponentName StartService(Intent service) => Host.Host.StartService(this, service);
 
-        public virtual ComponentName StartForegroundService(Intent service) => Host.Host.StartService(this, service);
-
-        public virtual bool StopService(Intent service) => Host.Host.StopService(service);
-
-        public virtual bool BindService(Intent service, IServiceConnection conn, Bind flags) => Host.Host.BindService(this, service, conn);
-
-        public virtual void UnbindService(IServiceConnection conn) => Host.Host.UnbindService(conn);
-
         public virtual void SendBroadcast(Intent intent) => Host.Host.SendBroadcast(this, intent);
-
-        public virtual Intent RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter)
-        {
-            Host.Host.Receivers.Add((receiver, filter));
-            return null;
-        }
-
-        public virtual void UnregisterReceiver(BroadcastReceiver receiver) => Host.Host.Receivers.RemoveAll(r => r.Receiver == receiver);
     }
 
     public class ContextWrapper : Context
@@ -86,19 +69,6 @@ namespace Android.Content
         }
 
         public Context BaseContext { get; }
-    }
-
-    [Flags]
-    public enum Bind
-    {
-        AutoCreate = 1,
-    }
-
-    public interface IServiceConnection : Java.Lang.IJavaObject
-    {
-        void OnServiceConnected(ComponentName name, OS.IBinder service);
-
-        void OnServiceDisconnected(ComponentName name);
     }
 
     public sealed class ComponentName : Java.Lang.Object

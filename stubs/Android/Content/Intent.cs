@@ -21,14 +21,11 @@ namespace Android.Content
     {
         public const string ActionBootCompleted = "android.intent.action.BOOT_COMPLETED";
         public const string ActionSendto = "android.intent.action.SENDTO";
-        public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionView = "android.intent.action.VIEW";
         public const string ActionChooser = "android.intent.action.CHOOSER";
         public const string ActionMain = "android.intent.action.MAIN";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraText = "android.intent.extra.TEXT";
-        public const string ExtraTitle = "android.intent.extra.TITLE";
         public const string ExtraIntent = "android.intent.extra.INTENT";
 
         Bundle extras;
@@ -85,7 +82,6 @@ namespace Android.Content
         {
             var chooser = new Intent(ActionChooser);
             chooser.PutExtra(ExtraIntent, target);
-            chooser.PutExtra(ExtraTitle, title);
             return chooser;
         }
 
@@ -119,12 +115,6 @@ namespace Android.Content
             return this;
         }
 
-        public Intent SetClass(Context packageContext, Type type)
-        {
-            Component = new ComponentName(packageContext.PackageName, type);
-            return this;
-        }
-
         /// <summary>Intents for the app's own components resolve to them; any other intent is taken by a stand-in external app.</summary>
         public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) => Component ?? new ComponentName(Action ?? "external", (Type)null);
 
@@ -142,25 +132,17 @@ namespace Android.Content
 
         public Intent PutExtra(string name, bool value) => PutValue(name, value);
 
-        public Intent PutExtra(string name, double value) => PutValue(name, value);
-
-        public Intent PutExtra(string name, float value) => PutValue(name, value);
-
         public Intent PutExtra(string name, string[] value) => PutValue(name, value);
 
         public Intent PutExtra(string name, ICharSequence value) => PutValue(name, value);
 
-        public Intent PutExtra(string name, Bundle value) => PutValue(name, value);
-
-        public Intent PutExtra(string name, Intent value) => PutValue(name, value);
+        internal Intent PutExtra(string name, Intent value) => PutValue(name, value);
 
         Intent PutValue(string name, object value)
         {
             Ext().PutObject(name, value);
             return this;
         }
-
-        public bool HasExtra(string name) => extras != null && extras.ContainsKey(name);
 
         public string GetStringExtra(string name) => extras?.GetObject(name) switch
         {
@@ -171,24 +153,11 @@ namespace Android.Content
 
         public string[] GetStringArrayExtra(string name) => extras?.GetObject(name) as string[];
 
-        public ICharSequence GetCharSequenceExtra(string name) => extras?.GetObject(name) switch
-        {
-            ICharSequence c => c,
-            string s => new Java.Lang.String(s),
-            _ => null,
-        };
-
         public int GetIntExtra(string name, int defaultValue) => extras?.GetObject(name) is int v ? v : defaultValue;
 
         public long GetLongExtra(string name, long defaultValue) => extras?.GetObject(name) is long v ? v : defaultValue;
 
         public bool GetBooleanExtra(string name, bool defaultValue) => extras?.GetObject(name) is bool v ? v : defaultValue;
-
-        public double GetDoubleExtra(string name, double defaultValue) => extras?.GetObject(name) is double v ? v : defaultValue;
-
-        public float GetFloatExtra(string name, float defaultValue) => extras?.GetObject(name) is float v ? v : defaultValue;
-
-        public Bundle GetBundleExtra(string name) => extras?.GetObject(name) as Bundle;
 
         internal Intent GetIntentExtra(string name) => extras?.GetObject(name) as Intent;
 

@@ -14,7 +14,6 @@ namespace Android.Host
     {
         static readonly List<Activity> stack = new List<Activity>();
         static readonly Dictionary<Type, Service> services = new Dictionary<Type, Service>();
-        static readonly List<(IServiceConnection Connection, Service Service)> bindings = new List<(IServiceConnection, Service)>();
         static readonly Dictionary<string, Java.Lang.Object> systemServices = new Dictionary<string, Java.Lang.Object>();
         static int startId;
         static readonly List<Intent> externalIntents = new List<Intent>();
@@ -31,7 +30,6 @@ namespace Android.Host
         {
             stack.Clear();
             services.Clear();
-            bindings.Clear();
             systemServices.Clear();
             externalIntents.Clear();
             Focused = null;
@@ -97,7 +95,7 @@ namespace Android.Host
                 stack.ForEach(a => a.Finish());
             }
             var existing = stack.LastOrDefault(a => a.GetType() == type && !a.IsFinishing);
-            var singleTop = flags.HasFlag(ActivityFlags.SingleTop) || type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == Content.PM.LaunchMode.SingleTop;
+            var singleTop = flags.HasFlag(ActivityFlags.SingleTop);
             if (existing != null && flags.HasFlag(ActivityFlags.ClearTop))
             {
                 foreach (var above in stack.Skip(stack.IndexOf(existing) + 1).ToList())
@@ -232,37 +230,9 @@ namespace Android.Host
             return service;
         }
 
-        internal static bool StopService(Intent intent)
-        {
-            var type = intent.ComponentType;
-            Post(() =>
-            {
-                if (services.TryGetValue(type, out var service) && !bindings.Any(b => b.Service == service))
-                {
-                    services.Remove(type);
-                    service.OnDestroy();
-                }
-            });
-            return true;
-        }
-
-        internal static bool BindService(Context from, Intent intent, IServiceConnection connection)
-        {
-            var type = intent.ComponentType;
-            Post(() =>
-            {
-                var service = ServiceFor(type);
-                bindings.Add((connection, service));
-                connection.OnServiceConnected(intent.Component, service.OnBind(intent));
-            });
-            return true;
-        }
-
-        internal static void UnbindService(IServiceConnection connection) => bindings.RemoveAll(b => b.Connection == connection);
-
         /// <summary>
-        /// Delivers a broadcast on the UI thread: an explicit intent to its receiver class, an implicit one to the
-        /// registered receivers and to the app's receivers whose [IntentFilter] names the action.
+        /// Delivers a broadcast on the UI thread: an explicit intent to its receiver class, an implicit one to
+        /// the app's receivers whose [IntentFilter] names the action.
         /// </summary>
         internal static void SendBroadcast(Context from, Intent intent) => Post(() => Deliver(intent));
 
@@ -273,10 +243,6 @@ namespace Android.Host
             {
                 ((BroadcastReceiver)Create(type)).OnReceive(context, intent);
                 return;
-            }
-            foreach (var receiver in Receivers.Where(r => r.Filter.Matches(intent)).Select(r => r.Receiver).ToList())
-            {
-                receiver.OnReceive(context, intent);
             }
             foreach (var t in AppAssembly.GetTypes().Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t)
                 && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action))))

@@ -40,7 +40,6 @@ namespace Android.Host
     {
         static UiLoop loop;
         static HostManifest manifest;
-        static readonly List<(long Due, object Owner, Action Action)> delayed = new List<(long, object, Action)>();
         const long IdleHorizonMillis = 1000;
         const double MaxRealWaitSeconds = 15;
 
@@ -64,15 +63,13 @@ namespace Android.Host
             ? dir
             : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ValmeRio");
 
-        /// <summary>The stand-in clock in milliseconds since launch; it moves only with <see cref="Wait"/> and short delayed posts.</summary>
+        /// <summary>The stand-in clock in milliseconds since launch; it moves with <see cref="Wait"/> and with alarms due within a second of a command.</summary>
         public static long NowMillis { get; private set; }
 
         /// <summary>Factories for system services kept by other parts of the stand-in (location, connectivity, ...), by service name.</summary>
         public static readonly Dictionary<string, Func<Context, Java.Lang.Object>> SystemServices = new Dictionary<string, Func<Context, Java.Lang.Object>>();
 
         internal static readonly List<Application.IActivityLifecycleCallbacks> LifecycleCallbacks = new List<Application.IActivityLifecycleCallbacks>();
-
-        internal static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter)> Receivers = new List<(BroadcastReceiver, IntentFilter)>();
 
         internal static bool IsUiThread => loop != null && loop.IsCurrent;
 
@@ -115,12 +112,7 @@ namespace Android.Host
             loop = null;
             Application = null;
             NowMillis = 0;
-            lock (delayed)
-            {
-                delayed.Clear();
-            }
             LifecycleCallbacks.Clear();
-            Receivers.Clear();
             ResetComponents();
             ResetAlarms();
             ResetScreen();
@@ -143,22 +135,6 @@ namespace Android.Host
 
         /// <summary>Queues work on the UI thread.</summary>
         internal static void Post(Action action) => loop?.Post(_ => action(), null);
-
-        internal static void PostDelayed(object owner, Action action, long delayMillis)
-        {
-            lock (delayed)
-            {
-                delayed.Add((NowMillis + Math.Max(0, delayMillis), owner, action));
-            }
-        }
-
-        internal static void RemoveDelayed(object owner)
-        {
-            lock (delayed)
-            {
-                delayed.RemoveAll(d => d.Owner == owner);
-            }
-        }
 
         internal static void RunBackground(Action work) => loop.RunBackground(work);
 
@@ -190,19 +166,19 @@ namespace Android.Host
 
         /// <summary>
         /// Lets <paramref name="seconds"/> pass: real time (at most 15 s, for the app's own timers) and the stand-in
-        /// clock, which runs the delayed posts and alarms that fall due, in order; then waits until the app is idle.
+        /// clock, which fires the alarms that fall due, in order; then waits until the app is idle.
         /// </summary>
         public static void Wait(double seconds)
         {
+            var target = NowMillis + (long)(seconds * 1000);
             Thread.Sleep(TimeSpan.FromSeconds(Math.Min(seconds, MaxRealWaitSeconds)));
             Run(() => { });
-            var target = NowMillis + (long)(seconds * 1000);
             WaitIdle(target);
             NowMillis = Math.Max(NowMillis, target);
             Run(() => { });
         }
 
-        /// <summary>Waits until the UI thread is idle, running delayed posts due up to <paramref name="until"/> as the clock gets to them.</summary>
+        /// <summary>Waits until the UI thread is idle, firing alarms due up to <paramref name="until"/> as the clock gets to them.</summary>
         static void WaitIdle(long until)
         {
             var quiet = DateTime.MaxValue;
@@ -210,7 +186,7 @@ namespace Android.Host
             while (true)
             {
                 var state = loop.State;
-                if (state == LoopState.Busy || RunNextDue(until))
+                if (state == LoopState.Busy || RunNextAlarm(until))
                 {
                     quiet = DateTime.MaxValue;
                 }
@@ -228,28 +204,6 @@ namespace Android.Host
                 }
                 Thread.Sleep(5);
             }
-        }
-
-        /// <summary>Queues the earliest delayed post or alarm due by <paramref name="until"/>, moving the clock to it.</summary>
-        static bool RunNextDue(long until)
-        {
-            (long Due, object Owner, Action Action) next;
-            lock (delayed)
-            {
-                if (delayed.Count == 0)
-                {
-                    return RunNextAlarm(until);
-                }
-                next = delayed.OrderBy(d => d.Due).First();
-                if (next.Due > until || NextAlarmDue() < next.Due)
-                {
-                    return RunNextAlarm(until);
-                }
-                delayed.Remove(next);
-            }
-            NowMillis = Math.Max(NowMillis, next.Due);
-            Post(next.Action);
-            return true;
         }
     }
 

@@ -34,7 +34,6 @@ namespace Android.Host
     {
         /// <summary>Dialogs on top of the current activity, bottom first: HostDialog, Android.App.Dialog or a dialog fragment.</summary>
         static readonly List<object> dialogs = new List<object>();
-        static readonly List<string> toasts = new List<string>();
         static int externalShown;
 
         /// <summary>More sections for the screen dump, added by other parts of the stand-in (device state, say).</summary>
@@ -45,7 +44,6 @@ namespace Android.Host
             lock (dialogs)
             {
                 dialogs.Clear();
-                toasts.Clear();
             }
             externalShown = 0;
         }
@@ -68,14 +66,6 @@ namespace Android.Host
             lock (dialogs)
             {
                 dialogs.Remove(dialog);
-            }
-        }
-
-        internal static void AddToast(string text)
-        {
-            lock (dialogs)
-            {
-                toasts.Add(text);
             }
         }
 
@@ -382,12 +372,6 @@ namespace Android.Host
                 Dump(sb, activity.Window.DecorView, 0);
             }
             var shown = ShownDialogs();
-            List<string> shownToasts;
-            lock (dialogs)
-            {
-                shownToasts = toasts.ToList();
-                toasts.Clear();
-            }
             foreach (var dialog in shown)
             {
                 switch (dialog)
@@ -418,10 +402,6 @@ namespace Android.Host
                         }
                         break;
                 }
-            }
-            foreach (var toast in shownToasts)
-            {
-                sb.AppendLine("== toast: " + toast + " ==");
             }
             lock (NotificationManager.Posted)
             {

@@ -13,11 +13,6 @@ namespace Java.Lang
     {
     }
 
-    public interface IRunnable : IJavaObject
-    {
-        void Run();
-    }
-
     public class Object : IJavaObject
     {
         public Object()
@@ -94,8 +89,6 @@ namespace Java.Lang
         }
 
         public static Class Type => Class.FromType(typeof(bool));
-
-        public bool BooleanValue() => value;
 
         public override string ToString() => value ? "true" : "false";
 

@@ -44,6 +44,19 @@ namespace Org.Json
             return Text(value, false);
         }
 
+        public long GetLong(string name) => (long)Number(name);
+
+        public double GetDouble(string name) => Number(name);
+
+        // Numbers, and strings that hold one, as Android coerces them.
+        double Number(string name)
+        {
+            if (mValues.TryGetValue(name, out var value) && value != null
+                && double.TryParse(Text(value, false), NumberStyles.Float, CultureInfo.InvariantCulture, out double number))
+                return number;
+            throw new JSONException("JSONObject[" + name + "] is not a number");
+        }
+
         static string Text(object value, bool quote)
         {
             switch (value)

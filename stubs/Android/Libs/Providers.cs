@@ -13,6 +13,20 @@ namespace Android.Provider
     public static class Settings
     {
         public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
+
+        public static class Secure
+        {
+            public const string AndroidId = "android_id";
+
+            // The device id stays the same for one data folder (one installed app).
+            public static string GetString(Android.Content.ContentResolver resolver, string name)
+            {
+                if (name != AndroidId)
+                    return null;
+                var hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(Host.Host.DataDir));
+                return Convert.ToHexString(hash, 0, 8).ToLowerInvariant();
+            }
+        }
     }
 
     public sealed class CalendarContract : Java.Lang.Object

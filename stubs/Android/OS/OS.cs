@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Android.Host;
 
 namespace Android.OS
 {
@@ -24,8 +23,6 @@ namespace Android.OS
 
         internal void PutObject(string key, object value) => map[key] = value;
 
-        public bool ContainsKey(string key) => map.ContainsKey(key);
-
         public ICollection<string> KeySet() => map.Keys;
 
         public void PutAll(Bundle b)
@@ -35,8 +32,6 @@ namespace Android.OS
                 map[kv.Key] = kv.Value;
             }
         }
-
-        public void Remove(string key) => map.Remove(key);
 
         public void PutString(string key, string value) => map[key] = value;
 
@@ -51,8 +46,6 @@ namespace Android.OS
         public void PutFloat(string key, float value) => map[key] = value;
 
         public string GetString(string key) => GetObject(key) as string;
-
-        public string GetString(string key, string defaultValue) => GetObject(key) as string ?? defaultValue;
 
         public int GetInt(string key, int defaultValue = 0) => GetObject(key) is int v ? v : defaultValue;
 
@@ -79,33 +72,6 @@ namespace Android.OS
 
     public sealed class Looper : Java.Lang.Object
     {
-        public static Looper MainLooper { get; } = new Looper();
-    }
-
-    /// <summary>Posts run on the stand-in's UI thread; delayed posts wait for the host's clock.</summary>
-    public class Handler : Java.Lang.Object
-    {
-        public Handler()
-        {
-        }
-
-        public Handler(Looper looper)
-        {
-        }
-
-        public bool Post(Action action)
-        {
-            Host.Host.Post(action);
-            return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            Host.Host.PostDelayed(this, action, delayMillis);
-            return true;
-        }
-
-        public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Host.Host.RemoveDelayed(this);
     }
 
     public enum BuildVersionCodes

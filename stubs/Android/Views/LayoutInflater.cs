@@ -89,7 +89,6 @@ namespace Android.Views
             {
                 AddChildren(group, e);
             }
-            view.FinishInflate();
             return view;
         }
 
@@ -150,16 +149,6 @@ namespace Android.Views
         }
     }
 
-    public partial class View
-    {
-        /// <summary>Called once the view and its children have been inflated.</summary>
-        protected virtual void OnFinishInflate()
-        {
-        }
-
-        internal void FinishInflate() => OnFinishInflate();
-    }
-
     public abstract partial class ViewGroup
     {
         /// <summary>The layout params class of this kind of parent, for inflated children.</summary>
@@ -169,10 +158,6 @@ namespace Android.Views
     public interface IMenu : Java.Lang.IJavaObject
     {
         IMenuItem FindItem(int id);
-
-        int Size();
-
-        IMenuItem GetItem(int index);
     }
 
     public interface IMenuItem : Java.Lang.IJavaObject
@@ -191,10 +176,6 @@ namespace Android.Views
         internal readonly List<MenuItem> Items = new List<MenuItem>();
 
         public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
-
-        public int Size() => Items.Count;
-
-        public IMenuItem GetItem(int index) => Items[index];
     }
 
     sealed class MenuItem : Java.Lang.Object, IMenuItem

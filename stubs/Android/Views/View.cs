@@ -78,8 +78,6 @@ namespace Android.Views
 
         public bool Selected { get; set; }
 
-        public bool Focusable { get; set; }
-
         public float Elevation { get; set; }
 
         public float ScaleX { get; set; } = 1;
@@ -88,29 +86,15 @@ namespace Android.Views
 
         public float TranslationY { get; set; }
 
-        public float Alpha { get; set; } = 1;
-
         public virtual ViewGroup.LayoutParams LayoutParameters { get; set; }
 
         public IViewParent Parent { get; internal set; }
-
-        public View RootView => Parent is View p ? p.RootView : this;
 
         public ViewTreeObserver ViewTreeObserver => observer ??= new ViewTreeObserver();
 
         public IBinder WindowToken { get; } = new Binder();
 
         public View.IOnFocusChangeListener OnFocusChangeListener { get; set; }
-
-        public bool IsFocused => Host.Host.Focused == this;
-
-        public int MeasuredWidth { get; private set; }
-
-        public int MeasuredHeight { get; private set; }
-
-        public int Width => MeasuredWidth;
-
-        public int Height => MeasuredHeight;
 
         public event EventHandler Click;
 
@@ -150,23 +134,9 @@ namespace Android.Views
             return true;
         }
 
-        public void ClearFocus()
-        {
-            if (IsFocused)
-            {
-                Host.Host.SetFocus(null);
-            }
-        }
-
         public bool Post(Action action)
         {
             Host.Host.Post(action);
-            return true;
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            Host.Host.PostDelayed(this, action, delayMillis);
             return true;
         }
 
@@ -182,21 +152,13 @@ namespace Android.Views
         {
         }
 
-        public void Measure(int widthMeasureSpec, int heightMeasureSpec) => OnMeasure(widthMeasureSpec, heightMeasureSpec);
-
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
-            SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
         }
 
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
         {
-            MeasuredWidth = measuredWidth;
-            MeasuredHeight = measuredHeight;
         }
-
-        /// <summary>True when this view and all its parents are visible.</summary>
-        internal bool IsShown => Visibility == ViewStates.Visible && (!(Parent is View p) || p.IsShown);
 
         public interface IOnClickListener : Java.Lang.IJavaObject
         {
@@ -344,21 +306,9 @@ namespace Android.Views
             {
             }
 
-            public int LeftMargin { get; set; }
-
             public int TopMargin { get; set; }
 
-            public int RightMargin { get; set; }
-
-            public int BottomMargin { get; set; }
-
-            public void SetMargins(int left, int top, int right, int bottom)
-            {
-                LeftMargin = left;
-                TopMargin = top;
-                RightMargin = right;
-                BottomMargin = bottom;
-            }
+            public void SetMargins(int left, int top, int right, int bottom) => TopMargin = top;
         }
     }
 

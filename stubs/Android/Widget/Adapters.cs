@@ -108,8 +108,6 @@ namespace Android.Widget
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
-        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-
         public IOnItemSelectedListener OnItemSelectedListener { get; set; }
 
         internal abstract IAdapter RawAdapter { get; }
@@ -173,7 +171,6 @@ namespace Android.Widget
             var view = position < Rows.Count ? Rows[position] : null;
             var id = RawAdapter?.GetItemId(position) ?? position;
             OnItemSelectedListener?.OnItemSelected(this, view, position, id);
-            ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, id));
         }
 
         public class ItemClickEventArgs : EventArgs
@@ -193,13 +190,6 @@ namespace Android.Widget
             public int Position { get; }
 
             public long Id { get; }
-        }
-
-        public class ItemSelectedEventArgs : ItemClickEventArgs
-        {
-            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) : base(parent, view, position, id)
-            {
-            }
         }
 
         public interface IOnItemSelectedListener : IJavaObject
@@ -337,8 +327,6 @@ namespace Android.Widget
         }
 
         public int SelectedItemPosition { get; private set; }
-
-        public Java.Lang.Object SelectedItem => Adapter != null && SelectedItemPosition < Adapter.Count ? Adapter.GetItem(SelectedItemPosition) : null;
 
         public override ISpinnerAdapter Adapter
         {

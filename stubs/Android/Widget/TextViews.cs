@@ -19,7 +19,6 @@ namespace Android.Widget
         readonly List<ITextWatcher> watchers = new List<ITextWatcher>();
         string text = "";
         ICharSequence formatted;
-        IOnEditorActionListener editorActionListener;
         Drawable[] compoundDrawables = new Drawable[4];
         int maxLength = int.MaxValue;
 
@@ -79,10 +78,6 @@ namespace Android.Widget
 
         public int CompoundDrawablePadding { get; set; }
 
-        public event EventHandler<TextChangedEventArgs> TextChanged;
-
-        public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
-
         void SetText(string value)
         {
             var old = text;
@@ -95,26 +90,22 @@ namespace Android.Widget
             {
                 watcher.OnTextChanged(new Java.Lang.String(value), 0, old.Length, value.Length);
             }
-            TextChanged?.Invoke(this, new TextChangedEventArgs(new Java.Lang.String(value), 0, old.Length, value.Length));
             var editable = new SpannableStringBuilder(value);
             foreach (var watcher in watchers.ToList())
             {
                 watcher.AfterTextChanged(editable);
             }
-            AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
         }
 
         /// <summary>Typing by the host's user: the length filter applies as it does to a keyboard.</summary>
         internal void Type(string value) => Text = value.Length > maxLength ? value.Substring(0, maxLength) : value;
 
-        /// <summary>The editor action the keyboard's action key sends.</summary>
-        internal bool PerformEditorAction(ImeAction action) => editorActionListener?.OnEditorAction(this, action, null) ?? false;
-
         public void AddTextChangedListener(ITextWatcher watcher) => watchers.Add(watcher);
 
-        public void RemoveTextChangedListener(ITextWatcher watcher) => watchers.Remove(watcher);
-
-        public void SetOnEditorActionListener(IOnEditorActionListener l) => editorActionListener = l;
+        /// <summary>The host has no keyboard action key, so the listener is never called.</summary>
+        public void SetOnEditorActionListener(IOnEditorActionListener l)
+        {
+        }
 
         public void SetFilters(IInputFilter[] filters)
         {
@@ -155,35 +146,6 @@ namespace Android.Widget
         {
             bool OnEditorAction(TextView v, [GeneratedEnum] ImeAction actionId, KeyEvent e);
         }
-    }
-
-    public class TextChangedEventArgs : EventArgs
-    {
-        public TextChangedEventArgs(ICharSequence text, int start, int before, int after)
-        {
-            Text = text;
-            Start = start;
-            BeforeCount = before;
-            AfterCount = after;
-        }
-
-        public ICharSequence Text { get; }
-
-        public int Start { get; }
-
-        public int BeforeCount { get; }
-
-        public int AfterCount { get; }
-    }
-
-    public class AfterTextChangedEventArgs : EventArgs
-    {
-        public AfterTextChangedEventArgs(IEditable editable)
-        {
-            Editable = editable;
-        }
-
-        public IEditable Editable { get; }
     }
 
     public class EditText : TextView
@@ -331,27 +293,5 @@ namespace Android.Widget
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
-    }
-
-    public enum ToastLength
-    {
-        Short = 0,
-        Long = 1,
-    }
-
-    public class Toast : Java.Lang.Object
-    {
-        readonly string text;
-
-        Toast(string text)
-        {
-            this.text = text;
-        }
-
-        public static Toast MakeText(Context context, string text, ToastLength duration) => new Toast(text);
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration) => new Toast(context.GetString(resId));
-
-        public virtual void Show() => Host.Host.AddToast(text);
     }
 }

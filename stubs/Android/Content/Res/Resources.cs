@@ -19,8 +19,6 @@ namespace Android.Content.Res
 
         public string[] GetStringArray(int id) => App.Array(id).ToArray();
 
-        public int[] GetIntArray(int id) => App.Array(id).Select(v => int.Parse(v, CultureInfo.InvariantCulture)).ToArray();
-
         public TypedArray ObtainTypedArray(int id) => new TypedArray(App.Array(id));
 
         /// <summary>Text as written in a layout or attribute: "@string/x" resolves, anything else stays.</summary>
