@@ -51,7 +51,7 @@ static class Commands
   calendar LAT LNG MINUTES TITLE        a calendar event starting in MINUTES, one hour long
   push FROM [KEY=VALUE ...]             a push message
   bluetooth on|off, data on|off         radios
-  facebook ID FIRST LAST EMAIL          the profile the next Facebook log-in answers with
+  facebook ID FIRST LAST EMAIL [TOKEN]  the profile the next Facebook log-in answers with
   mail                  the newest e-mail the server sent
   confirm               open the link in that e-mail
   boot                  the device boots
@@ -89,7 +89,7 @@ static class Commands
                 break;
             case "bluetooth": Device.SetBluetooth(On(1)); break;
             case "data": Device.SetDataConnection(On(1)); break;
-            case "facebook": Device.FacebookProfile = new FacebookProfile(w[1], w[2], w[3], w[4]); break;
+            case "facebook": Device.FacebookProfile = new FacebookProfile(w[1], w[2], w[3], w[4], w.ElementAtOrDefault(5)); break;
             case "mail": Console.WriteLine(BackendServer.State.Outbox.LastOrDefault()?.Body); break;
             case "confirm": Confirm(); break;
             case "boot": Device.Boot(); break;

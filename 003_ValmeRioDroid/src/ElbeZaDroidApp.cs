@@ -9,8 +9,8 @@ using ValmeRio.Droid.Utilities;
 namespace ValmeRio.Droid
 {
     /// <summary>
-    /// The application: starts VallaraAppDroid, fills BundleService, keeps the objects screens hand to
-    /// each other, and reports to VallaraApp when the app goes to the background (no activity
+    /// The application: starts VallaraAppDroid, fills BundleService, holds the objects screens pass
+    /// to each other, and reports to VallaraApp when the app goes to the background (no activity
     /// started) or comes back.
     /// </summary>
     [Application]

@@ -314,7 +314,7 @@ namespace ValmeRio.Tests
             await NewApp();
             var user = await NewUser();
             var access = new AccessViewModel();
-            var market = await access.GetCarParkDetail("MS-ENTRY-1");
+            var market = await access.GetCarParkDetail("6E1A0001-7C4B-4D2A-9F3E-5A1B2C3D4E5F:2:21");
             Assert.Equal("Market Square Parking", market.CarParkName);
             Assert.Equal(Status.Failure, (await access.GetCarParkDetail("NO-SUCH")).Result);
             Assert.Contains("payment card", (await access.Enter(21)).Message);
@@ -334,14 +334,14 @@ namespace ValmeRio.Tests
             // A monthly parker in the home car park: its lanes come with the status, exit is free.
             await user.ChangeCarPark(new CarParkModel { CarParkId = 1, Name = "Harbour Lane Car Park" });
             await user.GetCurUserStatus();
-            access.UpdateRangedBeacons(new List<BeaconModel> { new BeaconModel { BeaconID = "HL-ENTRY-1", RSSI = -60 } });
+            access.UpdateRangedBeacons(new List<BeaconModel> { new BeaconModel { BeaconID = "6E1A0001-7C4B-4D2A-9F3E-5A1B2C3D4E5F:1:11", RSSI = -60 } });
             Assert.Contains(access.Lanes, l => l.LaneID == 11);
             int payloads = BackendServer.State.BeaconPayloads.Count;
             await access.SendBeaconPayload(BeaconPayloadModel.eReasonType.Background, null);
             Assert.Contains("\"laneID\":11", BackendServer.State.BeaconPayloads.Skip(payloads).Single());
             Assert.Equal(Status.Success, (await access.Enter(11)).Result);
             Assert.Equal(0, (await access.Exit(12)).Amount);
-            var notice = await new CarParkAPIService().GetNotificationAsync(new NoticeRequestModel { Beacons = new List<NoticeBeaconInfoModel> { new NoticeBeaconInfoModel { BeaconID = "HL-EXIT-1" } } });
+            var notice = await new CarParkAPIService().GetNotificationAsync(new NoticeRequestModel { Beacons = new List<NoticeBeaconInfoModel> { new NoticeBeaconInfoModel { BeaconID = "6E1A0001-7C4B-4D2A-9F3E-5A1B2C3D4E5F:1:12" } } });
             Assert.True(notice.ShouldPopup);
             Assert.Equal(1, notice.Detail.Single().CarParkId);
         }

@@ -95,6 +95,8 @@ namespace Android.Host
             var appTypes = types.Where(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract).ToList();
             var appType = appTypes.FirstOrDefault(t => t.GetCustomAttribute<ApplicationAttribute>() != null) ?? appTypes.FirstOrDefault() ?? typeof(Application);
             LauncherActivity = types.First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            // The stand-in device's locale, which formats the app's prices and dates.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("en-AU");
             loop = new UiLoop();
             Run(() =>
             {
@@ -157,6 +159,10 @@ namespace Android.Host
             {
                 error = loop.Errors.FirstOrDefault();
                 loop.Errors.Clear();
+            }
+            if (error is CommandException)
+            {
+                throw error;
             }
             if (error != null)
             {

@@ -30,6 +30,14 @@ namespace Android.Host
         public Action<bool> Answered { get; set; }
     }
 
+    /// <summary>A command that does not fit the screen (no such view, no dialog to answer); thrown to the caller as it is.</summary>
+    sealed class CommandException : ArgumentException
+    {
+        public CommandException(string message) : base(message)
+        {
+        }
+    }
+
     public static partial class Host
     {
         /// <summary>Dialogs on top of the current activity, bottom first: HostDialog, Android.App.Dialog or a dialog fragment.</summary>
@@ -86,7 +94,8 @@ namespace Android.Host
         {
             "home" => Resource.Id.Home,
             "text1" => Resource.Id.Text1,
-            _ => AppResources.Id("id", idName) ?? throw new ArgumentException("No id named " + idName + " in the app's Resource.Id"),
+            _ when idName.StartsWith('#') => int.Parse(idName[1..]),   // a generated id, as the screen shows it
+            _ => AppResources.Id("id", idName) ?? throw new CommandException("No id named " + idName + " in the app's Resource.Id"),
         };
 
         static T OnUi<T>(Func<T> get)
@@ -168,7 +177,7 @@ namespace Android.Host
             return root == null ? null : Walk(root).Where(v => v.Id == id).Skip(nth).FirstOrDefault();
         }
 
-        static View Require(string idName, int nth = 0) => FindOnUi(idName, nth) ?? throw new ArgumentException("No view " + idName + (nth > 0 ? " #" + nth : "") + " on the screen");
+        static View Require(string idName, int nth = 0) => FindOnUi(idName, nth) ?? throw new CommandException("No view " + idName + (nth > 0 ? " #" + nth : "") + " on the screen");
 
         /// <summary>The first shown view with that id name in the top window (a dialog first), or null.</summary>
         public static View Find(string idName) => OnUi(() => FindOnUi(idName));
@@ -224,7 +233,7 @@ namespace Android.Host
         {
             if (row >= list.Rows.Count)
             {
-                throw new ArgumentException("No row " + row + " in the list");
+                throw new CommandException("No row " + row + " in the list");
             }
             if (list is Spinner spinner)
             {
@@ -242,8 +251,9 @@ namespace Android.Host
         /// </summary>
         public static void Type(string idName, string text) => Run(() =>
         {
-            var view = Require(idName);
-            switch (view is ViewGroup && !(view is DatePicker || view is TimePicker) ? Walk(view).OfType<EditText>().FirstOrDefault() : view)
+            var name = idName.Split('#');   // "ID#N": the N-th edit field (from 0) inside a composite view
+            var view = Require(name[0]);
+            switch (view is ViewGroup && !(view is DatePicker || view is TimePicker) ? Walk(view).OfType<EditText>().Skip(name.Length > 1 ? int.Parse(name[1]) : 0).FirstOrDefault() : view)
             {
                 case TextView field:
                     field.RequestFocus();
@@ -257,7 +267,7 @@ namespace Android.Host
                     time.Pick(t.Hours, t.Minutes);
                     break;
                 default:
-                    throw new ArgumentException(idName + " takes no text");
+                    throw new CommandException(idName + " takes no text");
             }
         });
 
@@ -283,7 +293,7 @@ namespace Android.Host
                     picker.Pick(row);
                     break;
                 default:
-                    throw new ArgumentException(idName + " has no rows");
+                    throw new CommandException(idName + " has no rows");
             }
         });
 
@@ -313,10 +323,10 @@ namespace Android.Host
 
         static void PickMenuItem(string idName)
         {
-            var activity = CurrentActivity ?? throw new InvalidOperationException("No activity");
+            var activity = CurrentActivity ?? throw new CommandException("No activity");
             var item = idName == "home"
                 ? new Views.MenuItem(Resource.Id.Home, "home")
-                : activity.OptionsMenu?.FindItem(IdOf(idName)) ?? throw new ArgumentException("No menu item " + idName);
+                : activity.OptionsMenu?.FindItem(IdOf(idName)) ?? throw new CommandException("No menu item " + idName);
             activity.PerformOptionsItemSelected(item);
         }
 
@@ -333,7 +343,7 @@ namespace Android.Host
                     alert.Answer(ok);
                     break;
                 default:
-                    throw new InvalidOperationException("No dialog to answer");
+                    throw new CommandException("No dialog to answer");
             }
         });
 
@@ -377,7 +387,7 @@ namespace Android.Host
                 switch (dialog)
                 {
                     case HostDialog h:
-                        sb.AppendLine($"== {(h.IsLoading ? "loading" : "dialog")}: {h.Title} ==");
+                        sb.AppendLine($"== {(h.IsLoading ? "loading" : "dialog")}{(string.IsNullOrEmpty(h.Title) ? "" : ": " + h.Title)} ==");
                         if (h.Message != null)
                         {
                             sb.AppendLine("  " + h.Message.Replace("\n", "\n  "));

@@ -8,9 +8,7 @@ namespace Android.Views
     {
         public Drawable Background { get; set; }
 
-        public virtual void SetBackgroundColor(Color color)
-        {
-        }
+        public virtual void SetBackgroundColor(Color color) => Background = new Host.ColorFill();
 
         public virtual void SetBackgroundResource(int resid) => Background = new Host.ResourceDrawable(resid);
 
@@ -31,6 +29,11 @@ namespace Android.Views
 
 namespace Android.Host
 {
+    /// <summary>A plain colour background (SetBackgroundColor).</summary>
+    sealed class ColorFill : Drawable
+    {
+    }
+
     /// <summary>A drawable resource of the app, known by name.</summary>
     sealed class ResourceDrawable : Drawable
     {

@@ -1,5 +1,7 @@
 // Stand-in for Android.Widget's layout containers: they hold children; positioning is a renderer's job.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -99,6 +101,10 @@ namespace Android.Widget
         }
 
         internal override ViewGroup.LayoutParams NewLayoutParams(int width, int height) => new LayoutParams(width, height);
+
+        /// <summary>As drawn on Android: a later shown child that fills the layout with a background hides the children before it.</summary>
+        internal override IEnumerable<View> ShownChildren => Children.Skip(Math.Max(0, Children.FindLastIndex(c => c.Visibility == ViewStates.Visible && c.Background != null
+            && c.LayoutParameters?.Width == ViewGroup.LayoutParams.MatchParent && c.LayoutParameters?.Height == ViewGroup.LayoutParams.MatchParent)));
 
         public new class LayoutParams : MarginLayoutParams
         {

@@ -1,0 +1,21 @@
+using System;
+using System.IO;
+using Android.Host;
+using ValmeRio.Server;
+
+namespace ValmeRio.Tests
+{
+    /// <summary>
+    /// Starts the app as the example does: the backend replacement in-process, a fresh data folder,
+    /// the app launched in the Android stand-in.
+    /// </summary>
+    public static class AppHost
+    {
+        public static void Launch()
+        {
+            Environment.SetEnvironmentVariable("VALMERIO_API_URL", BackendServer.StartAsync().GetAwaiter().GetResult());
+            Environment.SetEnvironmentVariable("VALMERIO_DATA_DIR", Path.Combine(Path.GetTempPath(), "valmerio-" + Guid.NewGuid().ToString("N")));
+            Host.Launch(typeof(ValmeRio.Droid.ElbeZaDroidApp).Assembly, AppContext.BaseDirectory);
+        }
+    }
+}
