@@ -6,6 +6,8 @@ using ValmeRio.Server;
 var url = await BackendServer.StartAsync();
 Environment.SetEnvironmentVariable("VALMERIO_API_URL", url);
 Host.Launch(typeof(ValmeRio.Droid.ElbeZaDroidApp).Assembly, AppContext.BaseDirectory);
+// The device starts with a fix in Sydney's CBD, where the seeded car parks are.
+Device.SetLocation(-33.8688, 151.2093);
 Console.WriteLine(Host.Screen());
 
 string line;
@@ -47,7 +49,7 @@ static class Commands
   notification N        tap posted notification N (0 = first)
   location LAT LNG      a location fix
   beacons [UUID:MAJOR:MINOR:RSSI ...]   beacons in range (none = nothing in range)
-  geofence ID enter|exit                a geofence transition
+  geofence ID enter|exit                a geofence transition (the ID may hold spaces)
   calendar LAT LNG MINUTES TITLE        a calendar event starting in MINUTES, one hour long
   push FROM [KEY=VALUE ...]             a push message
   bluetooth on|off, data on|off         radios
@@ -78,7 +80,7 @@ static class Commands
                 Device.Beacons(w.Skip(1).Select(b => b.Split(':'))
                     .Select(p => (p[0], int.Parse(p[1]), int.Parse(p[2]), int.Parse(p[3]))).ToArray());
                 break;
-            case "geofence": Device.GeofenceTransition(w[1], On(2)); break;
+            case "geofence": Device.GeofenceTransition(string.Join(' ', w[1..^1]), On(w.Length - 1)); break;
             case "calendar":
                 var start = DateTime.Now.AddMinutes(double.Parse(w[3]));
                 var title = string.Join(' ', w.Skip(4));

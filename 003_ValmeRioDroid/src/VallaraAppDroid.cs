@@ -207,6 +207,10 @@ namespace ValmeRio.Droid
 				trigger.RepeatCount = Int32.MaxValue;
 				_beaconEventManagerCallback = new BeaconEventManagerCallback(_context);
 				BCEventManager.Instance.MonitorEventWithTrigger(trigger, _beaconEventManagerCallback);
+
+				var serviceIntent = new Intent(_context, typeof(Beacon.VallaraBeaconService));
+				serviceIntent.PutExtra("BlueCatsSDK_APP_TOKEN", GlobalConfig.GetBluecatsAppToken(Helpers.Platform.Android));
+				_context.StartService(serviceIntent);
 			}
 		}
 
@@ -218,7 +222,7 @@ namespace ValmeRio.Droid
 			mIsInForeground = false;
 			if (GlobalConfig.ShowAccessTab)
 			{
-				BlueCatsSDK.DidEnterBackground();
+				Beacon.VallaraBeaconService.DidEnterBackground();
 				AccessViewModel?.AppBackgrounded();
 				AccessViewModel?.Reset(false);
 			}
@@ -231,11 +235,13 @@ namespace ValmeRio.Droid
 			Android.Util.Log.Debug(TAG, "OnAppForegounded");
 			base.OnAppForegounded();
 			HasDataConnection = Connectivity.HasConnection();
+			HasBluetoothEnabled = BlueCatsSDK.IsBluetoothEnabled;
 			mIsInForeground = true;
 			if (GlobalConfig.ShowAccessTab)
 			{
-				BlueCatsSDK.DidEnterForeground();
-				AccessViewModel?.Reset(false);
+				Beacon.VallaraBeaconService.DidEnterForeground();
+				// Lanes heard before are dropped, so the access steps start again from scanning.
+				AccessViewModel?.Reset(true);
 				// If the SDK is not purring on return to the foreground, the status and user ID (0
 				// when signed out) are logged to App Center and purring is restarted.
 				if (BlueCatsSDK.Status != BlueCatsSDK.BCStatus.BcStatusPurring)

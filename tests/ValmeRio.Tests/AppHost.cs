@@ -11,11 +11,13 @@ namespace ValmeRio.Tests
     /// </summary>
     public static class AppHost
     {
-        public static void Launch()
+        public static void Launch(string dataDir = null)
         {
             Environment.SetEnvironmentVariable("VALMERIO_API_URL", BackendServer.StartAsync().GetAwaiter().GetResult());
-            Environment.SetEnvironmentVariable("VALMERIO_DATA_DIR", Path.Combine(Path.GetTempPath(), "valmerio-" + Guid.NewGuid().ToString("N")));
+            Environment.SetEnvironmentVariable("VALMERIO_DATA_DIR", dataDir ?? NewDataDir());
             Host.Launch(typeof(ValmeRio.Droid.ElbeZaDroidApp).Assembly, AppContext.BaseDirectory);
         }
+
+        public static string NewDataDir() => Path.Combine(Path.GetTempPath(), "valmerio-" + Guid.NewGuid().ToString("N"));
     }
 }

@@ -1,35 +1,145 @@
 using System;
+using System.Collections.Generic;
+using Android.App;
+using Android.Content;
 using Android.Host;
+using ValmeRio.ViewModels;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace ValmeRio.Tests
 {
+    /// <summary>
+    /// The background jobs (location, geofences, beacons, calendar, push, radios), each driven by
+    /// its device event.
+    /// </summary>
     public class BackgroundJobsTests
     {
-        readonly ITestOutputHelper o;
-        public BackgroundJobsTests(ITestOutputHelper o) { this.o = o; }
+        const string Uuid = "6E1A0001-7C4B-4D2A-9F3E-5A1B2C3D4E5F";
+        const string Fence = "GeoFence:1:1:Harbour Lane Car Park";
 
-        [Fact]
-        public void Probe()
+        static void SignIn()
         {
-            AppHost.Launch();
-            Device.SetLocation(-33.8688, 151.2093);
             Host.MenuItem("nav_menu_Account");
             Host.Type("teEmail", "demo@valmerio.test");
             Host.Type("tePwd", "Demo1234");
             Host.Tap("btnLogin");
-            o.WriteLine(Host.Screen());
-            Host.Tap("btnAccess");
-            o.WriteLine(Host.Screen());
-            Device.Beacons(("6E1A0001-7C4B-4D2A-9F3E-5A1B2C3D4E5F", 1, 11, -50));
-            Host.Wait(1);
-            o.WriteLine(Host.Screen());
-            o.WriteLine("step " + VallaraApp.Instance.AccessViewModel.CurStep);
+        }
+
+        [Fact]
+        public void LocationFixesMovedTwoKmOrMoreSearchAgain()
+        {
+            AppHost.Launch();
+            Device.SetLocation(-33.8688, 151.2093);
+            Assert.Contains("Harbour Lane Car Park", Host.Screen());
+            Device.SetLocation(-33.8651, 151.207);
+            Assert.Contains("\"0.5 km\"", Host.Screen());
+
+            Device.SetLocation(-33.818, 151.004);
+            var screen = Host.Screen();
+            Assert.Contains("Westgate Station Car Park", screen);
+            Assert.DoesNotContain("Harbour Lane Car Park", screen);
+        }
+
+        [Fact]
+        public void GeofenceEntryInTheBackgroundPostsANoticeThatOpensAccess()
+        {
+            AppHost.Launch();
+            Device.SetLocation(-33.8688, 151.2093);
             Host.Back();
-            Device.Beacons(("6E1A0001-7C4B-4D2A-9F3E-5A1B2C3D4E5F", 1, 11, -50));
+
+            Assert.True(Device.GeofenceTransition(Fence, true));
+            Assert.Contains("ElbeZa: Close to the carpark Harbour Lane Car Park", Host.Screen());
+            Host.TapNotification(1);
+            Assert.NotNull(Host.Find("accessRootLayout"));
+        }
+
+        [Fact]
+        public void GeofenceEntryInTheForegroundPostsNothing()
+        {
+            AppHost.Launch();
+            Device.SetLocation(-33.8688, 151.2093);
+
+            Assert.True(Device.GeofenceTransition(Fence, true));
+            Assert.DoesNotContain("carpark Harbour Lane", Host.Screen());
+        }
+
+        [Fact]
+        public void BeaconsRangeIntoAccessAndInTheBackgroundPostNotices()
+        {
+            AppHost.Launch();
+            SignIn();
+            Host.Tap("btnAccess");
+            Device.Beacons((Uuid, 1, 11, -50));
+            Assert.Equal(AccessViewModel.AccessSteps.NeedMoreCloser, VallaraApp.Instance.AccessViewModel.CurStep);
+            Assert.Contains("Entrance found", Host.Screen());
+
+            Host.Back();
+            var manager = (NotificationManager)Host.Application.GetSystemService(Context.NotificationService);
+            Device.Beacons((Uuid, 1, 11, -50));
+            Assert.Null(manager.GetNotificationChannel("entry"));
+            Host.Wait(5);
+            Device.Beacons((Uuid, 1, 11, -50));
+            Assert.NotNull(manager.GetNotificationChannel("entry"));
             Host.Wait(6);
-            o.WriteLine(Host.Screen());
+            Assert.Contains("Harbour Lane Car Park: Open the app at the gate to enter.", Host.Screen());
+        }
+
+        [Fact]
+        public void CalendarEventAwayFromTheUserIsNotifiedAndSearchedOnTap()
+        {
+            AppHost.Launch();
+            Device.SetLocation(-33.818, 151.004);
+            var start = DateTime.Now.AddMinutes(30);
+            Device.AddCalendarEvent("Lunch", "Harbour Lane", -33.8651, 151.207, start, start.AddHours(1));
+            Device.AddCalendarEvent("Gym", "near home", -33.9, 151.1, start, start.AddHours(1));
+            Host.MenuItem("nav_menu_Settings");
+            Host.Back();
+            Host.Wait(5);
+
+            Assert.Contains("ElbeZa: Upcoming event at Harbour Lane", Host.Screen());
+            Host.TapNotification(1);
+            var screen = Host.Screen();
+            Assert.Contains(start.ToString("dd/MM/yy HH:mm") + " for 1 hour", screen);
+            Assert.Contains("Harbour Lane Car Park", screen);
+        }
+
+        [Fact]
+        public void BootRunsTheCalendarCheck()
+        {
+            AppHost.Launch();
+            Device.SetLocation(-33.818, 151.004);
+            Device.AddCalendarEvent("Lunch", "Harbour Lane", -33.8651, 151.207, DateTime.Now.AddMinutes(10), DateTime.Now.AddMinutes(70));
+
+            Device.Boot();
+            Assert.Contains("Upcoming event at Harbour Lane", Host.Screen());
+        }
+
+        [Fact]
+        public void PushMessageReachesTheNotificationService()
+        {
+            AppHost.Launch();
+            var manager = (NotificationManager)Host.Application.GetSystemService(Context.NotificationService);
+
+            Device.Push("sender", new Dictionary<string, string> { ["message"] = "Hello" });
+            Assert.NotNull(manager.GetNotificationChannel("com.elbeza.app.notification.remote"));
+        }
+
+        [Fact]
+        public void RadiosSwitchedOffShowOnTheAccessScreen()
+        {
+            AppHost.Launch();
+            SignIn();
+            Host.Tap("btnAccess");
+
+            Device.SetBluetooth(false);
+            Assert.False(VallaraApp.Instance.HasBluetoothEnabled);
+            Assert.Equal(AccessViewModel.AccessSteps.BluetoothDisabled, VallaraApp.Instance.AccessViewModel.CurStep);
+            Device.SetBluetooth(true);
+            Assert.Equal(AccessViewModel.AccessSteps.Scanning, VallaraApp.Instance.AccessViewModel.CurStep);
+
+            Device.SetDataConnection(false);
+            Assert.False(VallaraApp.Instance.HasDataConnection);
+            Assert.Equal(AccessViewModel.AccessSteps.NoDataConnection, VallaraApp.Instance.AccessViewModel.CurStep);
         }
     }
 }

@@ -15,7 +15,15 @@ namespace ValmeRio.ViewModels
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public string Title { get; set; }
+        /// <summary>
+        /// A change is announced, so the bound screen's title follows it.
+        /// </summary>
+        public string Title
+        {
+            get { return mTitle; }
+            set { mTitle = value; OnPropertyChanged(nameof(Title)); }
+        }
+        private string mTitle;
 
         /// <summary>
         /// Loads what the screen needs; the base has nothing to load and reports Success.

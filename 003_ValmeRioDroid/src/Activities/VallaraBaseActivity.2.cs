@@ -7,11 +7,16 @@ namespace ValmeRio.Droid.Activities
     {
         /// <summary>
         /// Passes view model changes on to PropertyChanged on the UI thread, since a view model may
-        /// raise them from a background task.
+        /// raise them from a background task; the title follows the view model's.
         /// </summary>
         void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            RunOnUiThread(() => PropertyChanged(sender as VallaraViewModel, e.PropertyName));
+            RunOnUiThread(() =>
+            {
+                if (e.PropertyName == nameof(VallaraViewModel.Title))
+                    Title = (sender as VallaraViewModel)?.Title;
+                PropertyChanged(sender as VallaraViewModel, e.PropertyName);
+            });
         }
     }
 }

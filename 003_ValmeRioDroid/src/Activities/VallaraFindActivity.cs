@@ -6,6 +6,7 @@ using Android.App;
 using Android.Content;
 using Android.Locations;
 using Android.OS;
+using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Org.Json;
@@ -35,6 +36,7 @@ namespace ValmeRio.Droid.Activities
         private RelativeLayout mAccessLayout;
         private AccessRootView mAccessView;
         private List<VallaraStationModel> mStations = new List<VallaraStationModel>();
+        private ApplicationPermissions mPermissions;
 
         protected override async void OnCreate(Bundle savedInstanceState)
         {
@@ -75,6 +77,8 @@ namespace ValmeRio.Droid.Activities
 
             // The services the view model uses exist once the application has initialised.
             await (Application as ElbeZaDroidApp).Initialization;
+            mPermissions = new ApplicationPermissions(this);
+            mPermissions.VerifyPermissions();
             BindingContext = new FindViewModel();
             BindingContext.UpdateParkInfoAction = (response) => RunOnUiThread(() => ShowStations(response));
             // Init loads the filter and locates; each new location starts a search.
@@ -104,6 +108,11 @@ namespace ValmeRio.Droid.Activities
             base.OnResume();
             if (mAccessLayout.Visibility == ViewStates.Visible)
                 mAccessView.OnBring2Front();
+        }
+
+        public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
+        {
+            mPermissions?.OnRequestPermissionResult(requestCode, permissions, grantResults);
         }
 
         protected override void OnDestroy()

@@ -311,7 +311,9 @@ namespace ValmeRio.Droid.Activities
 
             menuView.FindViewById<TextView>(Resource.Id.tvLoc).Text = (appearingNotifyEnabled) ? "On" : "Off";
             menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Text = (appearingNotifyEnabled) ? string.Empty : "You aren't able to access car parks by VallaraAccess";
-            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Visibility = (appearingNotifyEnabled) ? ViewStates.Visible : ViewStates.Gone;
+            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Visibility = (appearingNotifyEnabled) ? ViewStates.Gone : ViewStates.Visible;
+            // Calendar checks follow the location state.
+            EnableCalendar(appearingNotifyEnabled);
             // Checked means kilometres and unchecked means miles. The stored value is the
             // localized unit string, so comparisons must use the same resource.
             menuView.FindViewById<Switch>(Resource.Id.swchUnit).Checked = distanceUnit == Resources.GetString(Resource.String.unit_km);

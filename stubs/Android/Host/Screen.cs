@@ -87,14 +87,13 @@ namespace Android.Host
             -1 => null,
             Resource.Id.Home => "home",
             Resource.Id.Text1 => "text1",
-            _ => AppResources.Kind(id) == "id" ? AppResources.Name(id) : "#" + id,
+            _ => AppResources.Kind(id) == "id" ? AppResources.Name(id) : null,
         };
 
         static int IdOf(string idName) => idName switch
         {
             "home" => Resource.Id.Home,
             "text1" => Resource.Id.Text1,
-            _ when idName.StartsWith('#') => int.Parse(idName[1..]),   // a generated id, as the screen shows it
             _ => AppResources.Id("id", idName) ?? throw new CommandException("No id named " + idName + " in the app's Resource.Id"),
         };
 
@@ -274,7 +273,7 @@ namespace Android.Host
         /// <summary>Sets a switch or check box as the user does (a click that toggles it), if it is not so already.</summary>
         public static void Check(string idName, bool on) => Run(() =>
         {
-            var button = (CompoundButton)Require(idName);
+            var button = Require(idName) as CompoundButton ?? throw new CommandException(idName + " is no switch or check box");
             if (button.Checked != on && button.Enabled)
             {
                 button.PerformClick();
@@ -291,6 +290,9 @@ namespace Android.Host
                     break;
                 case NumberPicker picker:
                     picker.Pick(row);
+                    break;
+                case View outer when Walk(outer).OfType<AdapterView>().FirstOrDefault() is AdapterView inner:
+                    SelectRow(inner, row);   // a list without an id of its own, inside the named view
                     break;
                 default:
                     throw new CommandException(idName + " has no rows");
@@ -353,7 +355,7 @@ namespace Android.Host
             (int Id, Notification Notification) posted;
             lock (NotificationManager.Posted)
             {
-                posted = NotificationManager.Posted[index];
+                posted = index >= 0 && index < NotificationManager.Posted.Count ? NotificationManager.Posted[index] : throw new CommandException("No notification #" + index);
                 if (posted.Notification.AutoCancel)
                 {
                     NotificationManager.Posted.RemoveAt(index);

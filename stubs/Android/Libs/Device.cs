@@ -180,9 +180,29 @@ namespace Android.Host
             });
         }
 
-        public static void SetBluetooth(bool on) => Bluetooth = on;
+        public static void SetBluetooth(bool on) => ThroughSettings(() => Bluetooth = on);
 
-        public static void SetDataConnection(bool on) => DataConnection = on;
+        public static void SetDataConnection(bool on) => ThroughSettings(() => DataConnection = on);
+
+        // The user switches the radio in the system settings: the screen on top is stopped meanwhile
+        // and comes back afterwards, as on a phone.
+        static void ThroughSettings(Action change)
+        {
+            Host.Run(() =>
+            {
+                var top = Host.CurrentActivity;
+                if (top?.State != Activity.Life.Resumed)
+                {
+                    change();
+                    return;
+                }
+                top.PerformPause();
+                top.PerformStop();
+                change();
+                top.PerformStart();
+                top.PerformResume();
+            });
+        }
 
         /// <summary>The device has booted: BOOT_COMPLETED goes to the receivers that filter for it.</summary>
         public static void Boot()
