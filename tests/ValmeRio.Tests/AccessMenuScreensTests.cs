@@ -4,6 +4,7 @@ using Android.Host;
 using Android.Widget;
 using ValmeRio.Server;
 using Xunit;
+using static ValmeRio.Tests.AppHost;
 
 namespace ValmeRio.Tests
 {
@@ -21,22 +22,20 @@ namespace ValmeRio.Tests
         static Account SignIn(string domain = "valmerio.test", bool monthly = true, bool card = true, int? inCarPark = null)
         {
             AppHost.Launch();
-            var s = BackendServer.State;
-            var a = new Account { UserId = s.NextId++, Email = Guid.NewGuid().ToString("N") + "@" + domain, Password = "Secret12", FirstName = "Kim", LastName = "Lee", EmailConfirmed = true };
-            if (monthly)
+            var a = AppHost.NewAccount(x =>
             {
-                a.HomeCarParkId = 1;
-                a.AccessStatus = "Approved";
-            }
-            if (card)
-                a.Card = new CardAccount { Id = s.NextId++, OwnerId = a.UserId, Number = "4111111111111111", ExpiryMonth = "12", ExpiryYear = "2031", FullName = "Kim Lee" };
-            a.InCarParkId = inCarPark;
-            a.EntryTime = inCarPark == null ? null : DateTime.Now.AddMinutes(-90);
-            s.Accounts.Add(a);
-            Host.MenuItem("nav_menu_Account");
-            Host.Type("teEmail", a.Email);
-            Host.Type("tePwd", a.Password);
-            Host.Tap("btnLogin");
+                x.Email = x.Email.Replace("@valmerio.test", "@" + domain);
+                if (monthly)
+                {
+                    x.HomeCarParkId = 1;
+                    x.AccessStatus = "Approved";
+                }
+                if (card)
+                    x.Card = AppHost.NewCard(x);
+                x.InCarParkId = inCarPark;
+                x.EntryTime = inCarPark == null ? null : DateTime.Now.AddMinutes(-90);
+            });
+            AppHost.SignIn(a.Email, a.Password);
             return a;
         }
 
@@ -48,8 +47,6 @@ namespace ValmeRio.Tests
             Host.Wait(3);
             Device.Beacons(beacons);
         }
-
-        static string Text(string id) => ((TextView)Host.Find(id))?.Text;
 
         /// <summary>Taps the button with that text inside the view with that id (code-built buttons have no id).</summary>
         static void Press(string inside, string text) => Host.Run(() => Button(Host.Find(inside), text).PerformClick());
@@ -66,11 +63,9 @@ namespace ValmeRio.Tests
             Assert.Contains("WebView url https://", Host.Screen());
             Host.Back();
             Host.Tap("btnSignIn");
-            Host.Type("teEmail", "demo@valmerio.test");
-            Host.Type("tePwd", "Demo1234");
             try
             {
-                Host.Tap("btnLogin");
+                AppHost.Login("demo@valmerio.test", "Demo1234");
                 Assert.Equal("Searching for car park", Text("tvTitle"));
 
                 Device.Beacons((Uuid, 1, 11, -60));

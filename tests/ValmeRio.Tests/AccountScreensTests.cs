@@ -58,16 +58,8 @@ namespace ValmeRio.Tests
         static Account SignIn(bool confirmed = true)
         {
             AppHost.Launch();
-            var s = BackendServer.State;
-            var a = new Account { Email = NewEmail(), Password = "Secret12", FirstName = "Ada", LastName = "Lane", Phone = "0411111111", EmailConfirmed = confirmed };
-            lock (s)
-            {
-                a.UserId = s.Accounts.Max(x => x.UserId) + 1;
-                s.Accounts.Add(a);
-            }
-            Host.MenuItem("nav_menu_Account");
-            TypeAll("teEmail", a.Email, "tePwd", a.Password);
-            Host.Tap("btnLogin");
+            var a = AppHost.NewAccount(x => (x.FirstName, x.LastName, x.Phone, x.EmailConfirmed) = ("Ada", "Lane", "0411111111", confirmed));
+            AppHost.SignIn(a.Email, a.Password);
             Host.MenuItem("nav_menu_Account");
             return a;
         }

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Android.Host;
+using Android.Widget;
 using ValmeRio.Server;
 
 namespace ValmeRio.Tests
@@ -19,5 +20,39 @@ namespace ValmeRio.Tests
         }
 
         public static string NewDataDir() => Path.Combine(Path.GetTempPath(), "valmerio-" + Guid.NewGuid().ToString("N"));
+
+        /// <summary>A fresh confirmed account of its own (tests share the server), after setUp adjusted it.</summary>
+        public static Account NewAccount(Action<Account> setUp = null)
+        {
+            var s = BackendServer.State;
+            var a = new Account { Email = Guid.NewGuid().ToString("N") + "@valmerio.test", Password = "Secret12", FirstName = "Kim", LastName = "Lee", EmailConfirmed = true };
+            lock (s)
+            {
+                a.UserId = s.NextId++;
+                setUp?.Invoke(a);
+                s.Accounts.Add(a);
+            }
+            return a;
+        }
+
+        /// <summary>The test card on file for that account (from NewAccount's setUp, under its lock).</summary>
+        public static CardAccount NewCard(Account a) => new CardAccount { Id = BackendServer.State.NextId++, OwnerId = a.UserId, Number = "4111111111111111", ExpiryMonth = "12", ExpiryYear = "2031", FullName = "Kim Lee" };
+
+        /// <summary>Opens the login screen from the home screen's menu and signs in.</summary>
+        public static void SignIn(string email, string password)
+        {
+            Host.MenuItem("nav_menu_Account");
+            Login(email, password);
+        }
+
+        /// <summary>Signs in on the login screen already open.</summary>
+        public static void Login(string email, string password)
+        {
+            Host.Type("teEmail", email);
+            Host.Type("tePwd", password);
+            Host.Tap("btnLogin");
+        }
+
+        public static string Text(string id) => (Host.Find(id) as TextView)?.Text;
     }
 }

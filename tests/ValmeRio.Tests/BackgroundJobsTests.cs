@@ -17,14 +17,6 @@ namespace ValmeRio.Tests
         const string Uuid = "6E1A0001-7C4B-4D2A-9F3E-5A1B2C3D4E5F";
         const string Fence = "GeoFence:1:1:Harbour Lane Car Park";
 
-        static void SignIn()
-        {
-            Host.MenuItem("nav_menu_Account");
-            Host.Type("teEmail", "demo@valmerio.test");
-            Host.Type("tePwd", "Demo1234");
-            Host.Tap("btnLogin");
-        }
-
         [Fact]
         public void LocationFixesMovedTwoKmOrMoreSearchAgain()
         {
@@ -67,7 +59,7 @@ namespace ValmeRio.Tests
         public void BeaconsRangeIntoAccessAndInTheBackgroundPostNotices()
         {
             AppHost.Launch();
-            SignIn();
+            AppHost.SignIn("demo@valmerio.test", "Demo1234");
             Host.Tap("btnAccess");
             Device.Beacons((Uuid, 1, 11, -50));
             Assert.Equal(AccessViewModel.AccessSteps.NeedMoreCloser, VallaraApp.Instance.AccessViewModel.CurStep);
@@ -128,7 +120,7 @@ namespace ValmeRio.Tests
         public void RadiosSwitchedOffShowOnTheAccessScreen()
         {
             AppHost.Launch();
-            SignIn();
+            AppHost.SignIn("demo@valmerio.test", "Demo1234");
             Host.Tap("btnAccess");
 
             Device.SetBluetooth(false);

@@ -17,18 +17,15 @@ namespace ValmeRio.Tests
         static Account SignIn(bool vehicle = true, bool card = true)
         {
             AppHost.Launch();
-            var s = BackendServer.State;
-            var a = new Account { UserId = s.NextId++, Email = Guid.NewGuid().ToString("N") + "@valmerio.test", Password = "Secret12", FirstName = "Kim", LastName = "Lee", EmailConfirmed = true };
-            if (vehicle)
-                a.Vehicles.Add(new VehicleModel { VehicleId = s.NextId++, CountryId = 1, StateId = 1, LicensePlate = "KIM01", IsActive = true, Desc = "Red ute", VehicleTypeId = 1 });
-            if (card)
-                a.Card = new CardAccount { Id = s.NextId++, OwnerId = a.UserId, Number = "4111111111111111", ExpiryMonth = "12", ExpiryYear = "2031", FullName = "Kim Lee" };
-            s.Accounts.Add(a);
+            var a = AppHost.NewAccount(x =>
+            {
+                if (vehicle)
+                    x.Vehicles.Add(new VehicleModel { VehicleId = BackendServer.State.NextId++, CountryId = 1, StateId = 1, LicensePlate = "KIM01", IsActive = true, Desc = "Red ute", VehicleTypeId = 1 });
+                if (card)
+                    x.Card = AppHost.NewCard(x);
+            });
             Device.SetLocation(-33.8688, 151.2093);
-            Host.MenuItem("nav_menu_Account");
-            Host.Type("teEmail", a.Email);
-            Host.Type("tePwd", a.Password);
-            Host.Tap("btnLogin");
+            AppHost.SignIn(a.Email, a.Password);
             return a;
         }
 

@@ -2,40 +2,29 @@ using System;
 using System.Linq;
 using Android.Content;
 using Android.Host;
-using Android.Widget;
 using ValmeRio.Models;
 using ValmeRio.Server;
 using Xunit;
+using static ValmeRio.Tests.AppHost;
 
 namespace ValmeRio.Tests
 {
     /// <summary>Sign in, reset password, car park detail and rates, transactions, monthly car park and guide.</summary>
     public class MissingScreensTests
     {
-        static string Text(string id) => (Host.Find(id) as TextView)?.Text;
-
         /// <summary>A fresh account of its own (tests share the server), with the login screen open.</summary>
         static Account OpenLogin()
         {
             AppHost.Launch();
-            var s = BackendServer.State;
-            var a = new Account { UserId = s.NextId++, Email = Guid.NewGuid().ToString("N") + "@valmerio.test", Password = "Secret12", FirstName = "Lou", LastName = "Tan", EmailConfirmed = true, HomeCarParkId = 1, AccessStatus = "Approved" };
-            s.Accounts.Add(a);
+            var a = AppHost.NewAccount(x => (x.FirstName, x.LastName, x.HomeCarParkId, x.AccessStatus) = ("Lou", "Tan", 1, "Approved"));
             Host.MenuItem("nav_menu_Account");
             return a;
-        }
-
-        static void SignIn(string email, string pwd)
-        {
-            Host.Type("teEmail", email);
-            Host.Type("tePwd", pwd);
-            Host.Tap("btnLogin");
         }
 
         static Account SignedInAccount()
         {
             var a = OpenLogin();
-            SignIn(a.Email, a.Password);
+            AppHost.Login(a.Email, a.Password);
             Host.MenuItem("nav_menu_Account");
             return a;
         }
@@ -44,7 +33,7 @@ namespace ValmeRio.Tests
         public void LoginSignsInAndClosesToTheCaller()
         {
             var a = OpenLogin();
-            SignIn(a.Email, a.Password);
+            AppHost.Login(a.Email, a.Password);
 
             Assert.StartsWith("== VallaraFindActivity", Host.Screen());
             Assert.Single(a.Tokens);
@@ -60,7 +49,7 @@ namespace ValmeRio.Tests
         public void LoginRejects(string email, string pwd, string message)
         {
             var a = OpenLogin();
-            SignIn(email ?? a.Email, pwd);
+            AppHost.Login(email ?? a.Email, pwd);
 
             Assert.Contains(message, Host.Screen());
             Host.Answer(true);
@@ -97,7 +86,7 @@ namespace ValmeRio.Tests
             Assert.Equal(a.Email, mail.To);
 
             Host.MenuItem("home");
-            SignIn(a.Email, mail.Body.Split(' ').Last());
+            AppHost.Login(a.Email, mail.Body.Split(' ').Last());
             Assert.StartsWith("== VallaraFindActivity", Host.Screen());
         }
 

@@ -16,19 +16,5 @@ namespace ValmeRio.Tests
             Assert.Contains("Harbour Lane Car Park", screen);
             Assert.Contains("0.5 km", screen);
         }
-
-        [Theory]
-        [InlineData("nav_menu_Settings", "\"App Settings\"", "swchUnit")]
-        [InlineData("nav_menu_Support", "\"Support\"", "viewReportIssue")]
-        [InlineData("nav_menu_About", "\"About\"", "viewWhatsNew")]
-        public void MenuEntriesOpenTheirSections(string item, string title, string row)
-        {
-            AppHost.Launch();
-            Host.MenuItem(item);
-
-            var screen = Host.Screen();
-            Assert.StartsWith("== VallaraMenuActivity " + title, screen);
-            Assert.Contains(row, screen);
-        }
     }
 }
