@@ -21,7 +21,7 @@ namespace ValmeRio.Droid
         /// <summary>
         /// Objects passed between screens by key, e.g. "CurSelectedPricedStation".
         /// </summary>
-        public SharedDataMap SharedData { get; } = new SharedDataMap();
+        public Dictionary<string, object> SharedData { get; } = new Dictionary<string, object>();
 
         /// <summary>
         /// Completes when VallaraAppDroid.Initialize has finished; screens that need its services
@@ -65,19 +65,5 @@ namespace ValmeRio.Droid
         public void OnActivityPaused(Activity activity) { }
         public void OnActivitySaveInstanceState(Activity activity, Bundle outState) { }
         public void OnActivityDestroyed(Activity activity) { }
-
-        /// <summary>
-        /// Reading a key that was never set gives null.
-        /// </summary>
-        public class SharedDataMap
-        {
-            private Dictionary<string, object> mData = new Dictionary<string, object>();
-
-            public object this[string key]
-            {
-                get { return mData.TryGetValue(key, out var value) ? value : null; }
-                set { mData[key] = value; }
-            }
-        }
     }
 }

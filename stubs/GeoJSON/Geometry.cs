@@ -1,5 +1,5 @@
 // Replacement for GeoJSON.Net (namespace GeoJSON.Net.Geometry): a MultiPolygon and what it holds,
-// read from and written to GeoJSON text with Newtonsoft.Json, e.g.
+// read from GeoJSON text with Newtonsoft.Json, e.g.
 // {"type":"MultiPolygon","coordinates":[[[[151.2,-33.8],[151.3,-33.8],[151.3,-33.9],[151.2,-33.8]]]]}
 // where each position is [longitude, latitude] in GeoJSON order.
 using System;
@@ -18,9 +18,6 @@ namespace GeoJSON.Net.Geometry
         {
             Coordinates = coordinates.ToList().AsReadOnly();
         }
-
-        [JsonProperty(PropertyName = "type")]
-        public string Type => "MultiPolygon";
 
         [JsonProperty(PropertyName = "coordinates")]
         public ReadOnlyCollection<Polygon> Coordinates { get; }
@@ -89,20 +86,12 @@ namespace GeoJSON.Net.Geometry
             return new Polygon(array.Select(l => l.ToObject<LineString>(serializer)));
         }
 
+        /// <summary>
+        /// Read-only, like the app's PolygonConverter: nothing writes a geometry.
+        /// </summary>
         public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
         {
-            switch (value)
-            {
-                case Position position:
-                    serializer.Serialize(writer, new[] { position.Longitude, position.Latitude });
-                    break;
-                case LineString lineString:
-                    serializer.Serialize(writer, lineString.Coordinates);
-                    break;
-                case Polygon polygon:
-                    serializer.Serialize(writer, polygon.Coordinates);
-                    break;
-            }
+            throw new NotSupportedException();
         }
     }
 }

@@ -38,14 +38,14 @@ namespace Realms
     {
         public delegate void MigrationCallbackDelegate(Migration migration, ulong oldSchemaVersion);
 
-        public RealmConfiguration(string optionalPath = null)
+        public RealmConfiguration()
         {
             var folder = Environment.GetEnvironmentVariable("VALMERIO_DATA_DIR");
             if (string.IsNullOrEmpty(folder))
             {
                 folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ValmeRio");
             }
-            DatabasePath = Path.Combine(folder, optionalPath ?? "default.realm.json");
+            DatabasePath = Path.Combine(folder, "default.realm.json");
         }
 
         internal string DatabasePath { get; }
@@ -110,9 +110,8 @@ namespace Realms
             }
         }
 
-        public static Realm GetInstance(RealmConfiguration config = null)
+        public static Realm GetInstance(RealmConfiguration config)
         {
-            config = config ?? new RealmConfiguration();
             lock (sOpen)
             {
                 if (!sOpen.TryGetValue(config.DatabasePath, out var realm))

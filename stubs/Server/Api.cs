@@ -52,8 +52,6 @@ namespace ValmeRio.Server
 
         static JObject Msg(string message) => new JObject { ["message"] = message };
 
-        static Account Me(Call c) => c.User ?? throw new Fail("Please log in.", code: 401);
-
         static bool Same(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
 
         /// <summary>
@@ -82,14 +80,14 @@ namespace ValmeRio.Server
             }),
             ["user/detail"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 if ((int?)c.Body["userId"] != a.UserId)
                 {
                     throw new Fail("Not allowed.", code: 403);
                 }
                 return new UserModel
                 {
-                    UserId = a.UserId, UserEmail = a.Email, FacebookToken = a.FacebookToken, AccountType = a.AccountType,
+                    UserId = a.UserId, UserEmail = a.Email, FacebookToken = a.FacebookToken,
                     FirstName = a.FirstName, LastName = a.LastName, PhoneNum = a.Phone,
                     HomeCarParkId = a.HomeCarParkId, HomeCarParkName = ById(s, a.HomeCarParkId)?.Name
                 };
@@ -97,7 +95,7 @@ namespace ValmeRio.Server
             ["user/status"] = (true, UserStatus),
             ["user/update"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 if (string.IsNullOrWhiteSpace(c.Str("firstName")) || string.IsNullOrWhiteSpace(c.Str("lastName")))
                 {
                     throw new Fail("Please enter your first and last name.");
@@ -114,13 +112,13 @@ namespace ValmeRio.Server
             }),
             ["user/changecarpark"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 SetHome(s, a, (int?)c.Body["carParkId"] ?? 0);
                 return Msg(a.AccessStatus == "Approved" ? "Your access has been approved." : "Your request has been sent. Please wait for a response.");
             }),
             ["user/password"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 if (a.Password != c.Str("currentPassword"))
                 {
                     throw new Fail("Your current password is incorrect.");
@@ -131,13 +129,13 @@ namespace ValmeRio.Server
             ["user/forgotpassword"] = (false, (s, c) =>
             {
                 var a = s.Accounts.FirstOrDefault(x => Same(x.Email, c.Str("email"))) ?? throw new Fail("No account uses this email address.");
-                a.Password = s.NewToken().Substring(0, 8);
-                s.Outbox.Add(new Mail { To = a.Email, Subject = "Your temporary password", Body = $"Your temporary password is {a.Password}" });
+                a.Password = NewToken().Substring(0, 8);
+                s.Outbox.Add(new Mail { To = a.Email, Body = $"Your temporary password is {a.Password}" });
                 return Msg($"A temporary password has been sent to {a.Email}.");
             }),
             ["user/resend"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 if (a.EmailConfirmed)
                 {
                     throw new Fail("Your email address is already verified.");
@@ -145,28 +143,28 @@ namespace ValmeRio.Server
                 SendConfirm(s, c, a);
                 return Msg($"A verification link has been sent to {a.Email}.");
             }),
-            ["user/transactions"] = (true, (s, c) => new TransactionResponse { Transactions = Me(c).Transactions.OrderByDescending(t => t.TransactionTime).ToList() }),
+            ["user/transactions"] = (true, (s, c) => new TransactionResponse { Transactions = c.User.Transactions.OrderByDescending(t => t.TransactionTime).ToList() }),
             ["user/card"] = (true, (s, c) =>
             {
-                var card = Me(c).Card;
+                var card = c.User.Card;
                 return card == null ? new VallaraGetCardResponse()
                     : new VallaraGetCardResponse { CardNum = Mask(card), ExpMonth = card.ExpiryMonth, ExpYear = card.ExpiryYear, HasCard = true };
             }),
             ["user/cardtoken"] = (true, (s, c) =>
             {
-                var token = "ct_" + s.NewToken();
+                var token = "ct_" + NewToken();
                 s.CardTokens.Add(token);
                 return new VallaraGenCardTokenResponse { CardToken = token, IsLiveEnv = false };
             }),
             ["user/addcard"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 a.Card = s.CardAccounts.FirstOrDefault(x => x.PromisePayId == c.Str("promiseToken") && x.OwnerId == a.UserId) ?? throw new Fail("Unknown card account.");
                 return Msg("Your card has been added.");
             }),
             ["user/deletecard"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 if (a.Card == null)
                 {
                     throw new Fail("There is no card on file.");
@@ -180,7 +178,7 @@ namespace ValmeRio.Server
             }),
             ["user/parkingquery"] = (true, (s, c) =>
             {
-                var t = Me(c).Transactions.LastOrDefault(x => x.Action == "Exit") ?? throw new Fail("No parking session found.");
+                var t = c.User.Transactions.LastOrDefault(x => x.Action == "Exit") ?? throw new Fail("No parking session found.");
                 return new ParkingQueryModel
                 {
                     UserPaymentID = t.Id, CarParkName = t.CarParkName, CarParkAddress = ById(s, t.CarParkId)?.Address,
@@ -190,11 +188,11 @@ namespace ValmeRio.Server
                 };
             }),
 
-            ["vehicle/list"] = (true, (s, c) => new VehicleListReponse { Vehicles = Me(c).Vehicles.Select(v => Fill(s, v)).ToList() }),
+            ["vehicle/list"] = (true, (s, c) => new VehicleListReponse { Vehicles = c.User.Vehicles.Select(v => Fill(s, v)).ToList() }),
             ["vehicle/types"] = (false, (s, c) => new VehicleTypeResponse { Types = s.VehicleTypes }),
             ["vehicle/add"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 var v = CheckVehicle(s, a, c.Body.ToObject<VehicleModel>());
                 v.VehicleId = s.NextId++;
                 a.Vehicles.Add(Fill(s, v));
@@ -206,7 +204,7 @@ namespace ValmeRio.Server
             }),
             ["vehicle/update"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 var v = CheckVehicle(s, a, c.Body.ToObject<VehicleModel>());
                 Fill(s, OwnVehicle(a, v.VehicleId).Clone(v));
                 if (v.IsActive)
@@ -217,22 +215,16 @@ namespace ValmeRio.Server
             }),
             ["vehicle/delete"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 var v = OwnVehicle(a, (int?)c.Body["id"] ?? 0);
-                if (s.PaySessions.Any(p => p.Stop == null && p.UserId == a.UserId && p.VehicleId == v.VehicleId))
+                if (Paying(s, a, v))
                 {
                     throw new Fail("This vehicle has an active pay session.");
                 }
                 a.Vehicles.Remove(v);
                 return Msg("Your vehicle has been deleted.");
             }),
-            ["vehicle/detail"] = (true, (s, c) => new JObject { ["vehicle"] = JObject.FromObject(Fill(s, OwnVehicle(Me(c), (int?)c.Body["vehicleId"] ?? 0)), Json) }),
-            ["vehicle/activate"] = (true, (s, c) =>
-            {
-                var a = Me(c);
-                Activate(a, OwnVehicle(a, (int?)c.Body["id"] ?? 0));
-                return Msg("Your vehicle is now active.");
-            }),
+            ["vehicle/detail"] = (true, (s, c) => new JObject { ["vehicle"] = JObject.FromObject(Fill(s, OwnVehicle(c.User, (int?)c.Body["vehicleId"] ?? 0)), Json) }),
 
             ["data/countries"] = (false, (s, c) => new CountryResponse { Countries = s.Countries.Select(x => new CountryModel { CountryId = x.CountryId, Code = x.Code }).ToList() }),
             ["data/states"] = (false, (s, c) =>
@@ -293,7 +285,7 @@ namespace ValmeRio.Server
 
             ["pay/init"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 List<Zone> zones;
                 if (c.Body["ZoneId"] != null)
                 {
@@ -317,24 +309,16 @@ namespace ValmeRio.Server
                     Zones = zones.Select(ZoneOf).ToList()
                 };
             }),
-            ["pay/search"] = (false, (s, c) =>
-            {
-                string q = c.Str("zoneName") ?? "";
-                return new PaySearchResponse
-                {
-                    Zones = s.Zones.Where(z => z.ZoneName.Contains(q, StringComparison.OrdinalIgnoreCase) || z.Description.Contains(q, StringComparison.OrdinalIgnoreCase)).Select(ZoneOf).ToList()
-                };
-            }),
             ["pay/start"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 var zone = s.Zone((long?)c.Body["zoneId"]) ?? throw new Fail("Pay zone not found.");
                 var v = OwnVehicle(a, (int?)c.Body["vehicleId"] ?? 0);
                 if (a.Card == null || a.Card.Id != (long?)c.Body["ccId"])
                 {
                     throw new Fail("Please choose your payment card.");
                 }
-                if (s.PaySessions.Any(p => p.Stop == null && p.UserId == a.UserId && p.VehicleId == v.VehicleId))
+                if (Paying(s, a, v))
                 {
                     throw new Fail("This vehicle already has an active pay session.");
                 }
@@ -344,11 +328,11 @@ namespace ValmeRio.Server
             }),
             ["pay/status"] = (true, (s, c) => new PayStatusResponse
             {
-                ActiveSessions = s.PaySessions.Where(p => p.Stop == null && p.UserId == Me(c).UserId).Select(p => PayStatus(s, p)).ToList()
+                ActiveSessions = s.PaySessions.Where(p => p.Stop == null && p.UserId == c.User.UserId).Select(p => PayStatus(s, p)).ToList()
             }),
             ["pay/stop"] = (true, (s, c) =>
             {
-                var a = Me(c);
+                var a = c.User;
                 var p = s.PaySessions.FirstOrDefault(x => x.UserPayId == (int?)c.Body["payId"] && x.UserId == a.UserId) ?? throw new Fail("Pay session not found.");
                 if (p.Stop != null)
                 {
@@ -410,7 +394,7 @@ namespace ValmeRio.Server
 
         static string SignIn(Account a)
         {
-            var token = Guid.NewGuid().ToString("N");
+            var token = NewToken();
             a.Tokens.Add(token);
             return token;
         }
@@ -443,11 +427,10 @@ namespace ValmeRio.Server
 
         static void SendConfirm(State s, Call c, Account a)
         {
-            a.ConfirmToken = s.NewToken();
+            a.ConfirmToken = NewToken();
             s.Outbox.Add(new Mail
             {
                 To = a.Email,
-                Subject = "Verify your email address",
                 Body = $"Open this link to verify your email address: {c.BaseUrl}/{GlobalConfig.APIVersion}/user/confirm?token={a.ConfirmToken}"
             });
         }
@@ -508,28 +491,22 @@ namespace ValmeRio.Server
 
         static object UserStatus(State s, Call c)
         {
-            var a = Me(c);
+            var a = c.User;
             var cp = ById(s, a.InCarParkId);
             var home = ById(s, a.HomeCarParkId);
-            var now = DateTime.Now;
             return new UserStatusResponse
             {
-                AccountType = a.AccountType,
                 EmailConfirmed = a.EmailConfirmed,
                 AccessType = a.AccessStatus,
                 InCarpark = cp != null,
                 IsNested = a.Nested,
                 EntryTime = a.EntryTime,
-                EntryTimeUTC = a.EntryTime?.ToUniversalTime(),
-                ServerTimeUTC = now.ToUniversalTime(),
-                SecondsInCarPark = cp == null ? null : (int)(now - a.EntryTime.Value).TotalSeconds,
                 HomeCarParkId = a.HomeCarParkId,
-                HomeCarParkName = home?.Name,
                 HasCard = a.Card != null,
                 CasualAccess = a.CasualAccess,
                 CarParkId = cp?.StationId,
                 CarParkName = cp?.Name,
-                Amount = cp == null ? null : GateCost(a, cp, now),
+                Amount = cp == null ? null : GateCost(a, cp, DateTime.Now),
                 Lanes = home != null && IsMonthly(a, home) ? home.Lanes.ToList() : new List<LaneModel>()
             };
         }
@@ -553,7 +530,7 @@ namespace ValmeRio.Server
 
         static object Enter(State s, Call c)
         {
-            var a = Me(c);
+            var a = c.User;
             var (st, lane) = Lane(s, c);
             if (!CanAccess(a, st))
             {
@@ -590,7 +567,7 @@ namespace ValmeRio.Server
 
         static object Exit(State s, Call c)
         {
-            var a = Me(c);
+            var a = c.User;
             var (st, lane) = Lane(s, c);
             if (a.InCarParkId != st.StationId)
             {
@@ -620,7 +597,7 @@ namespace ValmeRio.Server
 
         static object CreateCardAccount(State s, Call c)
         {
-            var a = Me(c);
+            var a = c.User;
             if (!s.CardTokens.Remove(c.Str("cardToken") ?? ""))
             {
                 throw new Fail("The card token is invalid or already used.");
@@ -648,8 +625,8 @@ namespace ValmeRio.Server
             }
             var account = new CardAccount
             {
-                Id = s.NextId++, OwnerId = a.UserId, PromisePayId = "CA" + s.NewToken().Substring(0, 12), Number = number,
-                ExpiryMonth = month.ToString("00"), ExpiryYear = year.ToString(), FullName = card.FullName
+                Id = s.NextId++, OwnerId = a.UserId, PromisePayId = "CA" + NewToken().Substring(0, 12), Number = number,
+                ExpiryMonth = month.ToString("00"), ExpiryYear = year.ToString()
             };
             s.CardAccounts.Add(account);
             return new CardAccounts { PromisePayId = account.PromisePayId };
@@ -658,6 +635,8 @@ namespace ValmeRio.Server
         static string Mask(CardAccount card) => "XXXX-XXXX-XXXX-" + card.Number.Substring(card.Number.Length - 4);
 
         static VehicleModel OwnVehicle(Account a, int id) => a.Vehicles.FirstOrDefault(v => v.VehicleId == id) ?? throw new Fail("Vehicle not found.");
+
+        static bool Paying(State s, Account a, VehicleModel v) => s.PaySessions.Any(p => p.Stop == null && p.UserId == a.UserId && p.VehicleId == v.VehicleId);
 
         static VehicleModel Fill(State s, VehicleModel v)
         {
@@ -698,18 +677,15 @@ namespace ValmeRio.Server
         static bool Inside(double lat, double lng, LatLngModel ne, LatLngModel sw) => lat <= ne.Latitude && lat >= sw.Latitude && lng <= ne.Longitude && lng >= sw.Longitude;
 
         /// <summary>
-        /// Stations and street segments in the bounds (or within 2 km of the location) that pass the
-        /// filter, priced for the time range and ordered by walking minutes.
+        /// Stations and street segments within 2 km of the location that pass the filter, priced for
+        /// the time range and ordered by walking minutes.
         /// </summary>
         static object Search(State s, Call c)
         {
             var loc = c.Body["location"]?.ToObject<LatLngModel>();
-            var bounds = c.Body["bounds"]?.ToObject<BoundsModel>();
             var f = c.Body["filter"]?.ToObject<FilterModel>() ?? new FilterModel { EnableOffStreeParking = true, EnableOnStreetParking = true };
             DateTime? timeIn = (DateTime?)c.Body["arrivalDateTime"], timeOut = (DateTime?)c.Body["departureDateTime"];
-            bool Near(double lat, double lng) => bounds?.NorthEast != null && bounds.SouthWest != null
-                ? Inside(lat, lng, bounds.NorthEast, bounds.SouthWest)
-                : loc != null && Distance(lat, lng, loc.Latitude, loc.Longitude) <= 2000;
+            bool Near(double lat, double lng) => loc != null && Distance(lat, lng, loc.Latitude, loc.Longitude) <= 2000;
             var stations = s.Stations.Where(x => f.EnableOffStreeParking && Near(x.Latitude, x.Longitude)
                 && (f.MaxClearance is not > 0 || (f.MaxClearance >= 999 ? x.Clearance == null : x.Clearance >= f.MaxClearance))
                 && (!f.UbipayAvailable || x.ZoneId != null) && (!f.ChargingAvailable || x.Charging)
@@ -751,22 +727,11 @@ namespace ValmeRio.Server
         static JObject SegmentJson(State s, Segment seg, DateTime? timeIn, DateTime? timeOut)
         {
             var zone = s.Zone(seg.ZoneId);
-            int occupied = Math.Min(seg.Bays, s.PaySessions.Count(p => p.Stop == null && p.ZoneId == seg.ZoneId));
             var jo = JObject.FromObject(new VallaraSegmentModel
             {
                 Id = seg.Id,
                 Desc = seg.Description,
-                Latitude = seg.Polyline.Average(p => p[0]),
-                Longitude = seg.Polyline.Average(p => p[1]),
-                ColorCode = seg.Colour,
-                Status = occupied < seg.Bays ? "Available" : "Full",
-                NumberOfBays = seg.Bays,
-                Vacant = seg.Bays - occupied,
-                Occupied = occupied,
                 Cost = zone != null && timeOut > timeIn ? (decimal)ZoneCost(zone, (timeOut.Value - timeIn.Value).TotalMinutes) : null,
-                Rate = zone == null ? null : Money(ZoneCost(zone, 60)) + "/hr",
-                PaymentTypes = zone == null ? new List<string> { "Meter" } : new List<string> { "App", "Meter" },
-                Restrictions = seg.Restrictions,
                 ZoneId = seg.ZoneId,
                 ZoneName = zone?.ZoneName
             }, Json);
@@ -786,29 +751,19 @@ namespace ValmeRio.Server
 
         static PayStatueModel PayStatus(State s, PaySession p)
         {
-            var now = DateTime.Now;
-            var end = p.Stop ?? now;
             var zone = s.Zone(p.ZoneId);
             var v = s.Accounts.First(a => a.UserId == p.UserId).Vehicles.First(x => x.VehicleId == p.VehicleId);
-            double amount = p.Amount ?? ZoneCost(zone, (end - p.Start).TotalMinutes);
+            double amount = p.Amount ?? ZoneCost(zone, ((p.Stop ?? DateTime.Now) - p.Start).TotalMinutes);
             var model = ZoneOf(zone);
             return new PayStatueModel
             {
                 UserPayId = p.UserPayId,
                 StartTime = p.Start.ToString(TimeFormat),
-                StartTimeUTC = p.Start.ToUniversalTime().ToString(TimeFormat),
                 StopTime = p.Stop?.ToString(TimeFormat),
-                StopTimeUTC = p.Stop?.ToUniversalTime().ToString(TimeFormat),
-                ServerTime = now.ToString(TimeFormat),
-                SecondsActive = ((int)(end - p.Start).TotalSeconds).ToString(),
                 Amount = amount,
                 AmountString = Money(amount),
-                VehicleID = v.VehicleId.ToString(),
                 VehicleLicensePlate = v.LicensePlate,
                 VehicleDescription = v.Desc ?? "",
-                VehicleStateID = v.StateId.ToString(),
-                VehicleStateName = s.States.FirstOrDefault(x => x.StateId == v.StateId)?.Name,
-                ZoneId = (int)zone.ZoneId,
                 ZoneName = zone.ZoneName,
                 ZoneDescription = zone.Description,
                 RatePerHour = model.RatePerHour,

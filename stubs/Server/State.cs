@@ -13,7 +13,7 @@ namespace ValmeRio.Server
     {
         public int UserId;
         public string Email, Password, FacebookToken, FirstName, LastName, Phone, ConfirmToken;
-        public string AccountType = "Standard", AccessStatus = "None";
+        public string AccessStatus = "None";
         public bool EmailConfirmed, CasualAccess = true;
         public int? HomeCarParkId;
         public List<string> Tokens = new List<string>();
@@ -30,7 +30,7 @@ namespace ValmeRio.Server
     {
         public long Id;
         public int OwnerId;
-        public string PromisePayId, Number, ExpiryMonth, ExpiryYear, FullName;
+        public string PromisePayId, Number, ExpiryMonth, ExpiryYear;
     }
 
     /// <summary>
@@ -83,11 +83,10 @@ namespace ValmeRio.Server
 
     public class Segment
     {
-        public int Id, Bays;
-        public string Description, Colour;
+        public int Id;
+        public string Description;
         public long? ZoneId;
         public List<double[]> Polyline = new List<double[]>();
-        public List<RestrictionModel> Restrictions = new List<RestrictionModel>();
     }
 
     public class PaySession
@@ -118,15 +117,9 @@ namespace ValmeRio.Server
         public double Latitude, Longitude;
     }
 
-    public class Asset
-    {
-        public int Id;
-        public string ContentType, Content;
-    }
-
     public class Mail
     {
-        public string To, Subject, Body;
+        public string To, Body;
     }
 
     public class State
@@ -139,7 +132,6 @@ namespace ValmeRio.Server
         public List<Zone> Zones = new List<Zone>();
         public List<Segment> Segments = new List<Segment>();
         public List<IpLocation> IpLocations = new List<IpLocation>();
-        public List<Asset> Assets = new List<Asset>();
         public List<CardAccount> CardAccounts = new List<CardAccount>();
         public List<PaySession> PaySessions = new List<PaySession>();
         public List<string> CardTokens = new List<string>();
@@ -238,6 +230,6 @@ namespace ValmeRio.Server
 
         public Zone Zone(long? zoneId) => Zones.FirstOrDefault(z => z.ZoneId == zoneId);
 
-        public string NewToken() => Guid.NewGuid().ToString("N");
+        public static string NewToken() => Guid.NewGuid().ToString("N");
     }
 }

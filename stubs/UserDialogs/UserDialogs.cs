@@ -1,28 +1,22 @@
 // Replacement for Acr.UserDialogs: the dialogs go on the Android stand-in's screen (Host.ShowDialog)
 // and the host answers them (Host.Answer: OK or Cancel; Host.Back cancels).
 using System;
-using System.Threading;
 using System.Threading.Tasks;
 using Android.Host;
 
 namespace Acr.UserDialogs
 {
-    public enum MaskType
-    {
-        Black
-    }
-
     public interface IDialogHandle : IDisposable
     {
     }
 
     public interface IUserDialogs
     {
-        IDisposable Alert(string message, string title = null, string okText = null);
-        Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null);
-        Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null);
-        IDialogHandle Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null);
-        void ShowLoading(string title = null, MaskType? maskType = null);
+        IDisposable Alert(string message, string title = null);
+        Task AlertAsync(string message);
+        Task<bool> ConfirmAsync(string message, string title = null);
+        IDialogHandle Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true);
+        void ShowLoading(string title = null);
         void HideLoading();
     }
 
@@ -35,28 +29,16 @@ namespace Acr.UserDialogs
     {
         IDialogHandle mLoading;
 
-        public IDisposable Alert(string message, string title = null, string okText = null)
+        public IDisposable Alert(string message, string title = null)
         {
-            return Show(new HostDialog { Title = title, Message = message, OkText = okText ?? "OK" });
+            return Show(new HostDialog { Title = title, Message = message, OkText = "OK" });
         }
 
-        public Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null)
-        {
-            var done = new TaskCompletionSource<bool>();
-            var dialog = new HostDialog { Title = title, Message = message, OkText = okText ?? "OK", Answered = ok => done.TrySetResult(ok) };
-            Show(dialog, cancelToken, () => done.TrySetCanceled());
-            return done.Task;
-        }
+        public Task AlertAsync(string message) => ShowAsync(new HostDialog { Message = message, OkText = "OK" });
 
-        public Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null)
-        {
-            var done = new TaskCompletionSource<bool>();
-            var dialog = new HostDialog { Title = title, Message = message, OkText = okText ?? "OK", CancelText = cancelText ?? "Cancel", Answered = ok => done.TrySetResult(ok) };
-            Show(dialog, cancelToken, () => done.TrySetCanceled());
-            return done.Task;
-        }
+        public Task<bool> ConfirmAsync(string message, string title = null) => ShowAsync(new HostDialog { Title = title, Message = message, OkText = "OK", CancelText = "Cancel" });
 
-        public IDialogHandle Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true, MaskType? maskType = null)
+        public IDialogHandle Loading(string title = null, Action onCancel = null, string cancelText = null, bool show = true)
         {
             var dialog = new DialogHandle(new HostDialog { Title = title, IsLoading = true });
             if (show)
@@ -64,7 +46,7 @@ namespace Acr.UserDialogs
             return dialog;
         }
 
-        public void ShowLoading(string title = null, MaskType? maskType = null)
+        public void ShowLoading(string title = null)
         {
             mLoading?.Dispose();
             mLoading = Loading(title);
@@ -76,15 +58,19 @@ namespace Acr.UserDialogs
             mLoading = null;
         }
 
-        static DialogHandle Show(HostDialog dialog, CancellationToken? cancelToken = null, Action cancelled = null)
+        static DialogHandle Show(HostDialog dialog)
         {
             Host.ShowDialog(dialog);
-            cancelToken?.Register(() =>
-            {
-                Host.CloseDialog(dialog);
-                cancelled();
-            });
             return new DialogHandle(dialog);
+        }
+
+        // Shows the dialog; the task ends with its answer.
+        static Task<bool> ShowAsync(HostDialog dialog)
+        {
+            var done = new TaskCompletionSource<bool>();
+            dialog.Answered = ok => done.TrySetResult(ok);
+            Show(dialog);
+            return done.Task;
         }
 
         // A shown dialog; disposing it closes it.

@@ -36,7 +36,7 @@ namespace ValmeRio.Tests
         }
 
         /// <summary>The test card on file for that account (from NewAccount's setUp, under its lock).</summary>
-        public static CardAccount NewCard(Account a) => new CardAccount { Id = BackendServer.State.NextId++, OwnerId = a.UserId, Number = "4111111111111111", ExpiryMonth = "12", ExpiryYear = "2031", FullName = "Kim Lee" };
+        public static CardAccount NewCard(Account a) => new CardAccount { Id = BackendServer.State.NextId++, OwnerId = a.UserId, Number = "4111111111111111", ExpiryMonth = "12", ExpiryYear = "2031" };
 
         /// <summary>Opens the login screen from the home screen's menu and signs in.</summary>
         public static void SignIn(string email, string password)

@@ -18,26 +18,26 @@ namespace ValmeRio.ViewModels
         private bool mUpdatingStatus;
 
         public ZoneModel CurrentSelZone { get; private set; }
-        public List<VehicleModel> Vehicles { get; private set; } = new List<VehicleModel>();
-        public List<UserCardAccountModel> CreditCards { get; private set; } = new List<UserCardAccountModel>();
+        public List<VehicleModel> Vehicles { get; } = new List<VehicleModel>();
+        public List<UserCardAccountModel> CreditCards { get; } = new List<UserCardAccountModel>();
         public VehicleModel SelVehicle { get; set; }
         public UserCardAccountModel SelCreditCard { get; set; }
 
         /// <summary>
-        /// The running session, or after a stop the ended one.
+        /// The running session, or after a stop the ended one; each change is announced as Amount.
         /// </summary>
-        public PayStatueModel PayStatus { get; private set; }
-
-        private double mAmount;
-        public double Amount
+        public PayStatueModel PayStatus
         {
-            get => mAmount;
+            get => mPayStatus;
             private set
             {
-                mAmount = value;
+                mPayStatus = value;
                 OnPropertyChanged(nameof(Amount));
             }
         }
+        private PayStatueModel mPayStatus;
+
+        public double Amount => PayStatus?.Amount ?? 0;
 
         public ParkingZoneViewModel(ZoneModel zone)
         {
@@ -91,7 +91,6 @@ namespace ValmeRio.ViewModels
             {
                 VallaraApp.Instance.PreferenceStorage?.SetDateValueForKey(DateTime.Now, GlobalConfig.KEY_USER_PAY_START_TIME);
                 PayStatus = response.Status;
-                Amount = PayStatus.Amount ?? 0;
                 KeepUpdatingStatus();
             }
 
@@ -111,7 +110,6 @@ namespace ValmeRio.ViewModels
                 if (session != null)
                 {
                     PayStatus = session;
-                    Amount = session.Amount ?? 0;
                 }
                 else
                 {
@@ -132,7 +130,6 @@ namespace ValmeRio.ViewModels
             {
                 mUpdatingStatus = false;
                 PayStatus = response.Status;
-                Amount = PayStatus.Amount ?? 0;
             }
 
             return new CmdResult { Result = response.Result, Message = response.ErrMsg };

@@ -30,8 +30,7 @@ namespace ValmeRio.Droid.Activities
             mWelcomeMode = Intent.GetBooleanExtra("WelcomeMode", true);
             Title = mWelcomeMode ? "Welcome" : "What's New";
 
-            mPageView = LayoutInflater.Inflate(Resource.Layout.GuidePageView, null);
-            FindViewById<LinearLayout>(Resource.Id.rootContainer).AddView(mPageView, new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent));
+            mPageView = LayoutInflater.Inflate(Resource.Layout.GuidePageView, FindViewById<LinearLayout>(Resource.Id.rootContainer));
 
             mNextButton = FindViewById<Button>(Resource.Id.btnNext);
             mNextButton.Click += (sender, e) =>

@@ -13,7 +13,6 @@ using Org.Json;
 using ValmeRio.Droid.Calendar;
 using ValmeRio.Droid.Fragments;
 using ValmeRio.Droid.Fragments.Access;
-using ValmeRio.Droid.Utilities;
 using ValmeRio.Helpers;
 using ValmeRio.Models;
 using ValmeRio.Services.ApiCommon;
@@ -227,7 +226,6 @@ namespace ValmeRio.Droid.Activities
             }
 
             (Application as ElbeZaDroidApp).SharedData["CurSelectedPricedStation"] = station;
-            (Application as ElbeZaDroidApp).SharedData["CurMapMarker"] = MapRenderer.GetStationImage(station, this, 1);
             StartActivity(new Intent(this, typeof(VallaraOffStreetParkDetailActivity)));
         }
 
@@ -329,14 +327,6 @@ namespace ValmeRio.Droid.Activities
             StartActivity(intent);
         }
 
-        private class StationCellViewHolder : Java.Lang.Object
-        {
-            public TextView Name { get; set; }
-            public TextView Address { get; set; }
-            public TextView Price { get; set; }
-            public TextView Distance { get; set; }
-        }
-
         /// <summary>
         /// Rows of the owner's last search. The distance is from the search location, in the unit
         /// chosen in the app settings.
@@ -367,29 +357,18 @@ namespace ValmeRio.Droid.Activities
 
             public override View GetView(int position, View convertView, ViewGroup parent)
             {
-                if (convertView == null)
-                {
-                    convertView = LayoutInflater.From(mOwner).Inflate(Resource.Layout.StationListCell, parent, false);
-                    convertView.Tag = new StationCellViewHolder()
-                    {
-                        Name = convertView.FindViewById<TextView>(Resource.Id.tvName),
-                        Address = convertView.FindViewById<TextView>(Resource.Id.tvAddress),
-                        Price = convertView.FindViewById<TextView>(Resource.Id.tvPrice),
-                        Distance = convertView.FindViewById<TextView>(Resource.Id.tvDistance)
-                    };
-                }
+                convertView = convertView ?? LayoutInflater.From(mOwner).Inflate(Resource.Layout.StationListCell, parent, false);
 
                 var station = mOwner.mStations[position];
-                var holder = convertView.Tag as StationCellViewHolder;
-                holder.Name.Text = station.Name;
-                holder.Address.Text = station.Address;
-                holder.Price.Text = station.Cost.HasValue ? station.Cost.Value.ToString("C2") : "No price available";
+                convertView.FindViewById<TextView>(Resource.Id.tvName).Text = station.Name;
+                convertView.FindViewById<TextView>(Resource.Id.tvAddress).Text = station.Address;
+                convertView.FindViewById<TextView>(Resource.Id.tvPrice).Text = station.Cost.HasValue ? station.Cost.Value.ToString("C2") : "No price available";
 
                 var km = mOwner.GetString(Resource.String.unit_km);
                 var unit = mOwner.GetSharedPreferences("ElbeZa", FileCreationMode.Private).GetString("DistanceUnits", km);
                 var from = new Location("search") { Latitude = mOwner.BindingContext.TargetLocation.Latitude, Longitude = mOwner.BindingContext.TargetLocation.Longitude };
                 var metres = from.DistanceTo(new Location("station") { Latitude = station.Latitude, Longitude = station.Longitude });
-                holder.Distance.Text = $"{metres / (unit == km ? 1000 : 1609.344):0.0} {unit}";
+                convertView.FindViewById<TextView>(Resource.Id.tvDistance).Text = $"{metres / (unit == km ? 1000 : 1609.344):0.0} {unit}";
 
                 return convertView;
             }

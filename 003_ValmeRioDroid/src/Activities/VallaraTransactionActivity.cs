@@ -34,9 +34,9 @@ namespace ValmeRio.Droid.Activities
             using (UserDialogs.Instance.Loading("Loading..."))
             {
                 var response = await new UserAPIService().GetTransactionAsync();
-                if (response == null || response.Result != Status.Success)
+                if (response.Result != Status.Success)
                 {
-                    UserDialogs.Instance.Alert(string.IsNullOrEmpty(response?.ErrMsg) ? "Loading transactions was unsuccessful, please try again." : response.ErrMsg);
+                    UserDialogs.Instance.Alert(string.IsNullOrEmpty(response.ErrMsg) ? "Loading transactions was unsuccessful, please try again." : response.ErrMsg);
                     return;
                 }
 

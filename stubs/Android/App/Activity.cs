@@ -40,10 +40,6 @@ namespace Android.App
             window = new HostWindow(this);
         }
 
-        public Activity(IntPtr handle, JniHandleOwnership transfer) : this()
-        {
-        }
-
         public Application Application => Host.Host.Application;
 
         public virtual Intent Intent { get; set; }

@@ -86,7 +86,6 @@ namespace Android.App
     public enum Result
     {
         Canceled = 0,
-        FirstUser = 1,
         Ok = -1,
     }
 }
@@ -95,21 +94,17 @@ namespace Android.Content.PM
 {
     public enum ScreenOrientation
     {
-        Unspecified = -1,
         Portrait = 1,
     }
 
     public enum Permission
     {
-        Denied = -1,
         Granted = 0,
     }
 
     [Flags]
     public enum PackageInfoFlags
     {
-        Activities = 1,
-        MetaData = 128,
     }
 
     public class PackageInfo : Java.Lang.Object
@@ -117,8 +112,6 @@ namespace Android.Content.PM
         public int VersionCode { get; set; }
 
         public string VersionName { get; set; }
-
-        public string PackageName { get; set; }
     }
 
     public abstract class PackageManager : Java.Lang.Object
@@ -135,7 +128,6 @@ namespace Android.Content.PM
 
             public override PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags) => new PackageInfo
             {
-                PackageName = packageName,
                 VersionCode = int.TryParse(Host.Host.Manifest.VersionCode, out var code) ? code : 0,
                 VersionName = Host.Host.Manifest.VersionName,
             };

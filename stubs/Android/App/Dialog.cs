@@ -66,7 +66,7 @@ namespace Android.App
         internal void Answer(bool ok)
         {
             var button = ok ? positive : negative;
-            button.Handler?.Invoke(this, new DialogClickEventArgs(ok ? -1 : -2));
+            button.Handler?.Invoke(this, new DialogClickEventArgs());
             Dismiss();
         }
 

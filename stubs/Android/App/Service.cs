@@ -13,10 +13,6 @@ namespace Android.App
         {
         }
 
-        protected Service(IntPtr handle, Runtime.JniHandleOwnership transfer)
-        {
-        }
-
         public abstract IBinder OnBind(Intent intent);
 
         public virtual void OnCreate()
@@ -38,25 +34,20 @@ namespace Android.App
     public enum StartCommandFlags
     {
         None = 0,
-        Redelivery = 1,
-        Retry = 2,
     }
 
     public enum StartCommandResult
     {
         NotSticky = 2,
         Sticky = 1,
-        RedeliverIntent = 3,
     }
 
     [Flags]
     public enum PendingIntentFlags
     {
-        OneShot = 1073741824,
         NoCreate = 536870912,
         CancelCurrent = 268435456,
         UpdateCurrent = 134217728,
-        Immutable = 67108864,
     }
 
     /// <summary>A recorded intent to start an activity, service or broadcast later (from a notification or an alarm).</summary>
@@ -122,14 +113,6 @@ namespace Android.App
 
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => Get(Kind.Broadcast, context, requestCode, intent, flags);
 
-        public void Cancel()
-        {
-            lock (live)
-            {
-                live.Remove(this);
-            }
-        }
-
         public void Send() => Send(context, Result.Ok, null);
 
         /// <summary>Sends with the fill-in intent's extras added (a geofence transition, say).</summary>
@@ -181,7 +164,6 @@ namespace Android.App
         RtcWakeup = 0,
         Rtc = 1,
         ElapsedRealtimeWakeup = 2,
-        ElapsedRealtime = 3,
     }
 
     /// <summary>Alarms fire by the stand-in host's clock (see Host.Wait).</summary>
@@ -197,7 +179,6 @@ namespace Android.App
         internal string ChannelId;
         internal string Title;
         internal string Text;
-        internal int SmallIcon;
         internal bool AutoCancel;
         internal PendingIntent ContentIntent;
     }
@@ -205,17 +186,13 @@ namespace Android.App
     public enum NotificationImportance
     {
         None = 0,
-        Min = 1,
-        Low = 2,
         Default = 3,
         High = 4,
     }
 
     public enum NotificationVisibility
     {
-        Private = 0,
         Public = 1,
-        Secret = -1,
     }
 
     public sealed class NotificationChannel : Java.Lang.Object
@@ -223,15 +200,9 @@ namespace Android.App
         public NotificationChannel(string id, string name, NotificationImportance importance)
         {
             Id = id;
-            Name = name;
-            Importance = importance;
         }
 
         public string Id { get; }
-
-        public string Name { get; }
-
-        public NotificationImportance Importance { get; set; }
 
         public int LightColor { get; set; }
 
@@ -270,14 +241,6 @@ namespace Android.App
         }
 
         public virtual void Notify(int id, Notification notification) => Post(id, notification);
-
-        public virtual void Cancel(int id)
-        {
-            lock (Posted)
-            {
-                Posted.RemoveAll(p => p.Id == id);
-            }
-        }
 
         public virtual void CancelAll()
         {

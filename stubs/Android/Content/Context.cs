@@ -6,7 +6,6 @@ using System.IO;
 using System.Text.Json;
 using Android.Content.PM;
 using Android.Content.Res;
-using Android.Host;
 using Android.Util;
 
 namespace Android.Content
@@ -58,38 +57,17 @@ namespace Android.Content
         public ContextWrapper()
         {
         }
-
-        public ContextWrapper(Context baseContext)
-        {
-            BaseContext = baseContext;
-        }
-
-        public ContextWrapper(IntPtr handle, Runtime.JniHandleOwnership transfer)
-        {
-        }
-
-        public Context BaseContext { get; }
     }
 
     public sealed class ComponentName : Java.Lang.Object
     {
         internal readonly Type Type;
 
-        public ComponentName(Context context, Type type) : this(context.PackageName, type)
-        {
-        }
-
         internal ComponentName(string packageName, Type type)
         {
             PackageName = packageName;
             Type = type;
             ClassName = type?.FullName;
-        }
-
-        public ComponentName(string packageName, string className)
-        {
-            PackageName = packageName;
-            ClassName = className;
         }
 
         public string PackageName { get; }

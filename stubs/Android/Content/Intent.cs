@@ -39,12 +39,6 @@ namespace Android.Content
             Action = action;
         }
 
-        public Intent(string action, Android.Net.Uri uri)
-        {
-            Action = action;
-            Data = uri;
-        }
-
         public Intent(Context packageContext, Type type)
         {
             Component = new ComponentName(packageContext.PackageName, type);
@@ -193,10 +187,6 @@ namespace Android.Content
     {
         internal readonly List<string> Actions = new List<string>();
 
-        public IntentFilter()
-        {
-        }
-
         public IntentFilter(string action)
         {
             Actions.Add(action);
@@ -218,8 +208,6 @@ namespace Android.Content
         public bool Enabled { get; set; }
 
         public bool Exported { get; set; }
-
-        public string Name { get; set; }
     }
 
     public class IntentSender : Java.Lang.Object
@@ -238,11 +226,5 @@ namespace Android.Content
 
     public class DialogClickEventArgs : EventArgs
     {
-        public DialogClickEventArgs(int which)
-        {
-            Which = which;
-        }
-
-        public int Which { get; }
     }
 }

@@ -35,14 +35,6 @@ namespace Android.Host
             }
         }
 
-        static long NextAlarmDue()
-        {
-            lock (alarms)
-            {
-                return alarms.Count == 0 ? long.MaxValue : alarms.Min(a => a.Due);
-            }
-        }
-
         /// <summary>Fires the earliest alarm due by <paramref name="until"/>, moving the clock to it; repeating alarms are set again.</summary>
         static bool RunNextAlarm(long until)
         {

@@ -317,7 +317,7 @@ namespace Android.Host
                     f.Dismiss();
                     return;
             }
-            CurrentActivity?.OnKeyDown(Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back));
+            CurrentActivity?.OnKeyDown(Keycode.Back, new KeyEvent());
         });
 
         /// <summary>An item of the current activity's options menu (toolbar), or "home" for the up button.</summary>

@@ -100,16 +100,21 @@ namespace Android.Host
                 }
                 catch (Exception e)
                 {
-                    lock (Errors)
-                    {
-                        Errors.Add(e);
-                    }
+                    AddError(e);
                 }
                 finally
                 {
                     Interlocked.Decrement(ref background);
                 }
             });
+        }
+
+        void AddError(Exception e)
+        {
+            lock (Errors)
+            {
+                Errors.Add(e);
+            }
         }
 
         public void Stop()
@@ -165,10 +170,7 @@ namespace Android.Host
                 }
                 catch (Exception e)
                 {
-                    lock (Errors)
-                    {
-                        Errors.Add(e);
-                    }
+                    AddError(e);
                 }
                 finally
                 {

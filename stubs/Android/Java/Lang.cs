@@ -1,6 +1,5 @@
 // Stand-in for the Java.Lang binding of Xamarin.Android: plain .NET objects, no JVM behind them.
 using System;
-using Android.Runtime;
 
 namespace Java.Lang
 {
@@ -16,10 +15,6 @@ namespace Java.Lang
     public class Object : IJavaObject
     {
         public Object()
-        {
-        }
-
-        public Object(IntPtr handle, JniHandleOwnership transfer)
         {
         }
 
@@ -43,8 +38,6 @@ namespace Java.Lang
         public static implicit operator Object(string value) => value == null ? null : new String(value);
 
         public static explicit operator int(Object value) => ((Integer)value).IntValue();
-
-        public static explicit operator string(Object value) => value?.ToString();
     }
 
     public sealed class String : Object, ICharSequence
@@ -105,8 +98,6 @@ namespace Java.Lang
         }
 
         public static Class FromType(System.Type type) => new Class(type);
-
-        public string Name => Type.FullName;
 
         public Reflect.Method GetDeclaredMethod(string name, params Class[] parameterTypes) => new Reflect.Method();
     }

@@ -130,11 +130,7 @@ namespace Android.Animation
                 return this;
             }
 
-            public Builder Before(Animator anim)
-            {
-                mSet.mChildren.Add(anim);
-                return this;
-            }
+            public Builder Before(Animator anim) => With(anim);
         }
 
         readonly List<Animator> mChildren = new List<Animator>();

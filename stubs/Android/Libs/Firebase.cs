@@ -1,6 +1,5 @@
 // Stand-in for Firebase Cloud Messaging (Firebase.Messaging): a push message reaches the app's
 // service as a start intent (sent by Android.Host.Device.Push), which it hands to OnMessageReceived.
-using System.Collections.Generic;
 using Android.App;
 using Android.Content;
 
@@ -8,15 +7,12 @@ namespace Firebase.Messaging
 {
     public sealed class RemoteMessage : Java.Lang.Object
     {
-        internal RemoteMessage(string from, IDictionary<string, string> data)
+        internal RemoteMessage(string from)
         {
             From = from;
-            Data = data;
         }
 
         public string From { get; }
-
-        public IDictionary<string, string> Data { get; }
     }
 
     public class FirebaseMessagingService : Service
@@ -34,14 +30,7 @@ namespace Firebase.Messaging
         {
             if (intent?.Action == ActionMessagingEvent)
             {
-                var data = new Dictionary<string, string>();
-                var extras = intent.Extras;
-                foreach (var key in extras.KeySet())
-                {
-                    if (key != ExtraFrom)
-                        data[key] = extras.GetString(key);
-                }
-                OnMessageReceived(new RemoteMessage(intent.GetStringExtra(ExtraFrom), data));
+                OnMessageReceived(new RemoteMessage(intent.GetStringExtra(ExtraFrom)));
             }
             return StartCommandResult.NotSticky;
         }

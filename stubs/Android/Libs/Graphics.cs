@@ -55,14 +55,12 @@ namespace Android.Graphics
 
     public sealed class RectF : Java.Lang.Object
     {
-        public float Left, Top, Right, Bottom;
+        public float Left, Right;
 
         public void Set(float left, float top, float right, float bottom)
         {
             Left = left;
-            Top = top;
             Right = right;
-            Bottom = bottom;
         }
 
         public float CenterX() => (Left + Right) / 2f;

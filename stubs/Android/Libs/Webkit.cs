@@ -41,10 +41,6 @@ namespace Android.Webkit
         readonly List<(string url, string html)> mHistory = new List<(string, string)>();
         WebViewClient mClient;
 
-        public WebView(Context context) : base(context)
-        {
-        }
-
         public WebView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

@@ -1,5 +1,4 @@
 // Stand-in for Android.OS: bundles, the UI looper and handlers (run by the stand-in host), build info of a fixed plain device.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -23,8 +22,6 @@ namespace Android.OS
 
         internal void PutObject(string key, object value) => map[key] = value;
 
-        public ICollection<string> KeySet() => map.Keys;
-
         public void PutAll(Bundle b)
         {
             foreach (var kv in b.map)
@@ -35,11 +32,7 @@ namespace Android.OS
 
         public void PutString(string key, string value) => map[key] = value;
 
-        public void PutInt(string key, int value) => map[key] = value;
-
         public void PutLong(string key, long value) => map[key] = value;
-
-        public void PutBoolean(string key, bool value) => map[key] = value;
 
         public void PutDouble(string key, double value) => map[key] = value;
 
@@ -47,11 +40,7 @@ namespace Android.OS
 
         public string GetString(string key) => GetObject(key) as string;
 
-        public int GetInt(string key, int defaultValue = 0) => GetObject(key) is int v ? v : defaultValue;
-
         public long GetLong(string key, long defaultValue = 0) => GetObject(key) is long v ? v : defaultValue;
-
-        public bool GetBoolean(string key, bool defaultValue = false) => GetObject(key) is bool v ? v : defaultValue;
 
         public double GetDouble(string key, double defaultValue = 0) => GetObject(key) is double v ? v : defaultValue;
 
@@ -76,8 +65,6 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
-        M = 23,
-        N = 24,
         O = 26,
     }
 

@@ -111,35 +111,21 @@ namespace Android.Support.V4.App
                 notification.ChannelId = channelId;
             }
 
-            public Builder SetContentTitle(string title)
+            Builder With(Action set)
             {
-                notification.Title = title;
+                set();
                 return this;
             }
 
-            public Builder SetContentText(string text)
-            {
-                notification.Text = text;
-                return this;
-            }
+            public Builder SetContentTitle(string title) => With(() => notification.Title = title);
 
-            public Builder SetSmallIcon(int icon)
-            {
-                notification.SmallIcon = icon;
-                return this;
-            }
+            public Builder SetContentText(string text) => With(() => notification.Text = text);
 
-            public Builder SetAutoCancel(bool autoCancel)
-            {
-                notification.AutoCancel = autoCancel;
-                return this;
-            }
+            public Builder SetSmallIcon(int icon) => this;
 
-            public Builder SetContentIntent(PendingIntent intent)
-            {
-                notification.ContentIntent = intent;
-                return this;
-            }
+            public Builder SetAutoCancel(bool autoCancel) => With(() => notification.AutoCancel = autoCancel);
+
+            public Builder SetContentIntent(PendingIntent intent) => With(() => notification.ContentIntent = intent);
 
             public Builder SetOnlyAlertOnce(bool onlyAlertOnce) => this;
 

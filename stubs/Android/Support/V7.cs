@@ -1,7 +1,5 @@
 // Stand-in for the Android support libraries v7 AppCompat, Design and ConstraintLayout: plain containers and the toolbar as action bar.
-using System;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
@@ -20,10 +18,6 @@ namespace Android.Support.V7.Widget
     public class Toolbar : ViewGroup
     {
         internal Android.App.Activity Owner;
-
-        public Toolbar(Context context) : base(context)
-        {
-        }
 
         public Toolbar(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -78,19 +72,11 @@ namespace Android.Support.Constraints
 {
     public class ConstraintLayout : ViewGroup
     {
-        public ConstraintLayout(Context context) : base(context)
-        {
-        }
-
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
         public ConstraintLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
-        {
-        }
-
-        public ConstraintLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
         {
         }
     }

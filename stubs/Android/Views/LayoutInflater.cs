@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Linq;
 using Android.Content;
 using Android.Host;
@@ -163,8 +162,6 @@ namespace Android.Views
     public interface IMenuItem : Java.Lang.IJavaObject
     {
         int ItemId { get; }
-
-        bool IsVisible { get; }
 
         IMenuItem SetVisible(bool visible);
 

@@ -52,14 +52,6 @@ namespace Android.Views
             }
         }
 
-        public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs)
-        {
-        }
-
-        public View(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context, attrs)
-        {
-        }
-
         public View(IntPtr javaReference, JniHandleOwnership transfer)
         {
         }
@@ -140,10 +132,6 @@ namespace Android.Views
             return true;
         }
 
-        public void Invalidate()
-        {
-        }
-
         public void PostInvalidate()
         {
         }
@@ -189,7 +177,6 @@ namespace Android.Views
 
     public enum MeasureSpecMode
     {
-        Unspecified = 0,
         Exactly = 1073741824,
         AtMost = -2147483648,
     }
@@ -203,14 +190,6 @@ namespace Android.Views
         }
 
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
-        {
-        }
-
-        public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs)
         {
         }
 
@@ -328,10 +307,6 @@ namespace Android.Views
         public ContextThemeWrapper()
         {
         }
-
-        public ContextThemeWrapper(Context context, int themeResId) : base(context)
-        {
-        }
     }
 
     public abstract class Window : Java.Lang.Object
@@ -357,21 +332,6 @@ namespace Android.Views
 
     public class KeyEvent : Java.Lang.Object
     {
-        public KeyEvent(KeyEventActions action, Keycode code)
-        {
-            Action = action;
-            KeyCode = code;
-        }
-
-        public KeyEventActions Action { get; }
-
-        public Keycode KeyCode { get; }
-    }
-
-    public enum KeyEventActions
-    {
-        Down = 0,
-        Up = 1,
     }
 
     public enum MotionEventActions
@@ -417,12 +377,6 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags
     {
-        Left = 3,
-        Right = 5,
-        CenterVertical = 16,
-        CenterHorizontal = 1,
         Center = 17,
-        Top = 48,
-        Bottom = 80,
     }
 }

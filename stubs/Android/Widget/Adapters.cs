@@ -162,7 +162,7 @@ namespace Android.Widget
             {
                 return false;
             }
-            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+            ItemClick(this, new ItemClickEventArgs(position));
             return true;
         }
 
@@ -175,21 +175,12 @@ namespace Android.Widget
 
         public class ItemClickEventArgs : EventArgs
         {
-            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            public ItemClickEventArgs(int position)
             {
-                Parent = parent;
-                View = view;
                 Position = position;
-                Id = id;
             }
 
-            public AdapterView Parent { get; }
-
-            public View View { get; }
-
             public int Position { get; }
-
-            public long Id { get; }
         }
 
         public interface IOnItemSelectedListener : IJavaObject
@@ -280,10 +271,7 @@ namespace Android.Widget
 
     public enum StretchMode
     {
-        NoStretch = 0,
-        SpacingWidth = 1,
         ColumnWidth = 2,
-        SpacingWidthUniform = 3,
     }
 
     public class GridView : AbsListView
@@ -317,10 +305,6 @@ namespace Android.Widget
     public class Spinner : AdapterView<ISpinnerAdapter>
     {
         int reported = -1;
-
-        public Spinner(Context context) : base(context)
-        {
-        }
 
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs)
         {

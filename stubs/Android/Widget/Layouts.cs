@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.Content;
-using Android.Runtime;
 using Android.Util;
 using Android.Views;
 
@@ -22,19 +21,10 @@ namespace Android.Widget
         public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
         {
         }
-
-        public FrameLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs)
-        {
-        }
-
-        public FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
     }
 
     public enum Orientation
     {
-        Horizontal = 0,
         Vertical = 1,
     }
 
@@ -49,10 +39,6 @@ namespace Android.Widget
         }
 
         public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
-        {
-        }
-
-        public LinearLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs)
         {
         }
 
@@ -71,17 +57,12 @@ namespace Android.Widget
 
     public enum LayoutRules
     {
-        LeftOf = 0,
-        RightOf = 1,
         Above = 2,
-        Below = 3,
         AlignParentLeft = 9,
         AlignParentTop = 10,
         AlignParentRight = 11,
         AlignParentBottom = 12,
         CenterHorizontal = 14,
-        CenterVertical = 15,
-        CenterInParent = 13,
         AlignParentStart = 20,
         AlignParentEnd = 21,
     }
@@ -96,10 +77,6 @@ namespace Android.Widget
         {
         }
 
-        public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
-        {
-        }
-
         internal override ViewGroup.LayoutParams NewLayoutParams(int width, int height) => new LayoutParams(width, height);
 
         /// <summary>As drawn on Android: a later shown child that fills the layout with a background hides the children before it.</summary>
@@ -109,10 +86,6 @@ namespace Android.Widget
         public new class LayoutParams : MarginLayoutParams
         {
             public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
-            public void AddRule(LayoutRules verb)
             {
             }
 

@@ -11,10 +11,6 @@ namespace Android.Widget
         IOnDateChangedListener listener;
         DateTime date = DateTime.Today;
 
-        public DatePicker(Context context) : base(context)
-        {
-        }
-
         public DatePicker(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -34,21 +30,18 @@ namespace Android.Widget
         {
             date = value.Date;
             listener?.OnDateChanged(this, date.Year, date.Month - 1, date.Day);
-            DateChanged?.Invoke(this, new DateChangedEventArgs(date.Year, date.Month - 1, date.Day));
+            DateChanged?.Invoke(this, new DateChangedEventArgs(date.Month - 1, date.Day));
         }
 
         internal override string Describe() => "date " + date.ToString("yyyy-MM-dd");
 
         public class DateChangedEventArgs : EventArgs
         {
-            public DateChangedEventArgs(int year, int monthOfYear, int dayOfMonth)
+            public DateChangedEventArgs(int monthOfYear, int dayOfMonth)
             {
-                Year = year;
                 MonthOfYear = monthOfYear;
                 DayOfMonth = dayOfMonth;
             }
-
-            public int Year { get; }
 
             public int MonthOfYear { get; }
 
@@ -64,10 +57,6 @@ namespace Android.Widget
     public class TimePicker : FrameLayout
     {
         IOnTimeChangedListener listener;
-
-        public TimePicker(Context context) : base(context)
-        {
-        }
 
         public TimePicker(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -103,10 +92,6 @@ namespace Android.Widget
     {
         IFormatter formatter;
 
-        public NumberPicker(Context context) : base(context)
-        {
-        }
-
         public NumberPicker(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -124,22 +109,18 @@ namespace Android.Widget
         /// <summary>Sets the value as the user does, telling the listeners.</summary>
         internal void Pick(int value)
         {
-            var old = Value;
             Value = value;
-            ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, value));
+            ValueChanged?.Invoke(this, new ValueChangeEventArgs(value));
         }
 
         internal override string Describe() => $"value {Value} {Host.Host.Quote(formatter?.Format(Value) ?? Value.ToString())} ({MinValue}..{MaxValue})";
 
         public class ValueChangeEventArgs : EventArgs
         {
-            public ValueChangeEventArgs(int oldVal, int newVal)
+            public ValueChangeEventArgs(int newVal)
             {
-                OldVal = oldVal;
                 NewVal = newVal;
             }
-
-            public int OldVal { get; }
 
             public int NewVal { get; }
         }
@@ -152,10 +133,6 @@ namespace Android.Widget
 
     public class ScrollView : FrameLayout
     {
-        public ScrollView(Context context) : base(context)
-        {
-        }
-
         public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -163,10 +140,6 @@ namespace Android.Widget
 
     public class GridLayout : Views.ViewGroup
     {
-        public GridLayout(Context context) : base(context)
-        {
-        }
-
         public GridLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -174,10 +147,6 @@ namespace Android.Widget
 
     public class AbsoluteLayout : Views.ViewGroup
     {
-        public AbsoluteLayout(Context context) : base(context)
-        {
-        }
-
         public AbsoluteLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

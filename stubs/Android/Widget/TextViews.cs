@@ -36,18 +36,6 @@ namespace Android.Widget
             }
         }
 
-        public TextView(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs)
-        {
-        }
-
-        public TextView(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context, attrs)
-        {
-        }
-
-        public TextView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
-        {
-        }
-
         public string Text
         {
             get => text;
@@ -158,10 +146,6 @@ namespace Android.Widget
         {
         }
 
-        public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
-        {
-        }
-
         public void SetSelection(int index)
         {
         }
@@ -176,19 +160,11 @@ namespace Android.Widget
         public Button(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
-
-        public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
-        {
-        }
     }
 
     public abstract class CompoundButton : Button
     {
         bool isChecked;
-
-        protected CompoundButton(Context context) : base(context)
-        {
-        }
 
         /// <summary>Also reads android:checked.</summary>
         protected CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs)
@@ -236,10 +212,6 @@ namespace Android.Widget
 
     public class Switch : CompoundButton
     {
-        public Switch(Context context) : base(context)
-        {
-        }
-
         public Switch(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -247,10 +219,6 @@ namespace Android.Widget
 
     public class CheckBox : CompoundButton
     {
-        public CheckBox(Context context) : base(context)
-        {
-        }
-
         public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -268,10 +236,6 @@ namespace Android.Widget
             Image = (attrs as Host.LayoutAttributes)?.Get("src");
         }
 
-        public ImageView(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs)
-        {
-        }
-
         /// <summary>The image shown, as "@drawable/name" when it is a resource.</summary>
         internal string Image { get; private set; }
 
@@ -279,17 +243,11 @@ namespace Android.Widget
 
         public virtual void SetImageDrawable(Drawable drawable) => Image = (drawable as Host.ResourceDrawable)?.Name ?? drawable?.GetType().Name;
 
-        public virtual void SetImageBitmap(Bitmap bm) => Image = bm == null ? null : "bitmap";
-
         internal override string Describe() => Image == null ? null : "image " + Image;
     }
 
     public class ImageButton : ImageView
     {
-        public ImageButton(Context context) : base(context)
-        {
-        }
-
         public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

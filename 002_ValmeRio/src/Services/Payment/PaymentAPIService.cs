@@ -8,50 +8,40 @@ using ValmeRio.Services.ApiCommon;
 
 namespace ValmeRio.Services.Payment
 {
-    public class PaymentAPIService : APIBaseService, IPaymentAPIService
+    public class PaymentAPIService : ActionAPIService, IPaymentAPIService
     {
-        static string Url(string action) => $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/pay/{action}";
-
-        public async Task<PayInitResponse> ZoneInitAsync(long zoneId)
+        public PaymentAPIService() : base("pay")
         {
-            string json = await Post(Url("init"), new PayInitRequest { ZoneId = zoneId });
-
-            return DeserializeResponse<PayInitResponse>(json);
         }
 
-        public async Task<PayInitResponse> ZoneInitAsync(LatLngModel location)
+        public Task<PayInitResponse> ZoneInitAsync(long zoneId)
         {
-            string json = await Post(Url("init"), new { location });
-
-            return DeserializeResponse<PayInitResponse>(json);
+            return Send<PayInitResponse>("init", new PayInitRequest { ZoneId = zoneId });
         }
 
-        public async Task<PaySearchResponse> ZoneSearchAsync(string zoneName)
+        public Task<PayInitResponse> ZoneInitAsync(LatLngModel location)
         {
-            string json = await Post(Url("search"), new { zoneName });
-
-            return DeserializeResponse<PaySearchResponse>(json);
+            return Send<PayInitResponse>("init", new { location });
         }
 
-        public async Task<PayStartResponse> PayStartAsync(long zoneId, long vehicleId, long ccId)
+        public Task<PaySearchResponse> ZoneSearchAsync(string zoneName)
         {
-            string json = await Post(Url("start"), new { zoneId, vehicleId, ccId });
-
-            return DeserializeResponse<PayStartResponse>(json);
+            return Send<PaySearchResponse>("search", new { zoneName });
         }
 
-        public async Task<PayStatusResponse> PayStatusAsync()
+        public Task<PayStartResponse> PayStartAsync(long zoneId, long vehicleId, long ccId)
         {
-            string json = await Post(Url("status"), null);
-
-            return DeserializeResponse<PayStatusResponse>(json);
+            return Send<PayStartResponse>("start", new { zoneId, vehicleId, ccId });
         }
 
-        public async Task<PayStartResponse> PayStopAsync(long payId)
+        public Task<PayStatusResponse> PayStatusAsync()
         {
-            string json = await Post(Url("stop"), new { payId });
+            return Send<PayStatusResponse>("status", null);
+        }
 
-            return DeserializeResponse<PayStartResponse>(json);
+        public Task<PayStartResponse> PayStopAsync(long payId)
+        {
+            return Send<PayStartResponse>("stop", new { payId });
         }
 
         /// <summary>

@@ -6,9 +6,11 @@ using ValmeRio.Services.ApiCommon;
 
 namespace ValmeRio.Services.Search
 {
-    public class SearchAPIService : APIBaseService, ISearchAPIService
+    public class SearchAPIService : ActionAPIService, ISearchAPIService
     {
-        static string Url(string action) => $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/search/{action}";
+        public SearchAPIService() : base("search")
+        {
+        }
 
         public async Task<SearchResponse> SearchAsync(double latitude, double longitude, DateTime timeIn, DateTime timeOut, BoundsModel bounds, FilterModel filter)
         {
@@ -20,32 +22,24 @@ namespace ValmeRio.Services.Search
                 DepartureTime = timeOut,
                 Filter = filter
             };
-            string json = await Post(Url("parking"), request);
-
-            var response = DeserializeResponse<SearchResponse>(json);
+            var response = await Send<SearchResponse>("parking", request);
             response.SearchLocation = request.Location;
             return response;
         }
 
-        public async Task<GeoFenceResponse> GetGeoFenceAsync(double latitude, double longitude)
+        public Task<GeoFenceResponse> GetGeoFenceAsync(double latitude, double longitude)
         {
-            string json = await Post(Url("geofence"), new { latitude, longitude });
-
-            return DeserializeResponse<GeoFenceResponse>(json);
+            return Send<GeoFenceResponse>("geofence", new { latitude, longitude });
         }
 
-        public async Task<SegmentResponse> GetSegmentDetailAsync(int segId, DateTime timeIn, DateTime timeOut)
+        public Task<SegmentResponse> GetSegmentDetailAsync(int segId, DateTime timeIn, DateTime timeOut)
         {
-            string json = await Post(Url("segment"), new { segmentId = segId, arrivalDateTime = timeIn, departureDateTime = timeOut });
-
-            return DeserializeResponse<SegmentResponse>(json);
+            return Send<SegmentResponse>("segment", new { segmentId = segId, arrivalDateTime = timeIn, departureDateTime = timeOut });
         }
 
-        public async Task<StationDetailResponse> GetStationDetailAsync(int stationId, DateTime timeIn, DateTime timeOut)
+        public Task<StationDetailResponse> GetStationDetailAsync(int stationId, DateTime timeIn, DateTime timeOut)
         {
-            string json = await Post(Url("station"), new { stationId, arrivalDateTime = timeIn, departureDateTime = timeOut });
-
-            return DeserializeResponse<StationDetailResponse>(json);
+            return Send<StationDetailResponse>("station", new { stationId, arrivalDateTime = timeIn, departureDateTime = timeOut });
         }
     }
 }

@@ -9,15 +9,15 @@ using ValmeRio.Services.ApiCommon;
 
 namespace ValmeRio.Services.User
 {
-    public class UserAPIService : APIBaseService, IUserAPIService
+    public class UserAPIService : ActionAPIService, IUserAPIService
     {
-        static string Url(string action) => $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/user/{action}";
-
-        public async Task<LoginResponse> LoginAsync(string email, string pwd, string facebookToken)
+        public UserAPIService() : base("user")
         {
-            string json = await Post(Url("login"), new { email, password = pwd, facebookToken });
+        }
 
-            return DeserializeResponse<LoginResponse>(json);
+        public Task<LoginResponse> LoginAsync(string email, string pwd, string facebookToken)
+        {
+            return Send<LoginResponse>("login", new { email, password = pwd, facebookToken });
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace ValmeRio.Services.User
         public async Task<RegisterResponse> RegisterAsync(string firstname, string lastname, string email, string mobile, string pwd,
             int homeCarParkId = -1, string homeCarParkName = null, string fbToken = null)
         {
-            string json = await Post(Url("register"), new
+            var created = await Send<CreateUserResponse>("register", new
             {
                 firstName = firstname,
                 lastName = lastname,
@@ -38,8 +38,6 @@ namespace ValmeRio.Services.User
                 homeCarParkName,
                 facebookToken = fbToken
             });
-
-            var created = DeserializeResponse<CreateUserResponse>(json);
             var response = new RegisterResponse { Result = created.Result, ErrMsg = created.ErrMsg };
             if (created.Result == Status.Success)
             {
@@ -60,39 +58,29 @@ namespace ValmeRio.Services.User
             return response;
         }
 
-        public async Task<VallaraApiResonse> UpdatePasswordAsync(string curPwd, string newPwd)
+        public Task<VallaraApiResonse> UpdatePasswordAsync(string curPwd, string newPwd)
         {
-            string json = await Post(Url("password"), new { currentPassword = curPwd, newPassword = newPwd });
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("password", new { currentPassword = curPwd, newPassword = newPwd });
         }
 
-        public async Task<VallaraApiResonse> ForgotPasswordAsync(string email)
+        public Task<VallaraApiResonse> ForgotPasswordAsync(string email)
         {
-            string json = await Post(Url("forgotpassword"), new { email });
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("forgotpassword", new { email });
         }
 
-        public async Task<VallaraApiResonse> VerifyEmailAsync(string email)
+        public Task<VallaraApiResonse> VerifyEmailAsync(string email)
         {
-            string json = await Post(Url("verifyemail"), new { email });
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("verifyemail", new { email });
         }
 
-        public async Task<UserStatusResponse> GetCurUserStatusAsync()
+        public Task<UserStatusResponse> GetCurUserStatusAsync()
         {
-            string json = await Post(Url("status"), null);
-
-            return DeserializeResponse<UserStatusResponse>(json);
+            return Send<UserStatusResponse>("status", null);
         }
 
-        public async Task<TransactionResponse> GetTransactionAsync()
+        public Task<TransactionResponse> GetTransactionAsync()
         {
-            string json = await Post(Url("transactions"), null);
-
-            return DeserializeResponse<TransactionResponse>(json);
+            return Send<TransactionResponse>("transactions", null);
         }
 
         /// <summary>
@@ -112,60 +100,44 @@ namespace ValmeRio.Services.User
             }
         }
 
-        public async Task<VallaraApiResonse> UpdateAsync(string firstname, string lastname, string phoneNo, int homeCarParkId = -1)
+        public Task<VallaraApiResonse> UpdateAsync(string firstname, string lastname, string phoneNo, int homeCarParkId = -1)
         {
-            string json = await Post(Url("update"), new { firstName = firstname, lastName = lastname, phoneNo, homeCarParkId });
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("update", new { firstName = firstname, lastName = lastname, phoneNo, homeCarParkId });
         }
 
-        public async Task<VallaraApiResonse> ChangeCarParkAsync(CarParkModel carPark)
+        public Task<VallaraApiResonse> ChangeCarParkAsync(CarParkModel carPark)
         {
-            string json = await Post(Url("changecarpark"), new { carParkId = carPark.CarParkId });
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("changecarpark", new { carParkId = carPark.CarParkId });
         }
 
-        public async Task<CreateUserResponse> CreateAsync(string email, string pwd)
+        public Task<CreateUserResponse> CreateAsync(string email, string pwd)
         {
-            string json = await Post(Url("create"), new { email, password = pwd });
-
-            return DeserializeResponse<CreateUserResponse>(json);
+            return Send<CreateUserResponse>("create", new { email, password = pwd });
         }
 
-        public async Task<VallaraApiResonse> ResendAsync()
+        public Task<VallaraApiResonse> ResendAsync()
         {
-            string json = await Post(Url("resend"), null);
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("resend", null);
         }
 
-        public async Task<VallaraGetCardResponse> GetCardAsync()
+        public Task<VallaraGetCardResponse> GetCardAsync()
         {
-            string json = await Post(Url("card"), null);
-
-            return DeserializeResponse<VallaraGetCardResponse>(json);
+            return Send<VallaraGetCardResponse>("card", null);
         }
 
-        public async Task<VallaraGenCardTokenResponse> GenerateCardTokenAsync()
+        public Task<VallaraGenCardTokenResponse> GenerateCardTokenAsync()
         {
-            string json = await Post(Url("cardtoken"), null);
-
-            return DeserializeResponse<VallaraGenCardTokenResponse>(json);
+            return Send<VallaraGenCardTokenResponse>("cardtoken", null);
         }
 
-        public async Task<VallaraApiResonse> AddCardAsync(string promiseToken)
+        public Task<VallaraApiResonse> AddCardAsync(string promiseToken)
         {
-            string json = await Post(Url("addcard"), new { promiseToken });
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("addcard", new { promiseToken });
         }
 
-        public async Task<VallaraApiResonse> DeleteCardAsync()
+        public Task<VallaraApiResonse> DeleteCardAsync()
         {
-            string json = await Post(Url("deletecard"), null);
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("deletecard", null);
         }
 
         /// <summary>

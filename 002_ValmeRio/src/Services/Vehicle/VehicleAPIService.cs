@@ -5,57 +5,45 @@ using ValmeRio.Services.ApiCommon;
 
 namespace ValmeRio.Services.Vehicle
 {
-    public class VehicleAPIService : APIBaseService, IVehicleAPIService
+    public class VehicleAPIService : ActionAPIService, IVehicleAPIService
     {
-        static string Url(string action) => $"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/vehicle/{action}";
-
-        public async Task<VehicleListReponse> GetVehicleListAsync()
+        public VehicleAPIService() : base("vehicle")
         {
-            string json = await Post(Url("list"), null);
-
-            return DeserializeResponse<VehicleListReponse>(json);
         }
 
-        public async Task<VehicleTypeResponse> GetVehicleTypesAsync()
+        public Task<VehicleListReponse> GetVehicleListAsync()
         {
-            string json = await Post(Url("types"), null);
-
-            return DeserializeResponse<VehicleTypeResponse>(json);
+            return Send<VehicleListReponse>("list", null);
         }
 
-        public async Task<VallaraApiResonse> AddVehicleAsync(VehicleModel model)
+        public Task<VehicleTypeResponse> GetVehicleTypesAsync()
         {
-            string json = await Post(Url("add"), model);
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VehicleTypeResponse>("types", null);
         }
 
-        public async Task<VallaraApiResonse> GetVehicleDetailAsync(long vehicleId)
+        public Task<VallaraApiResonse> AddVehicleAsync(VehicleModel model)
         {
-            string json = await Post(Url("detail"), new { vehicleId });
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("add", model);
         }
 
-        public async Task<VallaraApiResonse> DeleteVehicleAsync(VehicleModel model)
+        public Task<VallaraApiResonse> GetVehicleDetailAsync(long vehicleId)
         {
-            string json = await Post(Url("delete"), model);
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("detail", new { vehicleId });
         }
 
-        public async Task<VallaraApiResonse> UpdateVehicleAsync(VehicleModel model)
+        public Task<VallaraApiResonse> DeleteVehicleAsync(VehicleModel model)
         {
-            string json = await Post(Url("update"), model);
-
-            return DeserializeResponse<VallaraApiResonse>(json);
+            return Send<VallaraApiResonse>("delete", model);
         }
 
-        public async Task<VallaraApiResonse> ActiveVehicleAsync(VehicleModel model)
+        public Task<VallaraApiResonse> UpdateVehicleAsync(VehicleModel model)
         {
-            string json = await Post(Url("activate"), model);
+            return Send<VallaraApiResonse>("update", model);
+        }
 
-            return DeserializeResponse<VallaraApiResonse>(json);
+        public Task<VallaraApiResonse> ActiveVehicleAsync(VehicleModel model)
+        {
+            return Send<VallaraApiResonse>("activate", model);
         }
     }
 }

@@ -1,7 +1,5 @@
 // Stand-in for Android.Content.Res: the app's resources read from its Resources folder by the stand-in host.
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using Android.Util;
 
@@ -59,8 +57,6 @@ namespace Android.Content.Res
 
         public int Length() => values.Count;
 
-        public bool HasValue(int index) => Raw(index) != null;
-
         public string GetString(int index) => Resources.ResolveText(Raw(index));
 
         public int GetResourceId(int index, int defValue) => Host.Host.AppResources.IdOfReference(Raw(index)) ?? defValue;
@@ -68,12 +64,6 @@ namespace Android.Content.Res
         public Graphics.Color GetColor(int index, int defValue) => Raw(index) is string v ? Host.Host.AppResources.Color(v) : new Graphics.Color(defValue);
 
         public Graphics.Drawables.Drawable GetDrawable(int index) => Host.Host.AppResources.IdOfReference(Raw(index)) is int id ? new Host.ResourceDrawable(id) : null;
-
-        public int GetInt(int index, int defValue) => int.TryParse(Raw(index), NumberStyles.Integer, CultureInfo.InvariantCulture, out var v) ? v : defValue;
-
-        public bool GetBoolean(int index, bool defValue) => Raw(index) is string v ? v == "true" : defValue;
-
-        public float GetFloat(int index, float defValue) => float.TryParse(Raw(index), NumberStyles.Float, CultureInfo.InvariantCulture, out var v) ? v : defValue;
 
         public void Recycle()
         {

@@ -28,13 +28,15 @@ namespace ValmeRio.Services.Geo.GeoIP
             public LatLngModel Location { get; set; }
         }
 
-        class GeoIPService : APIBaseService
+        class GeoIPService : ActionAPIService
         {
-            public async Task<GeoIPResponse> LocateAsync()
+            public GeoIPService() : base("geo")
             {
-                string json = await Post($"{GlobalConfig.ApiHost("https://api.lotfinder.example")}/{GlobalConfig.APIVersion}/geo/ip", null);
+            }
 
-                return DeserializeResponse<GeoIPResponse>(json);
+            public Task<GeoIPResponse> LocateAsync()
+            {
+                return Send<GeoIPResponse>("ip", null);
             }
         }
     }
