@@ -225,6 +225,11 @@ namespace ValmeRio.Server
                 return Msg("Your vehicle has been deleted.");
             }),
             ["vehicle/detail"] = (true, (s, c) => new JObject { ["vehicle"] = JObject.FromObject(Fill(s, OwnVehicle(c.User, (int?)c.Body["vehicleId"] ?? 0)), Json) }),
+            ["vehicle/activate"] = (true, (s, c) =>
+            {
+                Activate(c.User, OwnVehicle(c.User, (int?)c.Body["id"] ?? 0));
+                return Msg("Your vehicle is now active.");
+            }),
 
             ["data/countries"] = (false, (s, c) => new CountryResponse { Countries = s.Countries.Select(x => new CountryModel { CountryId = x.CountryId, Code = x.Code }).ToList() }),
             ["data/states"] = (false, (s, c) =>
@@ -307,6 +312,14 @@ namespace ValmeRio.Server
                     CardAccounts = a.Card == null ? new List<UserCardAccountModel>()
                         : new List<UserCardAccountModel> { new UserCardAccountModel { Id = a.Card.Id, AccountNum = Mask(a.Card), ExpiryDate = $"{a.Card.ExpiryMonth}/{a.Card.ExpiryYear}", Default = true } },
                     Zones = zones.Select(ZoneOf).ToList()
+                };
+            }),
+            ["pay/search"] = (false, (s, c) =>
+            {
+                string q = c.Str("zoneName") ?? "";
+                return new PaySearchResponse
+                {
+                    Zones = s.Zones.Where(z => z.ZoneName.Contains(q, StringComparison.OrdinalIgnoreCase) || z.Description.Contains(q, StringComparison.OrdinalIgnoreCase)).Select(ZoneOf).ToList()
                 };
             }),
             ["pay/start"] = (true, (s, c) =>

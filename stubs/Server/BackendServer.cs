@@ -41,6 +41,11 @@ namespace ValmeRio.Server
             builder.Logging.ClearProviders();
             builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
             var app = builder.Build();
+            app.MapGet("/{version}/asset/{id:int}", (int id) =>
+            {
+                var asset = State.Assets.FirstOrDefault(a => a.Id == id);
+                return asset == null ? Results.NotFound() : Results.Text(asset.Content, asset.ContentType);
+            });
             app.MapGet("/{version}/user/confirm", (string token) =>
             {
                 lock (State)

@@ -117,6 +117,12 @@ namespace ValmeRio.Server
         public double Latitude, Longitude;
     }
 
+    public class Asset
+    {
+        public int Id;
+        public string ContentType, Content;
+    }
+
     public class Mail
     {
         public string To, Body;
@@ -132,6 +138,7 @@ namespace ValmeRio.Server
         public List<Zone> Zones = new List<Zone>();
         public List<Segment> Segments = new List<Segment>();
         public List<IpLocation> IpLocations = new List<IpLocation>();
+        public List<Asset> Assets = new List<Asset>();
         public List<CardAccount> CardAccounts = new List<CardAccount>();
         public List<PaySession> PaySessions = new List<PaySession>();
         public List<string> CardTokens = new List<string>();
