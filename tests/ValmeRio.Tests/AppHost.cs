@@ -51,6 +51,10 @@ namespace ValmeRio.Tests
             Host.Type("teEmail", email);
             Host.Type("tePwd", password);
             Host.Tap("btnLogin");
+            // Signing in is three server calls in a row; on a cold start the host may see a quiet
+            // moment between two of them, so it is given time to settle before the screen is read.
+            System.Threading.Thread.Sleep(500);
+            Host.Run(() => { });
         }
 
         public static string Text(string id) => (Host.Find(id) as TextView)?.Text;

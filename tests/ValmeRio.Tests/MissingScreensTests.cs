@@ -35,7 +35,8 @@ namespace ValmeRio.Tests
             var a = OpenLogin();
             AppHost.Login(a.Email, a.Password);
 
-            Assert.StartsWith("== VallaraFindActivity", Host.Screen());
+            var screen = Host.Screen();
+            Assert.True(screen.StartsWith("== VallaraFindActivity"), screen);
             Assert.Single(a.Tokens);
             Host.MenuItem("nav_menu_Account");
             Assert.StartsWith("== VallaraMenuActivity \"My Account\"", Host.Screen());

@@ -55,7 +55,18 @@ namespace Android.Host
                     listener.EnableMeasurementEvents(instrument);
                 }
             };
-            httpMeter.SetMeasurementEventCallback<long>((instrument, value, tags, state) => Interlocked.Add(ref httpActive, (int)value));
+            // A request that was already open when the listener started ends without having been
+            // counted, so the count never goes below 0.
+            httpMeter.SetMeasurementEventCallback<long>((instrument, value, tags, state) =>
+            {
+                int seen, next;
+                do
+                {
+                    seen = Volatile.Read(ref httpActive);
+                    next = Math.Max(0, seen + (int)value);
+                }
+                while (Interlocked.CompareExchange(ref httpActive, next, seen) != seen);
+            });
             httpMeter.Start();
         }
 
