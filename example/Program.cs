@@ -8,6 +8,10 @@ Environment.SetEnvironmentVariable("VALMERIO_API_URL", url);
 Host.Launch(typeof(ValmeRio.Droid.ElbeZaDroidApp).Assembly, AppContext.BaseDirectory);
 // The device starts with a fix in Sydney's CBD, where the seeded car parks are.
 Device.SetLocation(-33.8688, 151.2093);
+// Places the Places library suggests when the user searches for a place.
+Device.AddPlace("Town Hall, George Street, Sydney", -33.8732, 151.2061);
+Device.AddPlace("Circular Quay, Sydney", -33.8610, 151.2108);
+Device.AddPlace("Parramatta Station, Parramatta", -33.8173, 151.0035);
 Console.WriteLine(Host.Screen());
 
 string line;
@@ -48,6 +52,7 @@ static class Commands
   ok | cancel           answer the dialog on top
   notification N        tap posted notification N (0 = first)
   location LAT LNG      a location fix
+  place LAT LNG NAME    a place the Places library finds (NAME: ""Primary, secondary"")
   beacons [UUID:MAJOR:MINOR:RSSI ...]   beacons in range (none = nothing in range)
   geofence ID enter|exit                a geofence transition (the ID may hold spaces)
   calendar LAT LNG MINUTES TITLE        a calendar event starting in MINUTES, one hour long
@@ -76,6 +81,7 @@ static class Commands
             case "cancel": Host.Answer(false); break;
             case "notification": Host.TapNotification(Row(1)); break;
             case "location": Device.SetLocation(double.Parse(w[1]), double.Parse(w[2])); break;
+            case "place": Device.AddPlace(string.Join(' ', w.Skip(3)), double.Parse(w[1]), double.Parse(w[2])); break;
             case "beacons":
                 Device.Beacons(w.Skip(1).Select(b => b.Split(':'))
                     .Select(p => (p[0], int.Parse(p[1]), int.Parse(p[2]), int.Parse(p[3]))).ToArray());

@@ -316,11 +316,10 @@ namespace ValmeRio.Server
             }),
             ["pay/search"] = (false, (s, c) =>
             {
-                string q = c.Str("zoneName") ?? "";
-                return new PaySearchResponse
-                {
-                    Zones = s.Zones.Where(z => z.ZoneName.Contains(q, StringComparison.OrdinalIgnoreCase) || z.Description.Contains(q, StringComparison.OrdinalIgnoreCase)).Select(ZoneOf).ToList()
-                };
+                // The zone name (or number) the user typed, or the start of it.
+                string q = c.Str("zoneName")?.Trim() ?? "";
+                var zones = s.Zones.Where(z => q != "" && (z.ZoneName.StartsWith(q, StringComparison.OrdinalIgnoreCase) || z.ZoneId.ToString() == q)).ToList();
+                return zones.Count > 0 ? new PaySearchResponse { Zones = zones.Select(ZoneOf).ToList() } : throw new Fail($"There is no pay zone {q}.");
             }),
             ["pay/start"] = (true, (s, c) =>
             {
@@ -740,11 +739,24 @@ namespace ValmeRio.Server
         static JObject SegmentJson(State s, Segment seg, DateTime? timeIn, DateTime? timeOut)
         {
             var zone = s.Zone(seg.ZoneId);
+            int vacant = Math.Max(0, seg.Bays - seg.Occupied);
             var jo = JObject.FromObject(new VallaraSegmentModel
             {
                 Id = seg.Id,
                 Desc = seg.Description,
+                Latitude = seg.Polyline.Average(p => p[0]),
+                Longitude = seg.Polyline.Average(p => p[1]),
+                Status = vacant > 0 ? "Available" : "Full",
+                StatusBkColour = vacant > 0 ? "#2E7D32" : "#C62828",
+                StatusFrColour = "#FFFFFF",
                 Cost = zone != null && timeOut > timeIn ? (decimal)ZoneCost(zone, (timeOut.Value - timeIn.Value).TotalMinutes) : null,
+                NumberOfBays = seg.Bays,
+                Vacant = vacant,
+                Occupied = seg.Bays - vacant,
+                Rate = zone == null ? "Free" : Money(ZoneCost(zone, 60)) + " per hour",
+                PaymentTypes = seg.PaymentTypes,
+                NotesHTML = seg.Notes,
+                Restrictions = seg.Restrictions.Select(r => new RestrictionModel { Symble = r.Symbol, Type = r.Type, DaysLabel = r.Days, TimesLabel = TimeLabel(r), Colour = r.Colour }).ToList(),
                 ZoneId = seg.ZoneId,
                 ZoneName = zone?.ZoneName
             }, Json);

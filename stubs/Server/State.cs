@@ -81,12 +81,26 @@ namespace ValmeRio.Server
         public List<Band> Tariff;
     }
 
+    /// <summary>
+    /// A street with parking bays; its pay zone (if any) prices it.
+    /// </summary>
     public class Segment
     {
         public int Id;
-        public string Description;
+        public string Description, Notes;
         public long? ZoneId;
+        public int Bays, Occupied;
+        public List<string> PaymentTypes = new List<string>();
+        public List<Restriction> Restrictions = new List<Restriction>();
         public List<double[]> Polyline = new List<double[]>();
+    }
+
+    /// <summary>
+    /// A sign on a street: its symbol and kind, on the days it names between Open and Close.
+    /// </summary>
+    public class Restriction : Hours
+    {
+        public string Symbol, Type, Colour;
     }
 
     public class PaySession

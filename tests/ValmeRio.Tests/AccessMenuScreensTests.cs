@@ -153,6 +153,7 @@ namespace ValmeRio.Tests
         {
             SignIn("elbeza.example");
             Device.SetLocation(-33.8688, 151.2093);
+            Assert.Contains(" km\"", Host.Screen());   // the rows as drawn before the unit changes
             Host.MenuItem("nav_menu_Settings");
             Assert.Equal("On", Text("tvLoc"));
             Assert.Null(Host.Find("tvLocDesc"));
@@ -244,14 +245,14 @@ namespace ValmeRio.Tests
             try
             {
                 Device.SetLocation(-33.8688, 151.2093);
-                Host.Tap("stationList", 1);
+                Host.Tap("stationList", AppHost.Row("Harbour Lane Car Park"));
                 Host.Tap("btnHours");
                 Assert.Contains("tvDetail1 TextView \"Mon - Fri\"", Host.Screen());
                 Assert.Contains("\"stationId\":1", BackendServer.State.AuditEvents.Last());
 
                 Host.Back();
                 Host.Back();
-                Host.Tap("stationList", 2);
+                Host.Tap("stationList", AppHost.Row("Darling Point Open Car Park"));
                 Host.Tap("btnHours");
                 Assert.Equal("No trading hours available", Text("tvNoData"));
             }

@@ -83,6 +83,8 @@ namespace ValmeRio.Tests
             Host.Tap("btnNext");
 
             Assert.StartsWith("== VallaraFindActivity", Host.Screen());
+            Host.Back();
+            Assert.Null(Host.CurrentActivity);   // the one home screen
             var a = AccountOf(email);
             Assert.Equal(("Nina", "Park", "0412345678", "Secret12"), (a.FirstName, a.LastName, a.Phone, a.Password));
             Assert.True(a.EmailConfirmed);
@@ -270,7 +272,8 @@ namespace ValmeRio.Tests
             Host.Back();
             Device.SetLocation(-33.8688, 151.2093);
             Host.Tap("btnPay");
-            Host.Tap("options", 0);
+            Host.Tap("btnNearby");
+            Host.Tap("zoneList", 0);
             Host.Tap("btnMgrVehicle");
             AddVehicle("Ute", "UTE7", 0, 0, false);
             Host.Back();

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Android.Host;
 using Android.Widget;
 using ValmeRio.Server;
@@ -12,11 +14,21 @@ namespace ValmeRio.Tests
     /// </summary>
     public static class AppHost
     {
-        public static void Launch(string dataDir = null)
+        /// <summary>The welcome guide of a first start is closed with back, unless keepGuide.</summary>
+        public static void Launch(string dataDir = null, bool keepGuide = false)
         {
             Environment.SetEnvironmentVariable("VALMERIO_API_URL", BackendServer.StartAsync().GetAwaiter().GetResult());
             Environment.SetEnvironmentVariable("VALMERIO_DATA_DIR", dataDir ?? NewDataDir());
             Host.Launch(typeof(ValmeRio.Droid.ElbeZaDroidApp).Assembly, AppContext.BaseDirectory);
+            if (!keepGuide && Host.CurrentActivity is ValmeRio.Droid.Activities.GuideActivity)
+                Host.Back();
+        }
+
+        /// <summary>The row of the list on the screen that shows this text.</summary>
+        public static int Row(string text)
+        {
+            var screen = Host.Screen();
+            return int.Parse(Regex.Matches(screen.Substring(0, screen.IndexOf(text)), @"#(\d+):").Last().Groups[1].Value);
         }
 
         public static string NewDataDir() => Path.Combine(Path.GetTempPath(), "valmerio-" + Guid.NewGuid().ToString("N"));

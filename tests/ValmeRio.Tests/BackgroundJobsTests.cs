@@ -96,6 +96,27 @@ namespace ValmeRio.Tests
         }
 
         [Fact]
+        public void CalendarNotificationTappedWithTheAppClosedShowsTheEventsSearch()
+        {
+            AppHost.Launch();
+            Device.SetLocation(-33.818, 151.004);
+            var start = DateTime.Now.AddMinutes(30);
+            Device.AddCalendarEvent("Lunch", "Harbour Lane", -33.8651, 151.207, start, start.AddHours(1));
+            Host.MenuItem("nav_menu_Settings");
+            Host.Back();
+            Host.Wait(5);
+            Host.Back();
+
+            Host.TapNotification(1);
+            var screen = Host.Screen();
+            Assert.Contains(start.ToString("dd/MM/yy HH:mm") + " for 1 hour", screen);
+            Assert.Contains("Harbour Lane Car Park", screen);
+            Assert.DoesNotContain("Westgate Station Car Park", screen);
+            Device.SetLocation(-33.95, 151.25);   // later fixes don't move the event's search
+            Assert.Contains("Harbour Lane Car Park", Host.Screen());
+        }
+
+        [Fact]
         public void BootRunsTheCalendarCheck()
         {
             AppHost.Launch();

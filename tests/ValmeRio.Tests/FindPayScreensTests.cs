@@ -31,11 +31,24 @@ namespace ValmeRio.Tests
 
         static string Text(string id) => Regex.Match(Host.Screen(), @"\b" + id + @" \w+ ""([^""]*)""").Groups[1].Value;
 
+        static string[] Texts(string id) => Regex.Matches(Host.Screen(), @"\b" + id + @" \w+ ""([^""]*)""").Select(m => m.Groups[1].Value).ToArray();
+
+        /// <summary>The zone the pay screens were opened for.</summary>
+        static long PayZone() => ((ParkingZoneViewModel)((ValmeRio.Droid.ElbeZaDroidApp)Host.Application).SharedData["ParkingZoneViewModel"]).CurrentSelZone.ZoneId;
+
+        static void SearchPlace(string text)
+        {
+            Host.Tap("tvSearch");
+            Host.Type("editSearch", text);
+            Host.Tap("suggestionList", 0);
+        }
+
         /// <summary>Pay near the location, zone 101 ($4.40/hr, 2 hrs), up to the vehicle and card picker.</summary>
         static void OpenPaySelector()
         {
             Host.Tap("btnPay");
-            Host.Select("options", 0);
+            Host.Tap("btnNearby");
+            Host.Tap("zoneList", 0);
             Assert.StartsWith("== VallaraPaySelectorActivity", Host.Screen());
         }
 
@@ -50,7 +63,7 @@ namespace ValmeRio.Tests
         public void FavouriteLeadsToTheStationDetail()
         {
             SignIn();
-            Host.Tap("stationList", 0);
+            Host.Tap("stationList", AppHost.Row("Harbour Lane Car Park"));
             var name = Text("tvName");
             Host.MenuItem("menuFav");
             Host.Back();
@@ -98,6 +111,114 @@ namespace ValmeRio.Tests
             Assert.Equal("N/A", Text("tvClearance"));
             Host.MenuItem("home");
             Assert.Contains("Market Square Parking", Host.Screen());
+
+            // Switched off, the clearance no longer limits the search.
+            Host.Tap("btnFilter");
+            Host.Check("switchMaxClearance", true);
+            Host.Tap("tvClearance");
+            Host.Select("numStart", 2);
+            Host.Tap("btnDone");
+            Host.Check("switchMaxClearance", false);
+            Host.MenuItem("home");
+            Assert.Contains("Market Square Parking", Host.Screen());
+        }
+
+        [Fact]
+        public void StreetsListWithTheCarParksAndOpenTheirDetail()
+        {
+            AppHost.Launch();
+            Device.SetLocation(-33.8688, 151.2093);
+            Host.Tap("tvSetTime");
+            Host.Type("timePicker", "09:00");
+            Host.Tap("tvTimeOut");
+            Host.Type("timePicker", "10:00");
+            Host.Tap("btnApply");
+            Host.Tap("stationList", AppHost.Row("George Street between Market Street and King Street"));
+
+            Assert.StartsWith("== VallaraOnStreetParkDetailActivity", Host.Screen());
+            Assert.Equal(("Available: 3 of 12 bays vacant, 9 occupied", "$4.40", "$4.40 per hour"), (Text("tvVacancy"), Text("tvPrice"), Text("tvRate")));   // zone 101 for 1 hour
+            Assert.Equal(new[] { "2P", "NS" }, Texts("tvSymble"));
+            Host.Tap("btnReportIssue");
+            Assert.Equal("ElbeZa - Site Issue", Host.ExternalIntents.Last().GetStringExtra(Android.Content.Intent.ExtraSubject));
+            Host.Back();
+
+            // The on-street switch of the stored filter takes the streets out of the search.
+            Host.Run(() =>
+            {
+                var realm = Realms.Realm.GetInstance(VallaraApp.Instance.RealmConfig);
+                realm.Write(() => realm.All<FilterModel>().First().EnableOnStreetParking = false);
+            });
+            Host.Tap("btnLocateMe");
+            Assert.Equal(new[] { "Market Square Parking", "Harbour Lane Car Park", "Darling Point Open Car Park" }, Texts("tvName"));
+        }
+
+        [Fact]
+        public void PayFromADetailOpensItsZoneOrTheSignIn()
+        {
+            AppHost.Launch();
+            Device.SetLocation(-33.8688, 151.2093);
+            Host.Tap("stationList", AppHost.Row("Harbour Lane Car Park"));
+            Assert.Null(Host.Find("btnPay"));   // no pay zone
+            Host.Back();
+            Host.Tap("stationList", AppHost.Row("Market Square Parking"));
+            Host.Tap("btnPay");
+            Assert.StartsWith("== LoginActivity", Host.Screen());
+
+            var a = AppHost.NewAccount(x => x.Card = AppHost.NewCard(x));
+            AppHost.Login(a.Email, a.Password);
+            Host.Tap("btnPay");
+            Assert.StartsWith("== VallaraPaySelectorActivity", Host.Screen());
+            Assert.Equal(301, PayZone());
+            Host.Back();
+            Host.Back();
+            Host.Tap("stationList", AppHost.Row("Kent Street between Erskine Street and King Street"));
+            Host.Tap("btnPay");
+            Assert.Equal(102, PayZone());
+        }
+
+        [Fact]
+        public void PayZoneIsTypedOrFoundNearby()
+        {
+            SignIn();
+            Host.Tap("btnPay");
+            Host.Type("editZoneName", "999");
+            Assert.Equal("There is no pay zone 999.", Text("tvSearchingTip"));
+            Host.Tap("btnNearby");
+            Assert.Equal(new[] { "101", "301", "102" }, Texts("tvZoneLabel"));
+            Host.Type("editZoneName", "102");
+            Host.Tap("zoneList", 0);
+            Assert.StartsWith("== VallaraPaySelectorActivity", Host.Screen());
+            Assert.Equal(102, PayZone());
+        }
+
+        [Fact]
+        public void PlaceSearchMovesTheListAndIsRememberedNewestFirst()
+        {
+            var dir = AppHost.NewDataDir();
+            AppHost.Launch(dir);
+            Device.SetLocation(-33.8688, 151.2093);
+            Device.AddPlace("Parramatta Station, Parramatta", -33.8173, 151.0035);
+            Device.AddPlace("Town Hall, George Street, Sydney", -33.8732, 151.2061);
+            SearchPlace("parra");
+            Assert.Equal("Parramatta Station", Text("tvSearch"));
+            Assert.Equal(0, AppHost.Row("Westgate Station Car Park"));
+            Device.SetLocation(-33.95, 151.25);   // fixes don't move the searched place
+            Device.SetLocation(-33.8688, 151.2093);
+            Assert.Equal(0, AppHost.Row("Westgate Station Car Park"));
+
+            Host.Tap("tvSearch");
+            Host.Type("editSearch", "zzz");
+            Assert.Empty(Texts("tvPlacePrimary"));
+            Host.Type("editSearch", "town");
+            Host.Tap("suggestionList", 0);
+            Assert.Equal(0, AppHost.Row("Market Square Parking"));   // 0.2 km from Town Hall
+            Host.Tap("btnLocateMe");
+            Assert.Equal("", Text("tvSearch"));
+            Assert.Equal(0, AppHost.Row("George Street between Market Street and King Street"));   // 0.2 km from the device
+
+            AppHost.Launch(dir);
+            Host.Tap("tvSearch");
+            Assert.Equal(new[] { "Town Hall", "Parramatta Station" }, Texts("tvPlacePrimary"));
         }
 
         [Fact]
@@ -141,7 +262,7 @@ namespace ValmeRio.Tests
         }
 
         [Fact]
-        public void PayByAppRunsAZoneSessionToItsEnd()
+        public void PayByAppRunsAZoneSessionReopenedFromPayToItsEnd()
         {
             var a = SignIn();
             OpenPaySelector();
@@ -157,6 +278,10 @@ namespace ValmeRio.Tests
             Assert.EndsWith("$0.07", Text("tvCost"));   // the first started minute
             var session = BackendServer.State.PaySessions.Single(p => p.UserId == a.UserId && p.Stop == null);
             session.Start = DateTime.Now.AddSeconds(20 - 30 * 60);
+            Host.MenuItem("home");
+            Host.Tap("btnPay");
+            Assert.StartsWith("== VallaraPaySessionActivity", Host.Screen());
+            Assert.EndsWith("$2.20", Text("tvCost"));
             Host.Tap("btnStop");
             Host.Answer(true);
 

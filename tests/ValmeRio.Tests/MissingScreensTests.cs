@@ -156,6 +156,19 @@ namespace ValmeRio.Tests
         }
 
         [Fact]
+        public void GuideWelcomesTheFirstStartAndShowsWhatsNewForAnotherVersion()
+        {
+            var dir = NewDataDir();
+            Launch(dir, keepGuide: true);
+            Assert.StartsWith("== GuideActivity \"Welcome\"", Host.Screen());
+            Launch(dir, keepGuide: true);
+            Assert.StartsWith("== VallaraFindActivity", Host.Screen());
+            Host.Run(() => VallaraApp.Instance.PreferenceStorage.SetStringValueForKey("0.9", GlobalConfig.KEY_APP_VERSION));
+            Launch(dir, keepGuide: true);
+            Assert.StartsWith("== GuideActivity \"What's New\"", Host.Screen());
+        }
+
+        [Fact]
         public void GuideStepsThroughItsPagesAndCloses()
         {
             AppHost.Launch();

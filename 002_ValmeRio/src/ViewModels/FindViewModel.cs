@@ -194,6 +194,7 @@ namespace ValmeRio.ViewModels
         ISearchAPIService _searchAPIService;
 
         private SearchResponse mLatestSearchRsp;
+        private int mSearchCount;
 
         public FindViewModel()
         {
@@ -273,7 +274,8 @@ namespace ValmeRio.ViewModels
 
         /// <summary>
         /// Fire-and-forget search. The filter is copied so the request does not hold the stored
-        /// Realm object. Any exception is swallowed, which leaves the previous response in place.
+        /// Realm object. Any exception is swallowed, which leaves the previous response in place,
+        /// and so is the response of a search that a newer one has overtaken.
         /// </summary>
         public async void SearchCarParks(double latitude, double longitude, DateTime timeIn, DateTime timeOut, BoundsModel bounds, FilterModel filter)
         {
@@ -283,9 +285,15 @@ namespace ValmeRio.ViewModels
                 optFilter = new FilterModel(filter);
             }
 
+            var search = ++mSearchCount;
             try
             {
-                mLatestSearchRsp = await _searchAPIService.SearchAsync(latitude, longitude, timeIn, timeOut, bounds, optFilter);
+                var response = await _searchAPIService.SearchAsync(latitude, longitude, timeIn, timeOut, bounds, optFilter);
+                if (search != mSearchCount)
+                {
+                    return;
+                }
+                mLatestSearchRsp = response;
                 UpdateParkInfoAction?.Invoke(mLatestSearchRsp);
                 var locs = new List<LatLngModel>();
                 mLatestSearchRsp?.Stations?.ForEach((s) => { locs.Add(new LatLngModel(s.Latitude, s.Longitude)); });

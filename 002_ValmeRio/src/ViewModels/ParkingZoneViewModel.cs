@@ -98,8 +98,8 @@ namespace ValmeRio.ViewModels
         }
 
         /// <summary>
-        /// Takes the latest state of this session, or of the first running one when none is held.
-        /// When the session no longer runs, the minute updates end.
+        /// Takes the latest state of this session, or of the first running one when none is held,
+        /// and keeps it updated each minute. When the session no longer runs, the updates end.
         /// </summary>
         public async Task<CmdResult> RefreshPayStatus()
         {
@@ -110,6 +110,7 @@ namespace ValmeRio.ViewModels
                 if (session != null)
                 {
                     PayStatus = session;
+                    KeepUpdatingStatus();
                 }
                 else
                 {
@@ -135,6 +136,9 @@ namespace ValmeRio.ViewModels
             return new CmdResult { Result = response.Result, Message = response.ErrMsg };
         }
 
+        /// <summary>
+        /// The loop runs on the caller's (UI) thread, so the screens hear each change there.
+        /// </summary>
         private void KeepUpdatingStatus()
         {
             if (mUpdatingStatus)
@@ -143,17 +147,19 @@ namespace ValmeRio.ViewModels
             }
 
             mUpdatingStatus = true;
-            Task.Run(async () =>
+            _ = UpdateStatusEachMinute();
+        }
+
+        private async Task UpdateStatusEachMinute()
+        {
+            while (mUpdatingStatus)
             {
-                while (mUpdatingStatus)
+                await Task.Delay(60000);
+                if (mUpdatingStatus)
                 {
-                    await Task.Delay(60000);
-                    if (mUpdatingStatus)
-                    {
-                        await RefreshPayStatus();
-                    }
+                    await RefreshPayStatus();
                 }
-            });
+            }
         }
     }
 }

@@ -149,9 +149,8 @@ namespace ValmeRio.Droid.Activities
             mFilter.EnableOffStreeParking = mSwtOffStrt.Checked;
             mFilter.EnableOnStreetParking = mSwtOnStrt.Checked;
             mFilter.UbipayAvailable = mSwtVallaraPay.Checked;
-            // The clearance switch state is not read here, so the last value from the dialog or
-            // from SetFilterUI is saved even if the switch was turned off.
-            mFilter.MaxClearance = mClearance;
+            // With the clearance switch off no clearance limit is saved.
+            mFilter.MaxClearance = mSwtClearance.Checked ? mClearance : 0f;
 
             var changed = mFilter.IsChanged(mViewModel.Filter);
             if (changed)

@@ -4,6 +4,7 @@ using System.Linq;
 using Acr.UserDialogs;
 using Android.App;
 using Android.Content;
+using Android.Content.PM;
 using Android.Locations;
 using Android.OS;
 using Android.Runtime;
@@ -16,25 +17,29 @@ using ValmeRio.Droid.Fragments.Access;
 using ValmeRio.Helpers;
 using ValmeRio.Models;
 using ValmeRio.Services.ApiCommon;
-using ValmeRio.Services.Payment;
 using ValmeRio.ViewModels;
+using Realms;
 
 namespace ValmeRio.Droid.Activities
 {
     /// <summary>
-    /// Home screen: lists the car parks found around the current location for the chosen time
-    /// range and filter, and leads to the menu sections, the gate access view and pay-by-app. A
-    /// tapped calendar notification searches around the event instead.
+    /// Home screen: lists the car parks and streets found around the current location, or around
+    /// a place the user searched, for the chosen time range and filter, and leads to the menu
+    /// sections, the gate access view and pay-by-app. A tapped calendar notification searches
+    /// around the event instead. It is the app's one home: starting it again brings it back.
     /// </summary>
-    [Activity(Label = "@string/app_name", MainLauncher = true)]
+    [Activity(Label = "@string/app_name", MainLauncher = true, LaunchMode = LaunchMode.SingleTask)]
     public class VallaraFindActivity : VallaraBaseActivity<FindViewModel>, ICalendarPluginListener
     {
+        private const int SEARCH_PLACE_REQ_CODE = 2004;
+
         private ListView mStationList;
         private TextView mTvNoData;
+        private TextView mTvSearch;
         private View mListPanel;
         private RelativeLayout mAccessLayout;
         private AccessRootView mAccessView;
-        private List<VallaraStationModel> mStations = new List<VallaraStationModel>();
+        private List<ParkRow> mParks = new List<ParkRow>();
         private ApplicationPermissions mPermissions;
 
         protected override async void OnCreate(Bundle savedInstanceState)
@@ -51,7 +56,9 @@ namespace ValmeRio.Droid.Activities
             mTvNoData = FindViewById<TextView>(Resource.Id.tvNoData);
             mStationList = FindViewById<ListView>(Resource.Id.stationList);
             mStationList.Adapter = new StationListAdapter(this);
-            mStationList.ItemClick += (sender, e) => ShowStation(mStations[e.Position].StationId);
+            mStationList.ItemClick += (sender, e) => ShowPark(mParks[e.Position]);
+            mTvSearch = FindViewById<TextView>(Resource.Id.tvSearch);
+            mTvSearch.Click += (sender, e) => StartActivityForResult(new Intent(this, typeof(SearchParkActivity)), SEARCH_PLACE_REQ_CODE);
 
             FindViewById<Button>(Resource.Id.btnFindPark).Click += (sender, e) => ShowFind();
             var accessButton = FindViewById<Button>(Resource.Id.btnAccess);
@@ -65,7 +72,13 @@ namespace ValmeRio.Droid.Activities
             {
                 StartActivityForResult(new Intent(this, typeof(VallaraFilterActivity)), FILTER_REQ_CODE);
             };
-            FindViewById<Button>(Resource.Id.btnLocateMe).Click += (sender, e) => BindingContext.LocateMe();
+            FindViewById<Button>(Resource.Id.btnLocateMe).Click += (sender, e) =>
+            {
+                // Back to searching around the device.
+                BindingContext.IsSearchedByUser = false;
+                mTvSearch.Text = string.Empty;
+                BindingContext.LocateMe();
+            };
             FindViewById<Button>(Resource.Id.btnDistance).Click += (sender, e) => BindingContext.SortBy = SortOrder.Distance;
             FindViewById<Button>(Resource.Id.btnCheaper).Click += (sender, e) => BindingContext.SortBy = SortOrder.Price;
             FindViewById<TextView>(Resource.Id.tvSetTime).Click += (sender, e) => PickTimeRange();
@@ -79,7 +92,7 @@ namespace ValmeRio.Droid.Activities
             mPermissions = new ApplicationPermissions(this);
             mPermissions.VerifyPermissions();
             BindingContext = new FindViewModel();
-            BindingContext.UpdateParkInfoAction = (response) => RunOnUiThread(() => ShowStations(response));
+            BindingContext.UpdateParkInfoAction = (response) => RunOnUiThread(() => ShowParks(response));
             // Init loads the filter and locates; each new location starts a search.
             await BindingContext.Init();
             FindViewById<TextView>(Resource.Id.tvSetTime).Text = BindingContext.TimeRangeDesc;
@@ -89,6 +102,27 @@ namespace ValmeRio.Droid.Activities
 
             if (Intent.GetBooleanExtra("BeaconNotification", false))
                 ShowAccess();
+
+            ShowGuide();
+        }
+
+        /// <summary>
+        /// The first start opens the guide as a welcome, the first start of another app version as
+        /// What's New.
+        /// </summary>
+        private void ShowGuide()
+        {
+            var storage = VallaraApp.Instance.PreferenceStorage;
+            var version = PackageManager.GetPackageInfo(PackageName, 0).VersionName;
+            bool launchedBefore = storage.GetBooleanValueForKey(GlobalConfig.KEY_LAUNCHED_BEFORE);
+            if (launchedBefore && storage.GetStringValueForKey(GlobalConfig.KEY_APP_VERSION) == version)
+                return;
+
+            var intent = new Intent(this, typeof(GuideActivity));
+            intent.PutExtra("WelcomeMode", !launchedBefore);
+            StartActivity(intent);
+            storage.SetBooleanValueForKey(true, GlobalConfig.KEY_LAUNCHED_BEFORE);
+            storage.SetStringValueForKey(version, GlobalConfig.KEY_APP_VERSION);
         }
 
         protected override void OnNewIntent(Intent intent)
@@ -100,11 +134,12 @@ namespace ValmeRio.Droid.Activities
 
         /// <summary>
         /// The access view asks for a fresh user status, e.g. after signing in or out on another
-        /// screen.
+        /// screen, and the rows are drawn again, e.g. in the distance unit chosen in the settings.
         /// </summary>
         protected override void OnResume()
         {
             base.OnResume();
+            (mStationList.Adapter as BaseAdapter).NotifyDataSetChanged();
             if (mAccessLayout.Visibility == ViewStates.Visible)
                 mAccessView.OnBring2Front();
         }
@@ -152,7 +187,7 @@ namespace ValmeRio.Droid.Activities
         /// <summary>
         /// The filter screen's own FindViewModel takes over the location listener. Init gives it
         /// back (it attaches one only when none is set), reloads the filter and locates again,
-        /// which searches anew.
+        /// which searches anew. A place chosen on the search screen becomes the search's centre.
         /// </summary>
         protected override async void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
@@ -162,6 +197,15 @@ namespace ValmeRio.Droid.Activities
                 VallaraApp.Instance.LocationService.Listener = null;
                 await BindingContext.Init();
             }
+            else if (requestCode == SEARCH_PLACE_REQ_CODE && resultCode == Result.Ok)
+            {
+                var placeId = data.GetStringExtra(INTENT_SEARCH_PLACE);
+                var place = Realm.GetInstance(VallaraApp.Instance.RealmConfig).All<SearchedPlace>().First(p => p.PlaceId == placeId);
+                mTvSearch.Text = place.PrimaryText;
+                BindingContext.IsSearchedByUser = true;
+                BindingContext.TargetLocation = new LatLngModel(place.Latitude, place.Longitude);
+                BindingContext.SearchCarParks();
+            }
         }
 
         protected override void PropertyChanged(VallaraViewModel viewModel, string propertyName)
@@ -169,10 +213,13 @@ namespace ValmeRio.Droid.Activities
             switch (propertyName)
             {
                 case "CurrentLocation":
-                    BindingContext.TargetLocation = BindingContext.CurrentLocation;
+                    // A place or event the user searched stays the search's centre until Locate me.
+                    if (!BindingContext.IsSearchedByUser)
+                        BindingContext.TargetLocation = BindingContext.CurrentLocation;
                     BindingContext.SearchCarParks();
                     break;
                 case "SortBy":
+                    SortParks();
                     (mStationList.Adapter as BaseAdapter).NotifyDataSetChanged();
                     break;
                 case "TimeRangeDesc":
@@ -191,6 +238,7 @@ namespace ValmeRio.Droid.Activities
                 BindingContext.ArrivalTime = DateTimeOffset.FromUnixTimeMilliseconds(data.GetLong("eventStartTime")).LocalDateTime;
                 BindingContext.DepartureTime = DateTimeOffset.FromUnixTimeMilliseconds(data.GetLong("eventEndTime")).LocalDateTime;
                 BindingContext.TimeRangeDesc = BindingContext.GetTimeRangeDesc();
+                BindingContext.IsSearchedByUser = true;
                 BindingContext.TargetLocation = new LatLngModel { Latitude = data.GetDouble("latitude"), Longitude = data.GetDouble("longitude") };
                 BindingContext.SearchCarParks();
                 ShowFind();
@@ -206,14 +254,55 @@ namespace ValmeRio.Droid.Activities
         }
 
         /// <summary>
-        /// A new search keeps the chosen order, so its stations are sorted again.
+        /// The car parks and streets of a new search, with their distance from the search's centre,
+        /// in the chosen order.
         /// </summary>
-        private void ShowStations(SearchResponse response)
+        private void ShowParks(SearchResponse response)
         {
-            mStations = response?.Stations ?? new List<VallaraStationModel>();
-            BindingContext.SortBy = BindingContext.SortBy;
-            mTvNoData.Visibility = mStations.Count > 0 ? ViewStates.Gone : ViewStates.Visible;
+            var from = new Location("search") { Latitude = BindingContext.TargetLocation.Latitude, Longitude = BindingContext.TargetLocation.Longitude };
+            float Metres(double latitude, double longitude) => from.DistanceTo(new Location("park") { Latitude = latitude, Longitude = longitude });
+            mParks = (response?.Stations ?? new List<VallaraStationModel>())
+                .Select(s => new ParkRow { Station = s, Name = s.Name, Address = s.Address, Cost = s.Cost, Metres = Metres(s.Latitude, s.Longitude) })
+                .Concat((response?.Segments ?? new List<VallaraSegmentModel>())
+                .Select(s => new ParkRow { Segment = s, Name = s.Desc, Address = "On-street parking", Cost = (double?)s.Cost, Metres = Metres(s.Latitude, s.Longitude) }))
+                .ToList();
+            SortParks();
+            mTvNoData.Visibility = mParks.Count > 0 ? ViewStates.Gone : ViewStates.Visible;
             (mStationList.Adapter as BaseAdapter).NotifyDataSetChanged();
+        }
+
+        /// <summary>
+        /// The nearest first (then the cheapest), or the cheapest first (then the nearest); a park
+        /// without a price goes last.
+        /// </summary>
+        private void SortParks()
+        {
+            Func<ParkRow, double> cost = p => p.Cost ?? double.MaxValue;
+            mParks = (BindingContext.SortBy == SortOrder.Price ? mParks.OrderBy(cost).ThenBy(p => p.Metres) : mParks.OrderBy(p => p.Metres).ThenBy(cost)).ToList();
+        }
+
+        private void ShowPark(ParkRow park)
+        {
+            if (park.Station != null)
+                ShowStation(park.Station.StationId);
+            else
+                ShowSegment(park.Segment.Id);
+        }
+
+        private async void ShowSegment(int segmentId)
+        {
+            var segment = await BindingContext.GetSegment(segmentId);
+            if (segment == null)
+            {
+                UserDialogs.Instance.Alert("Fetch street parking detail was unsuccessful");
+                return;
+            }
+
+            (Application as ElbeZaDroidApp).SharedData["CurSelectedSegment"] = segment;
+            var intent = new Intent(this, typeof(VallaraOnStreetParkDetailActivity));
+            intent.PutExtra("TimeIn", BindingContext.ArrivalTime.Ticks);
+            intent.PutExtra("TimeOut", BindingContext.DepartureTime.Ticks);
+            StartActivity(intent);
         }
 
         private async void ShowStation(int stationId)
@@ -273,8 +362,8 @@ namespace ValmeRio.Droid.Activities
         }
 
         /// <summary>
-        /// Pay-by-app starts with the zones near the current location; with more than one the user
-        /// picks a zone.
+        /// Pay-by-app: a session still running reopens (the view model takes the first running
+        /// one); otherwise the zone screen picks the zone.
         /// </summary>
         private async void Pay()
         {
@@ -284,47 +373,38 @@ namespace ValmeRio.Droid.Activities
                 return;
             }
 
-            PayInitResponse response;
+            var viewModel = new ParkingZoneViewModel(null);
+            CmdResult result;
             using (UserDialogs.Instance.Loading("Loading..."))
             {
-                response = await new PaymentAPIService().ZoneInitAsync(BindingContext.CurrentLocation);
+                result = await viewModel.RefreshPayStatus();
             }
-            if (response.Result != Status.Success)
+            if (result.Result != Status.Success)
             {
-                UserDialogs.Instance.Alert(response.ErrMsg);
+                UserDialogs.Instance.Alert(result.Message);
                 return;
             }
-
-            if (response.Zones.Count == 1)
+            if (viewModel.PayStatus == null)
             {
-                StartZone(response.Zones[0]);
+                StartActivity(new Intent(this, typeof(VallaraPayZoneActivity)));
                 return;
-            }
-            var dialog = new OptionDialog(this, response.Zones.Select(z => $"{z.ZoneName} {z.Desc}").ToList());
-            dialog.OnItemSelected = (position) => StartZone(response.Zones[position]);
-            dialog.Show();
-        }
-
-        /// <summary>
-        /// The pay screens share the zone's view model through SharedData.
-        /// </summary>
-        private async void StartZone(ZoneModel zone)
-        {
-            var viewModel = new ParkingZoneViewModel(zone);
-            using (UserDialogs.Instance.Loading("Loading..."))
-            {
-                var result = await viewModel.Init();
-                if (result.Result != Status.Success)
-                {
-                    UserDialogs.Instance.Alert(result.Message);
-                    return;
-                }
             }
 
             (Application as ElbeZaDroidApp).SharedData["ParkingZoneViewModel"] = viewModel;
-            var intent = new Intent(this, typeof(VallaraPaySelectorActivity));
-            intent.PutExtra("ZoneId", zone.ZoneId);
-            StartActivity(intent);
+            StartActivity(new Intent(this, typeof(VallaraPaySessionActivity)));
+        }
+
+        /// <summary>
+        /// A car park or a street of the last search.
+        /// </summary>
+        class ParkRow
+        {
+            public VallaraStationModel Station;
+            public VallaraSegmentModel Segment;
+            public string Name;
+            public string Address;
+            public double? Cost;
+            public float Metres;
         }
 
         /// <summary>
@@ -342,7 +422,7 @@ namespace ValmeRio.Droid.Activities
 
             public override int Count
             {
-                get { return mOwner.mStations.Count; }
+                get { return mOwner.mParks.Count; }
             }
 
             public override Java.Lang.Object GetItem(int position)
@@ -359,16 +439,14 @@ namespace ValmeRio.Droid.Activities
             {
                 convertView = convertView ?? LayoutInflater.From(mOwner).Inflate(Resource.Layout.StationListCell, parent, false);
 
-                var station = mOwner.mStations[position];
-                convertView.FindViewById<TextView>(Resource.Id.tvName).Text = station.Name;
-                convertView.FindViewById<TextView>(Resource.Id.tvAddress).Text = station.Address;
-                convertView.FindViewById<TextView>(Resource.Id.tvPrice).Text = station.Cost.HasValue ? station.Cost.Value.ToString("C2") : "No price available";
+                var park = mOwner.mParks[position];
+                convertView.FindViewById<TextView>(Resource.Id.tvName).Text = park.Name;
+                convertView.FindViewById<TextView>(Resource.Id.tvAddress).Text = park.Address;
+                convertView.FindViewById<TextView>(Resource.Id.tvPrice).Text = park.Cost.HasValue ? park.Cost.Value.ToString("C2") : "No price available";
 
                 var km = mOwner.GetString(Resource.String.unit_km);
                 var unit = mOwner.GetSharedPreferences("ElbeZa", FileCreationMode.Private).GetString("DistanceUnits", km);
-                var from = new Location("search") { Latitude = mOwner.BindingContext.TargetLocation.Latitude, Longitude = mOwner.BindingContext.TargetLocation.Longitude };
-                var metres = from.DistanceTo(new Location("station") { Latitude = station.Latitude, Longitude = station.Longitude });
-                convertView.FindViewById<TextView>(Resource.Id.tvDistance).Text = $"{metres / (unit == km ? 1000 : 1609.344):0.0} {unit}";
+                convertView.FindViewById<TextView>(Resource.Id.tvDistance).Text = $"{park.Metres / (unit == km ? 1000 : 1609.344):0.0} {unit}";
 
                 return convertView;
             }

@@ -11,8 +11,8 @@ namespace ValmeRio.Droid.Activities
 {
     /// <summary>
     /// Details of the car park stored in SharedData under "CurSelectedPricedStation": name,
-    /// address, price and features, with hours, rates, report issue and a favourite star in the
-    /// toolbar. The hours and rates screens read the same SharedData entry.
+    /// address, price and features, with hours, rates, Pay in its zone, report issue and a
+    /// favourite star in the toolbar. The hours and rates screens read the same SharedData entry.
     /// </summary>
     [Activity(Label = "Car Park")]
     public class VallaraOffStreetParkDetailActivity : VallaraBaseActivity<OffStreetStationDetailModel>
@@ -45,6 +45,11 @@ namespace ValmeRio.Droid.Activities
             {
                 StartActivity(new Intent(this, typeof(VallaraRatesActivity)));
             };
+
+            // A car park in a pay zone can be paid for by app.
+            var payButton = FindViewById<Button>(Resource.Id.btnPay);
+            payButton.Visibility = station.ZoneId.HasValue ? ViewStates.Visible : ViewStates.Gone;
+            payButton.Click += (sender, e) => PayInZone(BindingContext.GetZoneModel());
 
             FindViewById<Button>(Resource.Id.btnReportIssue).Click += (sender, e) =>
             {

@@ -57,6 +57,8 @@ namespace Android.App
         public bool MainLauncher { get; set; }
 
         public bool NoHistory { get; set; }
+
+        public Content.PM.LaunchMode LaunchMode { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -95,6 +97,13 @@ namespace Android.Content.PM
     public enum ScreenOrientation
     {
         Portrait = 1,
+    }
+
+    public enum LaunchMode
+    {
+        Multiple = 0,
+        SingleTop = 1,
+        SingleTask = 2,
     }
 
     public enum Permission

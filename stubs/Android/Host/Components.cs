@@ -90,6 +90,11 @@ namespace Android.Host
         {
             var top = CurrentActivity;
             var flags = intent.Flags;
+            // A singleTask activity already in the task comes to the top; the ones above it finish.
+            if (type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode == Content.PM.LaunchMode.SingleTask)
+            {
+                flags |= ActivityFlags.ClearTop | ActivityFlags.SingleTop;
+            }
             if (flags.HasFlag(ActivityFlags.ClearTask) && flags.HasFlag(ActivityFlags.NewTask))
             {
                 stack.ForEach(a => a.Finish());

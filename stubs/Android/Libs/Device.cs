@@ -160,10 +160,14 @@ namespace Android.Host
                 });
             }
             if (location != null)
-            {
-                lock (Places)
-                    Places[location.Trim()] = (lat, lng);
-            }
+                AddPlace(location, lat, lng);
+        }
+
+        /// <summary>A place the Geocoder and the Places library find by its name ("Primary, secondary").</summary>
+        public static void AddPlace(string name, double lat, double lng)
+        {
+            lock (Places)
+                Places[name.Trim()] = (lat, lng);
         }
 
         /// <summary>A push message: the app's FirebaseMessagingService gets it in OnMessageReceived.</summary>

@@ -48,6 +48,22 @@ namespace Android.Text
         void OnTextChanged(ICharSequence s, int start, int before, int count);
     }
 
+    public class TextChangedEventArgs : System.EventArgs
+    {
+        public TextChangedEventArgs(System.Collections.Generic.IEnumerable<char> text, int start, int beforeCount, int afterCount)
+        {
+            Text = text;
+            Start = start;
+            BeforeCount = beforeCount;
+            AfterCount = afterCount;
+        }
+
+        public System.Collections.Generic.IEnumerable<char> Text { get; }
+        public int Start { get; }
+        public int BeforeCount { get; }
+        public int AfterCount { get; }
+    }
+
     public interface IInputFilter : IJavaObject
     {
     }
@@ -118,6 +134,10 @@ namespace Android.Text.Format
 
 namespace Android.Text.Style
 {
+    public class CharacterStyle : Object
+    {
+    }
+
     public class AbsoluteSizeSpan : Object
     {
         public AbsoluteSizeSpan(int size, bool dip)

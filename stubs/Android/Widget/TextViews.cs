@@ -83,7 +83,10 @@ namespace Android.Widget
             {
                 watcher.AfterTextChanged(editable);
             }
+            TextChanged?.Invoke(this, new TextChangedEventArgs(value, 0, old.Length, value.Length));
         }
+
+        public event EventHandler<TextChangedEventArgs> TextChanged;
 
         /// <summary>Typing by the host's user: the length filter applies as it does to a keyboard.</summary>
         internal void Type(string value) => Text = value.Length > maxLength ? value.Substring(0, maxLength) : value;
