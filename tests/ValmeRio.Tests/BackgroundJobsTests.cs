@@ -76,8 +76,11 @@ namespace ValmeRio.Tests
             Assert.Contains("Harbour Lane Car Park: Open the app at the gate to enter.", Host.Screen());
         }
 
-        [Fact]
-        public void CalendarEventAwayFromTheUserIsNotifiedAndSearchedOnTap()
+        /// <summary>
+        /// The user in Parramatta has lunch at Harbour Lane in 30 minutes (and the gym); the calendar
+        /// check has run. Returns the lunch's start.
+        /// </summary>
+        static DateTime CheckCalendarAwayFromLunch()
         {
             AppHost.Launch();
             Device.SetLocation(-33.818, 151.004);
@@ -87,6 +90,13 @@ namespace ValmeRio.Tests
             Host.MenuItem("nav_menu_Settings");
             Host.Back();
             Host.Wait(5);
+            return start;
+        }
+
+        [Fact]
+        public void CalendarEventAwayFromTheUserIsNotifiedAndSearchedOnTap()
+        {
+            var start = CheckCalendarAwayFromLunch();
 
             Assert.Contains("ElbeZa: Upcoming event at Harbour Lane", Host.Screen());
             Host.TapNotification(1);
@@ -98,13 +108,7 @@ namespace ValmeRio.Tests
         [Fact]
         public void CalendarNotificationTappedWithTheAppClosedShowsTheEventsSearch()
         {
-            AppHost.Launch();
-            Device.SetLocation(-33.818, 151.004);
-            var start = DateTime.Now.AddMinutes(30);
-            Device.AddCalendarEvent("Lunch", "Harbour Lane", -33.8651, 151.207, start, start.AddHours(1));
-            Host.MenuItem("nav_menu_Settings");
-            Host.Back();
-            Host.Wait(5);
+            var start = CheckCalendarAwayFromLunch();
             Host.Back();
 
             Host.TapNotification(1);

@@ -36,6 +36,15 @@ namespace ValmeRio.Tests
         /// <summary>The zone the pay screens were opened for.</summary>
         static long PayZone() => ((ParkingZoneViewModel)((ValmeRio.Droid.ElbeZaDroidApp)Host.Application).SharedData["ParkingZoneViewModel"]).CurrentSelZone.ZoneId;
 
+        static void PickTimeRange(string timeIn, string timeOut)
+        {
+            Host.Tap("tvSetTime");
+            Host.Type("timePicker", timeIn);
+            Host.Tap("tvTimeOut");
+            Host.Type("timePicker", timeOut);
+            Host.Tap("btnApply");
+        }
+
         static void SearchPlace(string text)
         {
             Host.Tap("tvSearch");
@@ -128,11 +137,7 @@ namespace ValmeRio.Tests
         {
             AppHost.Launch();
             Device.SetLocation(-33.8688, 151.2093);
-            Host.Tap("tvSetTime");
-            Host.Type("timePicker", "09:00");
-            Host.Tap("tvTimeOut");
-            Host.Type("timePicker", "10:00");
-            Host.Tap("btnApply");
+            PickTimeRange("09:00", "10:00");
             Host.Tap("stationList", AppHost.Row("George Street between Market Street and King Street"));
 
             Assert.StartsWith("== VallaraOnStreetParkDetailActivity", Host.Screen());
@@ -226,11 +231,7 @@ namespace ValmeRio.Tests
         {
             AppHost.Launch();
             Device.SetLocation(-33.8688, 151.2093);
-            Host.Tap("tvSetTime");
-            Host.Type("timePicker", "09:00");
-            Host.Tap("tvTimeOut");
-            Host.Type("timePicker", "13:30");
-            Host.Tap("btnApply");
+            PickTimeRange("09:00", "13:30");
             Assert.EndsWith("09:00 for 4.00 hours", Text("tvSetTime"));
             Assert.Contains("$32.00", Host.Screen());   // Harbour Lane, up to 5 hours
 
