@@ -43,9 +43,7 @@ namespace ValmeRio {
 				httpClient.DefaultRequestHeaders.Accept.Clear();
 				httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
-				// No media type is given, so the body goes out as text/plain in UTF-8 even though
-				// it is JSON.
-				var content = new StringContent(JsonConvert.SerializeObject(request));
+				var content = new StringContent(JsonConvert.SerializeObject(request), System.Text.Encoding.UTF8, "application/json");
 
 				using(HttpResponseMessage response = await httpClient.PostAsync(searchUrl, content)) {
 					response.EnsureSuccessStatusCode();

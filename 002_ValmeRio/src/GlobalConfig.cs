@@ -58,7 +58,7 @@ namespace ValmeRio
 		/// </summary>
 		static Dictionary<string, VallaraLocModel> DefaultCountryGeo = new Dictionary<string, VallaraLocModel>
 		{
-			{"AU", new VallaraLocModel{ LatLng = new LatLngModel{Latitude= -25.274398, Longitude= 133.775136}, Zoom=14} },
+			{"AU", new VallaraLocModel{ LatLng = new LatLngModel{Latitude= -25.274398, Longitude= 133.775136}, Zoom=4} },
 			{"CA", new VallaraLocModel{ LatLng = new LatLngModel{Latitude= 56.130366, Longitude= -106.346771}, Zoom=3} },
 			{"IE", new VallaraLocModel{ LatLng = new LatLngModel{Latitude= 53.412910, Longitude= -8.243890}, Zoom=6} },
 			{"NZ", new VallaraLocModel{ LatLng = new LatLngModel{Latitude= -40.900557, Longitude= 174.885971}, Zoom=5} },

@@ -84,7 +84,11 @@ namespace ValmeRio.Server
             {
                 return Results.NotFound();
             }
-            // ElbeZaApi sends its JSON as text/plain, so the body is read as text whatever its type.
+            // A JSON API: a body of another type is refused, as ASP.NET Core's [FromBody] refuses it.
+            if (ctx.Request.ContentLength > 0 && ctx.Request.ContentType?.StartsWith("application/json") != true)
+            {
+                return Results.StatusCode(415);
+            }
             string text = await new StreamReader(ctx.Request.Body).ReadToEndAsync();
             var call = new Call
             {

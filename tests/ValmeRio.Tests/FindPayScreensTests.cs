@@ -232,7 +232,7 @@ namespace ValmeRio.Tests
             AppHost.Launch();
             Device.SetLocation(-33.8688, 151.2093);
             PickTimeRange("09:00", "13:30");
-            Assert.EndsWith("09:00 for 4.00 hours", Text("tvSetTime"));
+            Assert.EndsWith("09:00 for 4 hours", Text("tvSetTime"));
             Assert.Contains("$32.00", Host.Screen());   // Harbour Lane, up to 5 hours
 
             Host.Tap("tvSetTime");

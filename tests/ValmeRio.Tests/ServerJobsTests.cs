@@ -165,6 +165,8 @@ namespace ValmeRio.Tests
 
             added.Desc = "Blue ute";
             Assert.Equal(Status.Success, (await vm.Update(added)).Result);
+            // An active vehicle that this view model has not loaded.
+            Assert.Equal(Status.Success, (await new VehicleViewModel().Update(added)).Result);
             await vm.GetVehicles();
             Assert.Equal("Blue ute", vm.Vehicles[0].Desc);
             Assert.Equal(Status.Success, (await vm.Delete(vm.Vehicles[0])).Result);
@@ -344,6 +346,10 @@ namespace ValmeRio.Tests
             var notice = await new CarParkAPIService().GetNotificationAsync(new NoticeRequestModel { Beacons = new List<NoticeBeaconInfoModel> { new NoticeBeaconInfoModel { BeaconID = "6E1A0001-7C4B-4D2A-9F3E-5A1B2C3D4E5F:1:12" } } });
             Assert.True(notice.ShouldPopup);
             Assert.Equal(1, notice.Detail.Single().CarParkId);
+
+            // The lift lobby door opens from outside as an entry; the status says not in the car park.
+            await access.Access(new LaneModel { LaneID = 13, Type = LaneModel.LaneType.pedesLane });
+            Assert.Equal(AccessViewModel.AccessSteps.AccessSummaryOut, access.CurStep);
         }
 
         [Fact]

@@ -152,6 +152,7 @@ namespace ValmeRio.Models
             Name = lane.Name;
             ShortName = lane.ShortName;
             BeaconSensitivity = lane.BeaconSensitivity;
+            LaneSensitivity = lane.LaneSensitivity;
             MinRSSI = lane.MinRSSI;
             MinDetectionSecs = lane.MinDetectionSecs;
             MaxDetectionSecs = lane.MaxDetectionSecs;

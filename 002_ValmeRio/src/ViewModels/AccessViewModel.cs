@@ -295,9 +295,9 @@ namespace ValmeRio.ViewModels
                 return;
             }
 
+            mUpdatingCostRunning = true;
             Task.Run(async () =>
             {
-                mUpdatingCostRunning = true;
                 while (true)
                 {
                     await Task.Delay(60000);
@@ -757,6 +757,8 @@ namespace ValmeRio.ViewModels
                         {
                             SendPayload(BeaconPayloadModel.eReasonType.UserStatusChanged);
                         }
+                        // A payload sent above clears the model; this reading starts the next one.
+                        _beaconPayloadModel = _beaconPayloadModel ?? new BeaconPayloadModel { LaneID = 0, CalculatedLaneID = 0 };
                     }
 
                     _beaconPayloadModel.CarParkID = _carParkID;
@@ -864,6 +866,7 @@ namespace ValmeRio.ViewModels
                     {
                         VallaraApp.Instance.CurUserStatus.InCarpark = false;
                     }
+                    userstatus = VallaraApp.Instance.CurUserStatus;
                 }
                 if (userstatus.InCarpark)
                 {
@@ -876,8 +879,12 @@ namespace ValmeRio.ViewModels
                 }
                 else
                 {
-                    VallaraApp.Instance.PreferenceStorage.SetDateValueForKey(exitResponse.EntryTime, GlobalConfig.KEY_LAST_ENTRANCE_TIME);
-                    VallaraApp.Instance.PreferenceStorage.SetDoubleValueForKey(exitResponse.Amount.HasValue ? exitResponse.Amount.Value : 0.0, GlobalConfig.KEY_LAST_PARK_COST);
+                    // A pedestrian lane is entered, so it has no exit response: the entrance time and cost stay.
+                    if (exitResponse != null)
+                    {
+                        VallaraApp.Instance.PreferenceStorage.SetDateValueForKey(exitResponse.EntryTime, GlobalConfig.KEY_LAST_ENTRANCE_TIME);
+                        VallaraApp.Instance.PreferenceStorage.SetDoubleValueForKey(exitResponse.Amount.HasValue ? exitResponse.Amount.Value : 0.0, GlobalConfig.KEY_LAST_PARK_COST);
+                    }
                     VallaraApp.Instance.PreferenceStorage.SetDateValueForKey(DateTime.Now, GlobalConfig.KEY_LAST_EXIT_TIME);
                     VallaraApp.Instance.PreferenceStorage.SetIntValueForKey(-1, GlobalConfig.KEY_USER_IN_CARPARK_ID);
                     CurStep = AccessSteps.AccessSummaryOut;

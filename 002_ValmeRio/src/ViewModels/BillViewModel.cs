@@ -75,6 +75,10 @@ namespace ValmeRio.ViewModels
         public async Task<CmdResult> DeleteCard()
         {
             var resp = await _userAPIService.DeleteCardAsync();
+            if (resp.Result == Status.Success)
+            {
+                Card = null;
+            }
             return new CmdResult { Result = resp.Result, Message = resp.ErrMsg };
         }
 

@@ -77,6 +77,7 @@ namespace ValmeRio.ViewModels
             else
             {
                 realm = Realm.GetInstance(VallaraApp.Instance.RealmConfig);
+                model = GetFavouriteBy(model.UserId, model.StationId);
             }
 
             using (var trans = realm.BeginWrite())

@@ -246,7 +246,7 @@ namespace ValmeRio.ViewModels
             }
             else if (timeRange.TotalHours > 1)
             {
-                sb += " for " + ((int)timeRange.TotalHours).ToString("F2") + " hours";
+                sb += " for " + ((int)timeRange.TotalHours).ToString() + " hours";
             }
             else if (timeRange.TotalMinutes > 0)
             {

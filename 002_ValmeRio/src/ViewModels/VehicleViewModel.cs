@@ -109,12 +109,14 @@ namespace ValmeRio.ViewModels
                     target.Clone(model);
                 }
 
-                // Only one vehicle stays active. This uses target, which is null when the vehicle
-                // is not in Vehicles.
+                // Only one vehicle stays active; target is null when the vehicle is not in Vehicles.
                 if (model.IsActive)
                 {
                     Vehicles.ForEach(v => v.IsActive = false);
-                    target.IsActive = true;
+                    if (target != null)
+                    {
+                        target.IsActive = true;
+                    }
                 }
             }
 
