@@ -54,12 +54,13 @@ namespace ValmeRio.Droid
             {
                 ShowLocationServicesAlert();
             }
-            else if (ContextCompat.CheckSelfPermission(_activity, Manifest.Permission.RequestIgnoreBatteryOptimizations) != Permission.Granted)
+            else if (!_powerManager.IsIgnoringBatteryOptimizations(_activity.PackageName))
             {
-                ActivityCompat.RequestPermissions(_activity, new[] { Manifest.Permission.RequestIgnoreBatteryOptimizations }, REQUEST_CODE_IGNORE_BATTERY_OPTIMIZATIONS);
+                // The permission is granted at install; the user is asked for the exemption here.
+                Intent intent = new Intent(Android.Provider.Settings.ActionRequestIgnoreBatteryOptimizations);
+                intent.SetData(Android.Net.Uri.Parse("package:" + _activity.PackageName));
+                _activity.StartActivityForResult(intent, REQUEST_CODE_IGNORE_BATTERY_OPTIMIZATIONS);
             }
-            // The result is discarded, so this line has no effect on the flow.
-            _powerManager.IsIgnoringBatteryOptimizations(_activity.PackageName);
         }
 
         private bool LocationPermissionsEnabled()

@@ -144,6 +144,22 @@ namespace ValmeRio.Tests
         }
 
         [Fact]
+        public void RegisterEmailStepWaitsForTheEmailCheck()
+        {
+            // The e-mail field still has the focus when register is tapped, so its check starts there.
+            AppHost.Launch();
+            Host.Tap("btnAccess");
+            Host.Tap("btnReg");
+            TypeAll("teEmail", NewEmail(), "tePwd", "Secret12", "teEmail", "demo@valmerio.test");
+            Host.Tap("btnReg");
+            AssertScreen("This email address is already registered.");
+            Host.Answer(true);
+            Host.Type("teEmail", NewEmail());
+            Host.Tap("btnReg");
+            Assert.NotNull(Host.Find("teFirstName"));
+        }
+
+        [Fact]
         public void RegisterDetailStepRejectsAnInvalidMobile()
         {
             var email = NewEmail();
@@ -162,6 +178,20 @@ namespace ValmeRio.Tests
             AddCard("1234567812345678");
             AssertScreen("Please check your card number");
             Assert.Null(AccountOf(email).Card);
+        }
+
+        [Fact]
+        public void RegisterCardStepRechecksTheExpiryAndAddsTheCardOnce()
+        {
+            var email = NewEmail();
+            RegisterToCard(email);
+            TypeAll("teHolderName", "Nina Park", "teCardNum", "4242424242424242", "teExpiry", "1230", "teCVV", "123", "teExpiry", "12");
+            Host.Tap("btnNext");
+            AssertScreen("Please check expiry date");
+            Host.Answer(true);
+            Host.Type("teExpiry", "1230");
+            Host.Run(() => { Host.Tap("btnNext"); Host.Tap("btnNext"); });   // a second tap while the card is registered
+            Assert.Single(BackendServer.State.CardAccounts, c => c.OwnerId == AccountOf(email).UserId);
         }
 
         [Fact]
@@ -205,12 +235,15 @@ namespace ValmeRio.Tests
         [InlineData("Secret12", "abc", "abc", "Password is at least 6 characters.")]
         [InlineData("Secret12", "NewPass9", "NewPass8", "Password does not match")]
         [InlineData("Wrong123", "NewPass9", "NewPass9", "Updated Unsuccesfully")]
-        public void ChangePasswordRejects(string current, string pwd, string again, string message)
+        [InlineData("Secret12", "NewPass9", "NewPass9", "Password does not match", "NewPass7")]
+        public void ChangePasswordRejects(string current, string pwd, string again, string message, string pwdAfter = null)
         {
             var a = SignIn();
             Host.Tap("viewUserDetail");
             Host.Tap("layoutPwd");
             TypeAll("editorLayout#0", current, "editorLayout#1", pwd, "editorLayout#2", again);
+            if (pwdAfter != null)
+                Host.Type("editorLayout#1", pwdAfter);   // changed after it was confirmed
             Host.Tap("btnUpdate");
             AssertScreen(message);
             Assert.Equal("Secret12", a.Password);

@@ -130,6 +130,20 @@ namespace ValmeRio.Tests
             Host.Check("switchMaxClearance", false);
             Host.MenuItem("home");
             Assert.Contains("Market Square Parking", Host.Screen());
+
+            // A saved 2.35 opens at 35 hundredths, so a new whole part keeps them.
+            Host.Tap("btnFilter");
+            Host.Check("switchMaxClearance", true);
+            Host.Tap("tvClearance");
+            Host.Select("numStart", 2);
+            Host.Select("numEnd", 7);
+            Host.Tap("btnDone");
+            Host.MenuItem("home");
+            Host.Tap("btnFilter");
+            Host.Tap("tvClearance");
+            Host.Select("numStart", 3);
+            Host.Tap("btnDone");
+            Assert.Equal("3.35", Text("tvClearance"));
         }
 
         [Fact]

@@ -150,6 +150,9 @@ namespace ValmeRio.Droid.Activities
                         mNewPwd = text;
                     }
                     pwdEditor.SetValide(valid);
+                    // A confirmation already checked is checked again against the changed password.
+                    if (rePwdEditor.HasVerified)
+                        rePwdEditor.OnEditEnded(rePwdEditor.Text);
                 };
 
                 pwdEditor.OnImeNext = () =>

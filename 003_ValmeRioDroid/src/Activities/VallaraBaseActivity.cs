@@ -53,6 +53,8 @@ namespace ValmeRio.Droid.Activities
 			get { return mBindingContext; }
 			set
 			{
+				if (mBindingContext != null)
+					mBindingContext.PropertyChanged -= this.OnViewModelPropertyChanged;
 				mBindingContext = value;
 				this.OnBindingContextChanged();
 			}
@@ -114,9 +116,10 @@ namespace ValmeRio.Droid.Activities
 		protected virtual void OnBindingContextChanged()
 		{
 			if (BindingContext != null)
+			{
 				BindingContext.PropertyChanged -= this.OnViewModelPropertyChanged;
-
-            BindingContext.PropertyChanged += this.OnViewModelPropertyChanged;
+				BindingContext.PropertyChanged += this.OnViewModelPropertyChanged;
+			}
 			// The title follows the view model. A null model gives a null title.
 			this.Title = BindingContext?.Title;
 		}

@@ -805,11 +805,15 @@ namespace ValmeRio.Droid.Activities
             // the gesture.
             VallaraApp.Instance.PreferenceStorage.SetBooleanValueForKey(true, GlobalConfig.KEY_ENABLE_DEV_MODE);
 
-            devOptLayout.Click += (sender, e) =>
+            // The handler is attached once, however often the gesture is repeated.
+            if (!devOptLayout.HasOnClickListeners)
             {
-                var intent = new Intent(this, typeof(DevOptActivity));
-                StartActivity(intent);
-            };
+                devOptLayout.Click += (sender, e) =>
+                {
+                    var intent = new Intent(this, typeof(DevOptActivity));
+                    StartActivity(intent);
+                };
+            }
         }
     }
 }

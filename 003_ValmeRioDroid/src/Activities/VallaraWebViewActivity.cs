@@ -62,13 +62,13 @@ namespace ValmeRio.Droid.Activities
 		class WebViewClientProgress : WebViewClient
 		{
 			/// <summary>
-			/// Loads the requested address in this same view and returns false, so links stay
-			/// inside the app instead of opening a browser.
+			/// Loads the requested address in this same view and returns true, so links stay
+			/// inside the app instead of opening a browser and the view does not load them again.
 			/// </summary>
 			public override bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request)
 			{
 				view.LoadUrl(request.Url.ToString());
-				return false;
+				return true;
 			}
 
 			/// <summary>

@@ -115,9 +115,8 @@ namespace ValmeRio.Droid.Fragments
         }
 
         /// <summary>
-        /// Splits a clearance into whole and hundredths parts, e.g. 2.35 gives 2 and 35 (or 34
-        /// where the float falls just under .35, as truncation drops it). The open-air value leaves
-        /// both parts at 0.
+        /// Splits a clearance into whole and hundredths parts, e.g. 2.35 gives 2 and 35 (rounded,
+        /// as the float may fall just under .35). The open-air value leaves both parts at 0.
         /// </summary>
         private void SeperateParts(float clearance)
         {
@@ -126,7 +125,7 @@ namespace ValmeRio.Droid.Fragments
                 return;
             }
             mInteger = (int)clearance;
-            mFiction = (int)((clearance - mInteger) * 100);
+            mFiction = (int)Math.Round((clearance - mInteger) * 100);
         }
 
         class FictionParkFormaterImp : Java.Lang.Object, NumberPicker.IFormatter

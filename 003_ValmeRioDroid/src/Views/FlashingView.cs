@@ -127,6 +127,7 @@ namespace ValmeRio.Droid.Views
 							imgView.SetImageDrawable(flashImgs.GetDrawable(i));
 							mFlashingViews.Add(imgView);
 						}
+						flashImgs.Recycle();
 					}
 				}
 				var centerImageResId = typeArray.GetResourceId(Resource.Styleable.AccessFlashView_centerImage, 0);

@@ -14,7 +14,7 @@ namespace ValmeRio.Droid.Views
     /// <summary>
     /// Segmented bar built from the comma-separated "segments" attribute, one Button per entry.
     /// </summary>
-    public class SegmentView : FrameLayout
+    public class SegmentView : ConstraintLayout
     {
         Shape mIndicator;
         List<Button> mSegs;
@@ -48,6 +48,7 @@ namespace ValmeRio.Droid.Views
             // has no segments.
             var arr = Context.ObtainStyledAttributes(attrs, Resource.Styleable.SegmentView);
             var csvSegs = arr.GetString(Resource.Styleable.SegmentView_segments);
+            arr.Recycle();
 
             if (!string.IsNullOrEmpty(csvSegs))
             {
@@ -92,6 +93,7 @@ namespace ValmeRio.Droid.Views
                 constraintSet.ConstrainWidth(btn.Id, ViewGroup.LayoutParams.WrapContent);
                 constraintSet.ConstrainHeight(btn.Id, ViewGroup.LayoutParams.WrapContent);
             });
+            constraintSet.ApplyTo(this);
         }
     }
 }

@@ -248,7 +248,7 @@ namespace ValmeRio.Droid.Views
             // For initialized no case matches, so the colour and hint style stay 0.
             int assistiveColorResId = 0;
             int hintStyleResId = 0;
-            int trailingIconResId = 0;
+            int trailingIconResId = TrailingIconResId;
 
             switch(status)
             {
@@ -260,9 +260,7 @@ namespace ValmeRio.Droid.Views
                 case EditorStatus.verified:
                     assistiveColorResId = Resource.Color.colorInactive;
                     hintStyleResId = Resource.Style.textEditorVerifiedAppearance;
-                    // The fixed ticked and wrong drawables are used here, not VerifiedIconResId or
-                    // ErrorIconResId.
-                    trailingIconResId = Resource.Drawable.ticked;
+                    trailingIconResId = VerifiedIconResId;
                     break;
                 
                 case EditorStatus.inactive:
@@ -273,7 +271,7 @@ namespace ValmeRio.Droid.Views
                 case EditorStatus.error:
                     assistiveColorResId = Resource.Color.dark_red;
                     hintStyleResId = Resource.Style.textEditorErrorAppearance;
-                    trailingIconResId = Resource.Drawable.wrong;
+                    trailingIconResId = ErrorIconResId;
                     break;
             }
 
@@ -302,7 +300,8 @@ namespace ValmeRio.Droid.Views
             if (leadingIcon != null)
                 leadingIcon.SetColorFilter(assistiveColor, PorterDuff.Mode.Multiply);
             mEditor.CompoundDrawablePadding = 10;
-            // The right-hand slot is cleared whenever the status is active or inactive.
+            // The right-hand slot shows TrailingIconResId (none by default) when the status is
+            // active or inactive.
             mEditor.SetCompoundDrawablesWithIntrinsicBounds(leadingIcon, null, trailingIcon, null);
         }
     

@@ -14,6 +14,8 @@ namespace Android.Provider
     {
         public const string ActionLocationSourceSettings = "android.settings.LOCATION_SOURCE_SETTINGS";
 
+        public const string ActionRequestIgnoreBatteryOptimizations = "android.settings.REQUEST_IGNORE_BATTERY_OPTIMIZATIONS";
+
         public static class Secure
         {
             public const string AndroidId = "android_id";

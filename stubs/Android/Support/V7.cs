@@ -72,6 +72,10 @@ namespace Android.Support.Constraints
 {
     public class ConstraintLayout : ViewGroup
     {
+        public ConstraintLayout(Context context) : base(context)
+        {
+        }
+
         public ConstraintLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

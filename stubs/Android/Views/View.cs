@@ -120,6 +120,8 @@ namespace Android.Views
 
         internal bool HasClickHandler => ClickListener != null || Click != null;
 
+        public bool HasOnClickListeners => HasClickHandler;
+
         public bool RequestFocus()
         {
             Host.Host.SetFocus(this);

@@ -17,6 +17,10 @@ namespace ValmeRio.Droid.Fragments.Register
     {
         TextEditor mEmailEditor;
         TextEditor mPwdEditor;
+        /// <summary>
+        /// The latest e-mail check, awaited before the e-mail's validity is read.
+        /// </summary>
+        System.Threading.Tasks.Task<Helpers.CmdResult> mEmailCheck;
 
         /// <summary>
         /// Raised when the terms link is tapped.
@@ -55,7 +59,8 @@ namespace ValmeRio.Droid.Fragments.Register
                 {
                     // Needs a network call, so this handler is async. Only Status.Error from the
                     // check marks the email as taken.
-                    var result = await ViewModel.IsEmailTaken(text);
+                    mEmailCheck = ViewModel.IsEmailTaken(text);
+                    var result = await mEmailCheck;
                     if (result.Result == Helpers.Status.Error)
                     {
                         mEmailEditor.ErrorText = result.Message;
@@ -75,10 +80,12 @@ namespace ValmeRio.Droid.Fragments.Register
                 mEmailEditor.SetValide(bValid);
             };
 
-            mEmailEditor.OnImeNext = () =>
+            mEmailEditor.OnImeNext = async () =>
             {
                 if (!mEmailEditor.HasVerified)
                     mEmailEditor.OnEditEnded(mEmailEditor.Text);
+                if (mEmailCheck != null)
+                    await mEmailCheck;
  
                 if (!mEmailEditor.IsValid)
                     return;
@@ -188,10 +195,12 @@ namespace ValmeRio.Droid.Fragments.Register
         /// No network call is made here. Registration happens in a later step, which uses the
         /// stored email and password.
         /// </summary>
-        void Verify()
+        async void Verify()
         {
             if (!mEmailEditor.HasVerified)
                 mEmailEditor.OnEditEnded(mEmailEditor.Text);
+            if (mEmailCheck != null)
+                await mEmailCheck;
 
             if (!mPwdEditor.HasVerified)
                 mPwdEditor.OnEditEnded(mPwdEditor.Text);

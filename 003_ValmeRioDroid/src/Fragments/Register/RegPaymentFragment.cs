@@ -181,8 +181,7 @@ namespace ValmeRio.Droid.Fragments.Register
                 if (string.IsNullOrEmpty(text)) {
                     mExpiryDateEditor.ErrorText = "Expiry date is mandatory";
                     fValid = false;
-                    // Returning here leaves SetValide uncalled, so the editor keeps whatever
-                    // validity it had before.
+                    mExpiryDateEditor.SetValide(false);
                     return;
                 }
 
@@ -190,6 +189,7 @@ namespace ValmeRio.Droid.Fragments.Register
                 if(text.Trim().Length != 5) {
                     mExpiryDateEditor.ErrorText = "Please check expiry date";
                     fValid = false;
+                    mExpiryDateEditor.SetValide(false);
                     return;
                 }
                  
@@ -253,12 +253,11 @@ namespace ValmeRio.Droid.Fragments.Register
             tvTitle.Text = $"Hi, {ViewModel.FirstName ?? ""}.\nOne last step.";
 
             var btnNext = contentView.FindViewById<Button>(Resource.Id.btnNext);
-            btnNext.Click += (sender, e) =>
+            btnNext.Click += async (sender, e) =>
             {
-                // Verify is async void, so the button is enabled again as soon as it hits its
-                // first await, not when the card request finishes.
+                // The button is enabled again only when the card request finishes.
                 btnNext.Enabled = false;
-                Verify();
+                await Verify();
                 btnNext.Enabled = true;
             };
 
@@ -267,7 +266,7 @@ namespace ValmeRio.Droid.Fragments.Register
             return contentView;
         }
 
-        private async void Verify()
+        private async System.Threading.Tasks.Task Verify()
         {
             if (!mNameEditor.HasVerified)
             {
