@@ -260,7 +260,7 @@ namespace ValmeRio.Server
                     GeoFences = s.Stations.Where(x => x.LaneGroups.Count > 0 && Distance(lat, lng, x.Latitude, x.Longitude) <= 5000).Select(x => new GeoFenceModel
                     {
                         CarParkId = x.StationId,
-                        CarParkName = x.Name.Replace(":", " "),
+                        CarParkName = x.Name,
                         LaneGroups = x.LaneGroups.Select(g => new GeoFenceLaneGroupModel { LaneGroupId = g.LaneGroupId, Latitude = g.Latitude, Longitude = g.Longitude, Radius = g.Radius }).ToList()
                     }).ToList()
                 };

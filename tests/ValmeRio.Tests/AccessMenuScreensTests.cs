@@ -117,6 +117,14 @@ namespace ValmeRio.Tests
             Assert.Null(a.InCarParkId);
             Assert.Equal("Exit", a.Transactions.Last().Action);
 
+            // An hour later the summary still shows the time parked.
+            var prefs = VallaraApp.Instance.PreferenceStorage;
+            foreach (var key in new[] { GlobalConfig.KEY_LAST_ENTRANCE_TIME, GlobalConfig.KEY_LAST_EXIT_TIME })
+                prefs.SetDateValueForKey(prefs.GetDateValueForKey(key).AddHours(-1), key);
+            Host.MenuItem("nav_menu_Settings");
+            Host.Back();
+            Assert.Equal("DURATION\n01:30\nhr  min", Text("tvDuration"));
+
             Host.MenuItem("nav_menu_Support");
             Host.Tap("viewLastQuery");
             Assert.Contains("Car park: Harbour Lane Car Park, 12 Harbour Lane", Host.Screen());

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Host;
@@ -26,7 +27,7 @@ namespace ValmeRio.Tests
             Device.SetLocation(-33.8651, 151.207);
             Assert.Contains("\"0.5 km\"", Host.Screen());
 
-            Device.SetLocation(-33.818, 151.004);
+            Device.SetLocation(-33.818, 151.004);   // no car park with lanes nearby: no fences to place
             var screen = Host.Screen();
             Assert.Contains("Westgate Station Car Park", screen);
             Assert.DoesNotContain("Harbour Lane Car Park", screen);
@@ -37,12 +38,39 @@ namespace ValmeRio.Tests
         {
             AppHost.Launch();
             Device.SetLocation(-33.8688, 151.2093);
+            Host.Tap("btnAccess");
+            var closed = (Android.Views.ViewGroup)((Android.Views.ViewGroup)Host.Find("accessRootLayout")).GetChildAt(0);
+            var shown = closed.GetChildAt(closed.ChildCount - 1);
             Host.Back();
 
             Assert.True(Device.GeofenceTransition(Fence, true));
             Assert.Contains("ElbeZa: Close to the carpark Harbour Lane Car Park", Host.Screen());
             Host.TapNotification(1);
             Assert.NotNull(Host.Find("accessRootLayout"));
+            // The access view of the home screen that back closed follows the steps no more.
+            Device.SetBluetooth(false);
+            Assert.StartsWith("Cannot connect to car park", AppHost.Text("tvTitle"));
+            Assert.Same(shown, closed.GetChildAt(closed.ChildCount - 1));
+        }
+
+        [Fact]
+        public void GeofenceEntryOfACarParkNamedWithAColonPostsNothing()
+        {
+            AppHost.Launch();
+            var harbour = ValmeRio.Server.BackendServer.State.Stations.First(s => s.StationId == 1);
+            var name = harbour.Name;
+            harbour.Name = "Harbour Lane: Level 2";
+            try
+            {
+                Device.SetLocation(-33.8688, 151.2093);
+                Host.Back();
+                Assert.True(Device.GeofenceTransition("GeoFence:1:1:Harbour Lane: Level 2", true));
+                Assert.DoesNotContain("Close to the carpark", Host.Screen());
+            }
+            finally
+            {
+                harbour.Name = name;
+            }
         }
 
         [Fact]

@@ -66,6 +66,7 @@ namespace ValmeRio.Droid.Activities
         protected override void OnStop()
         {
             mStopBeaconLoop = true;
+            CloseRadar();
             base.OnStop();
         }
 
@@ -75,16 +76,17 @@ namespace ValmeRio.Droid.Activities
         /// </summary>
         void OpenRadar()
         {
+            CloseRadar();
             mEntryArea.Visibility = ViewStates.Gone;
             mControlArea.Visibility = ViewStates.Gone;
             mRadarArea.Visibility = ViewStates.Visible;
             mInfoArea.Visibility = ViewStates.Gone;
 
-            var scaleXFlip = ObjectAnimator.OfFloat(mImgRadar, "ScaleX", 1f);
+            var scaleXFlip = ObjectAnimator.OfFloat(mImgRadar, "ScaleX", 0f, 1f);
             scaleXFlip.RepeatMode = ValueAnimatorRepeatMode.Restart;
             // A repeat count of -1 makes the animator repeat forever.
             scaleXFlip.RepeatCount = -1;
-            var scaleYFlip = ObjectAnimator.OfFloat(mImgRadar, "ScaleY", 1f);
+            var scaleYFlip = ObjectAnimator.OfFloat(mImgRadar, "ScaleY", 0f, 1f);
             scaleYFlip.RepeatMode = ValueAnimatorRepeatMode.Restart;
             scaleYFlip.RepeatCount = -1;
             mRadarAnimator = new AnimatorSet();
@@ -111,6 +113,7 @@ namespace ValmeRio.Droid.Activities
         {
             ValmeRio.Helpers.CmdResult res = null;
             bool bExit = VallaraApp.Instance.InCarPark();
+            res = await BindingContext.Access(BindingContext.Lanes.Find(lane => lane.LaneID == nLineId));
             if(res.Result == ValmeRio.Helpers.Status.Success)
             {
                 // The bar's current width is saved so the closing animation can return it to
@@ -144,7 +147,7 @@ namespace ValmeRio.Droid.Activities
                 AnimatorSet animSet = new AnimatorSet();
                 // Runs in order: open the bar, move the car, then close the bar, about three
                 // seconds in total.
-                animSet.Play(gateBarHide).Before(carMove).Before(gateBarShow);
+                animSet.Play(carMove).After(gateBarHide).Before(gateBarShow);
                 animSet.Start();
             }
             else

@@ -12,6 +12,7 @@ using ValmeRio.DI;
 using ValmeRio.Models;
 using ValmeRio.Droid.Extensions;
 using ValmeRio.Droid.Activities;
+using ValmeRio.Droid.Utilities;
 using System.Threading.Tasks;
 using System.Threading;
 
@@ -38,10 +39,11 @@ namespace ValmeRio.Droid.Beacon
 
         /// <summary>
         /// Shared by all service instances; keys are caller class names, so registering the same
-        /// name twice makes Dictionary.Add throw.
+        /// name twice makes Dictionary.Add throw. Used only under _blueCatsSDKServiceCallbacksLock.
         /// </summary>
         [System.WeakAttribute]
         private static Dictionary<string, IBlueCatsSDKInterfaceServiceCallback> _blueCatsSDKServiceCallbacks;
+        private static readonly object _blueCatsSDKServiceCallbacksLock = new object();
         private BCBeaconManager _beaconManager;
         // Bluecats
         private MyBeaconManagerCallback _beaconManagerCallback;
@@ -51,14 +53,14 @@ namespace ValmeRio.Droid.Beacon
 
         private static Dictionary<string, IBlueCatsSDKInterfaceServiceCallback> GetBlueCatsSDKServiceCallbacks()
         {
-            if (_blueCatsSDKServiceCallbacks == null)
+            // Callers hold the lock while they use the dictionary, so the SDK thread never ranges
+            // over it while an activity registers or unregisters, and only one is ever created.
+            lock (_blueCatsSDKServiceCallbacksLock)
             {
-                _blueCatsSDKServiceCallbacks = new Dictionary<string, IBlueCatsSDKInterfaceServiceCallback>();
-            }
-            // The lock is released as soon as the dictionary is returned, so callers then use it
-            // without holding the lock.
-            lock (_blueCatsSDKServiceCallbacks)
-            {
+                if (_blueCatsSDKServiceCallbacks == null)
+                {
+                    _blueCatsSDKServiceCallbacks = new Dictionary<string, IBlueCatsSDKInterfaceServiceCallback>();
+                }
                 return _blueCatsSDKServiceCallbacks;
             }
         }
@@ -170,7 +172,7 @@ namespace ValmeRio.Droid.Beacon
         {
             // Importance None keeps the required foreground notification silent.
             NotificationChannel notificationChannel = new NotificationChannel(sChannelId, sChannelName, NotificationImportance.None);
-            notificationChannel.LightColor = Resource.Color.dark_blue;
+            notificationChannel.LightColor = AndroidUtilities.GetColor(this, Resource.Color.dark_blue);
             notificationChannel.LockscreenVisibility = NotificationVisibility.Public;
             NotificationManager service = GetSystemService(NotificationService) as NotificationManager;
             service?.CreateNotificationChannel(notificationChannel);
@@ -189,14 +191,16 @@ namespace ValmeRio.Droid.Beacon
         {
             Log.Debug(TAG, "RegisterBlueCatsSDKServiceCallback");
 
-            GetBlueCatsSDKServiceCallbacks().Add(className, callback);
+            lock (_blueCatsSDKServiceCallbacksLock)
+                GetBlueCatsSDKServiceCallbacks().Add(className, callback);
         }
 
         public static void UnregisterBlueCatsSDKServiceCallback(string className)
         {
             Log.Debug(TAG, "UnregisterBlueCatsSDKServiceCallback");
 
-            GetBlueCatsSDKServiceCallbacks().Remove(className);
+            lock (_blueCatsSDKServiceCallbacksLock)
+                GetBlueCatsSDKServiceCallbacks().Remove(className);
         }
 
         /// <summary>
@@ -228,8 +232,12 @@ namespace ValmeRio.Droid.Beacon
             public override void DidRangeBeacons(IList<IBCBeacon> beacons)
             {
                 Log.Debug(VallaraBeaconService.TAG, "DidRangeBeacons");
-                // Each registered callback receives its own newly built list of models.
-                foreach (var callback in GetBlueCatsSDKServiceCallbacks().Values)
+                // Each registered callback receives its own newly built list of models; they are
+                // called on a copy taken under the lock.
+                List<IBlueCatsSDKInterfaceServiceCallback> callbacks;
+                lock (_blueCatsSDKServiceCallbacksLock)
+                    callbacks = GetBlueCatsSDKServiceCallbacks().Values.ToList();
+                foreach (var callback in callbacks)
                 {
                     if (callback != null)
                     {

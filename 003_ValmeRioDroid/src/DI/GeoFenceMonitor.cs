@@ -47,12 +47,13 @@ namespace ValmeRio.Droid.DI
         }
 
         /// <summary>
-        /// A null notification reaches the service when the id does not parse.
+        /// An id that does not parse gives no notification.
         /// </summary>
         public void EntryFence(string fenceId)
         {
             var notification = GetFenceNotification(fenceId);
-            VallaraApp.Instance.NotificationService?.PostLocalNotification(notification);
+            if (notification != null)
+                VallaraApp.Instance.NotificationService?.PostLocalNotification(notification);
         }
 
         public void LeftFence(string fenceId)
@@ -174,6 +175,10 @@ namespace ValmeRio.Droid.DI
                     mFences.Add(fence);
                 });
             });
+
+            // A request without fences is refused by Play Services; none are left to watch.
+            if (mFences.Count == 0)
+                return;
 
             GeofencingRequest geoFencingRequest = GetGeofencingRequest();
             MonitorGeofence(geoFencingRequest, GetGeofencePendingIntent());

@@ -66,7 +66,8 @@ namespace ValmeRio.Droid.DI
             Android.Util.Log.Info(TAG, "Entry fence: " + fenceId);
 
             var notification = GetFenceNotification(fenceId);
-            VallaraApp.Instance.NotificationService?.PostLocalNotification(notification);
+            if (notification != null)
+                VallaraApp.Instance.NotificationService?.PostLocalNotification(notification);
 
             if (VallaraApp.Instance?.NotificationService == null)
             {

@@ -102,9 +102,9 @@ namespace ValmeRio.Droid.Views
 
             spannableText.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
 
-            // Searches from the start of the label, so a short name that also appears inside the
-            // label text would match there instead of on the second line.
-            start = line.IndexOf(lane.ShortName, start);
+            // Searches from the end of the label, so a short name that also appears inside the
+            // label text still matches on the second line.
+            start = line.IndexOf(lane.ShortName, end);
             end = start + lane.ShortName.Length;
 
             // 26 is read as device-independent pixels because the second argument is true.

@@ -109,9 +109,9 @@ namespace ValmeRio.Droid.Views
                 TypeOfSpan = SpanTypes.ExclusiveExclusive
             });
 
-            // First occurrence in the whole string, so a short name that also appears in the label
-            // gets its 24 dp bold styling on the label instead.
-            start = line.IndexOf(Lane.ShortName, 0);
+            // First occurrence after the label, so a short name that also appears in the label
+            // still gets its 24 dp bold styling on its own line.
+            start = line.IndexOf(Lane.ShortName, end);
             end = start + Lane.ShortName.Length;
 
         

@@ -145,6 +145,13 @@ namespace Java.Lang
         {
         }
     }
+
+    public class IllegalArgumentException : RuntimeException
+    {
+        public IllegalArgumentException(string message) : base(message)
+        {
+        }
+    }
 }
 
 namespace Java.Lang.Reflect

@@ -131,6 +131,8 @@ namespace Android.Animation
             }
 
             public Builder Before(Animator anim) => With(anim);
+
+            public Builder After(Animator anim) => With(anim);
         }
 
         readonly List<Animator> mChildren = new List<Animator>();

@@ -323,7 +323,10 @@ namespace Android.Gms.Location
                 return this;
             }
 
-            public GeofencingRequest Build() => new GeofencingRequest(new List<IGeofence>(mGeofences));
+            /// <summary>Like Play Services, a request must hold at least one fence.</summary>
+            public GeofencingRequest Build() => mGeofences.Count > 0
+                ? new GeofencingRequest(new List<IGeofence>(mGeofences))
+                : throw new Java.Lang.IllegalArgumentException("No geofence has been added to this request.");
         }
     }
 

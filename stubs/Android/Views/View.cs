@@ -144,6 +144,13 @@ namespace Android.Views
         {
         }
 
+        protected virtual void OnDetachedFromWindow()
+        {
+        }
+
+        /// <summary>The window is gone; the stand-in's windows go only when their activity is destroyed.</summary>
+        internal virtual void DispatchDetachedFromWindow() => OnDetachedFromWindow();
+
         protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
         {
         }
@@ -242,6 +249,16 @@ namespace Android.Views
             {
                 Children.Add(child);
             }
+        }
+
+        /// <summary>Children first, then this view, as Android does.</summary>
+        internal override void DispatchDetachedFromWindow()
+        {
+            foreach (var child in Children.ToList())
+            {
+                child.DispatchDetachedFromWindow();
+            }
+            base.DispatchDetachedFromWindow();
         }
 
         /// <summary>The views shown inside this one, in tree order (list views add their rows).</summary>

@@ -96,7 +96,7 @@ namespace ValmeRio.Droid.Fragments.Access
             var cpName = string.Empty;
             if(VallaraApp.Instance.InCarPark()) 
             {
-                cpName = VallaraApp.Instance.CurUserStatus?.CarParkName ?? "N/A";
+                cpName = string.IsNullOrEmpty(VallaraApp.Instance.CurUserStatus?.CarParkName) ? "N/A" : VallaraApp.Instance.CurUserStatus.CarParkName;
             }
             else
             {

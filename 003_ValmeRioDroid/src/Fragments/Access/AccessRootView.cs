@@ -56,6 +56,16 @@ namespace ValmeRio.Droid.Fragments.Access
             }
         }
 
+        /// <summary>
+        /// The view model outlives this view, so the view stops listening to it once its window is
+        /// gone, e.g. when the hosting activity is destroyed.
+        /// </summary>
+        protected override void OnDetachedFromWindow()
+        {
+            mViewModel.PropertyChanged -= OnViewModelPropertyChanged;
+            base.OnDetachedFromWindow();
+        }
+
         public void OnBring2Front()
         {
             // Asks for fresh status first, then shows whatever step is current now. A later

@@ -115,9 +115,9 @@ namespace ValmeRio.Droid.Fragments.Access
 
             DateTime dt = VallaraApp.Instance.PreferenceStorage.GetDateValueForKey(GlobalConfig.KEY_LAST_ENTRANCE_TIME);
 
-            // Minutes from the stored entry time to the current time, whenever this method is
-            // called.
-            double minutes = (DateTime.Now - dt).TotalMinutes;
+            // Minutes from the stored entry time to the stored exit time, so the total stays fixed
+            // like the stored cost.
+            double minutes = (VallaraApp.Instance.PreferenceStorage.GetDateValueForKey(GlobalConfig.KEY_LAST_EXIT_TIME) - dt).TotalMinutes;
             string duration = GetDurationFormatedText(minutes);
 
 
