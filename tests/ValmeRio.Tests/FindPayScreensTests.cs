@@ -253,6 +253,28 @@ namespace ValmeRio.Tests
         }
 
         [Fact]
+        public void TimeRangeKeepsTheDateOfTheTimeBeingEdited()
+        {
+            AppHost.Launch();
+            var day = DateTime.Today.AddYears(1);
+            Host.Tap("tvSetTime");
+            Host.Type("datePicker", day.ToString("yyyy-MM-dd"));
+            Host.Type("timePicker", "09:00");
+            Host.Tap("tvTimeOut");
+            Host.Type("datePicker", day.AddDays(2).ToString("yyyy-MM-dd"));
+            Host.Type("timePicker", "10:00");
+            Host.Tap("btnApply");
+            Assert.Equal(day.ToString("dd/MM/yy") + " 09:00 for more than 2 days", Text("tvSetTime"));
+
+            // Only the leaving time changes; it stays on its own day.
+            Host.Tap("tvSetTime");
+            Host.Tap("tvTimeOut");
+            Host.Type("timePicker", "11:00");
+            Host.Tap("btnApply");
+            Assert.Equal(day.ToString("dd/MM/yy") + " 09:00 for more than 2 days", Text("tvSetTime"));
+        }
+
+        [Fact]
         public void MapKeyShowsTheLegend()
         {
             AppHost.Launch();
@@ -294,6 +316,15 @@ namespace ValmeRio.Tests
         }
 
         [Fact]
+        public void PayGoesOnWithTheShownVehicleAndDefaultCard()
+        {
+            SignIn();
+            OpenPaySelector();
+            Host.Tap("btnNext");
+            Assert.StartsWith("== VallaraPaySessionSummaryActivity", Host.Screen());
+        }
+
+        [Fact]
         public void PayWithoutVehicleAsksForOne()
         {
             SignIn(vehicle: false);
@@ -317,6 +348,14 @@ namespace ValmeRio.Tests
             Host.Answer(true);
             Host.Tap("btnMgrPayment");
             Assert.StartsWith("== BillingActivity", Host.Screen());
+
+            // The card added there is shown and selected.
+            foreach (var (id, text) in new[] { ("teHolderName", "Kim Lee"), ("teCardNum", "5555555555554444"), ("teExpiry", "1230"), ("teCVV", "123") })
+                Host.Type(id, text);
+            Host.Tap("btnNext");
+            Host.Back();
+            Host.Tap("btnNext");
+            Assert.StartsWith("== VallaraPaySessionSummaryActivity", Host.Screen());
         }
     }
 }

@@ -206,8 +206,8 @@ namespace ValmeRio.Droid.Activities
         }
 
         /// <summary>
-        /// The active vehicle is preferred, then the first one; the card is shown only when one is
-        /// marked Default, with no fallback to another card.
+        /// The active vehicle is preferred, then the first one; the card is shown and selected only
+        /// when one is marked Default, with no fallback to another card.
         /// </summary>
         private void UpdateUI()
         {
@@ -219,6 +219,7 @@ namespace ValmeRio.Droid.Activities
             UpdateVehicleDesc(vehicle);
 
             var card = BindingContext.CreditCards.FirstOrDefault(c => c.Default);
+            BindingContext.SelCreditCard = card;
             UpdatePaymentDesc(card);
         }
 
@@ -275,9 +276,9 @@ namespace ValmeRio.Droid.Activities
             ss.SetSpan(new AbsoluteSizeSpan(15, true), startIndex, endIndex, SpanTypes.ExclusiveExclusive); // Set Description text size
             ss.SetSpan(new StyleSpan(TypefaceStyle.Bold), startIndex, endIndex, SpanTypes.ExclusiveExclusive);
 
-            // The search starts at 0, so a plate that also appears inside Desc would be found
-            // there first and the wrong text would get the 12sp span.
-            startIndex = desc.IndexOf(model.LicensePlate, startIndex, StringComparison.Ordinal);
+            // The search starts after Desc, so a plate that also appears inside Desc is not found
+            // there and the 12sp span stays on the plate line.
+            startIndex = desc.IndexOf(model.LicensePlate, endIndex, StringComparison.Ordinal);
             endIndex = startIndex + model.LicensePlate.Length;
 
             ss.SetSpan(new AbsoluteSizeSpan(12, true), startIndex, endIndex, SpanTypes.ExclusiveExclusive); // set License plate text size
@@ -472,9 +473,10 @@ namespace ValmeRio.Droid.Activities
                 {
                     RunOnUiThread(() =>
                     {
-                        // Reapplies the default card after the reload; SelCreditCard is not
-                        // written here.
-                        UpdatePaymentDesc(BindingContext.CreditCards.FirstOrDefault(c => c.Default));
+                        // Reapplies and selects the default card after the reload, since the
+                        // reload replaced the card objects.
+                        BindingContext.SelCreditCard = BindingContext.CreditCards.FirstOrDefault(c => c.Default);
+                        UpdatePaymentDesc(BindingContext.SelCreditCard);
                     });
                 }
 

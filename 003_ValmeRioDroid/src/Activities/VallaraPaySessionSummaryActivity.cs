@@ -86,8 +86,8 @@ namespace ValmeRio.Droid.Activities
                 return;
 
             // The name gets the bold 15sp span and the description the 12sp span. IndexOf starts
-            // searching from 0, so a description that also occurs inside the name is found there
-            // and styled in the name's range.
+            // searching after the name, so a description that also occurs inside the name is not
+            // found there.
             string desc = $"{zone.ZoneName}\n\n{zone.Desc}";
             var spanSt = new SpannableString(desc);
 
@@ -99,7 +99,7 @@ namespace ValmeRio.Droid.Activities
 
             // For "Zone A\n\nDowntown" the name span covers 0–6 and the description span starts at
             // 8.
-            start = desc.IndexOf(zone.Desc, start, StringComparison.CurrentCulture);
+            start = desc.IndexOf(zone.Desc, end, StringComparison.CurrentCulture);
             end = start + zone.Desc.Length;
             spanSt.SetSpan(new AbsoluteSizeSpan(12, true), start, end, SpanTypes.ExclusiveExclusive);
 

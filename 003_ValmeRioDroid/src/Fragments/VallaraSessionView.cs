@@ -30,7 +30,8 @@ namespace ValmeRio.Droid.Fragments
         ParkingZoneViewModel mViewModel;
         bool mHasDurationUpdator = false;
         /// <summary>
-        /// Set once a stop succeeds; it ends the background loop that refreshes elapsed time.
+        /// Set once a stop succeeds or the view is detached; it ends the background loop that
+        /// refreshes elapsed time.
         /// </summary>
         bool mbStop = false;
         public VallaraSessionView(Context context, ParkingZoneViewModel viewModel) : base(context)
@@ -112,9 +113,9 @@ namespace ValmeRio.Droid.Fragments
             message.SetSpan(new AbsoluteSizeSpan(15, true), start, end, SpanTypes.ExclusiveExclusive);
             message.SetSpan(new StyleSpan(TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
 
-            // Searching from 0 can match inside the name when the description is a substring of
-            // it, putting the span on the wrong text.
-            start = text.IndexOf(payStatus.ZoneDescription, start, System.StringComparison.CurrentCulture);
+            // Searching from the end of the name skips a match inside the name when the
+            // description is a substring of it.
+            start = text.IndexOf(payStatus.ZoneDescription, end, System.StringComparison.CurrentCulture);
             end = start + payStatus.ZoneDescription.Length;
             message.SetSpan(new AbsoluteSizeSpan(12, true), start, end, SpanTypes.ExclusiveExclusive);
 
@@ -132,7 +133,7 @@ namespace ValmeRio.Droid.Fragments
             message.SetSpan(new AbsoluteSizeSpan(15, true), start, end, SpanTypes.ExclusiveExclusive);
             message.SetSpan(new StyleSpan(TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
 
-            start = text.IndexOf(payStatue.VehicleLicensePlate, start, System.StringComparison.CurrentCulture);
+            start = text.IndexOf(payStatue.VehicleLicensePlate, end, System.StringComparison.CurrentCulture);
             end = start + payStatue.VehicleLicensePlate.Length;
             message.SetSpan(new AbsoluteSizeSpan(12, true), start, end, SpanTypes.ExclusiveExclusive);
 
@@ -272,6 +273,15 @@ namespace ValmeRio.Droid.Fragments
                 }
                 this.mHasDurationUpdator = false;
             });
+        }
+
+        /// <summary>
+        /// The screen is gone, so the loop ends here when no stop ended it.
+        /// </summary>
+        protected override void OnDetachedFromWindow()
+        {
+            this.mbStop = true;
+            base.OnDetachedFromWindow();
         }
 
         private void UpdateDuration(PayStatueModel payStatue)

@@ -27,6 +27,8 @@ namespace ValmeRio.Droid.Fragments
         TextView mtvArrving;
         TextView mtvLeaving;
         DatePicker datePicker;
+        TimePicker timePicker;
+        int mYear;
         int mMonth;
         public int MDay { get; set; }
         int mHour;
@@ -62,6 +64,7 @@ namespace ValmeRio.Droid.Fragments
                 this.mtvLeaving.Selected = false;
                 this.SetTimeInLabel(this.mtvArrving.Selected);
                 this.SetTimeOutLabel(this.mtvLeaving.Selected);
+                this.LoadPickers();
             };
 
             this.mtvLeaving.Click += (sender, e) =>
@@ -70,6 +73,7 @@ namespace ValmeRio.Droid.Fragments
                 this.mtvLeaving.Selected = true;
                 this.SetTimeInLabel(this.mtvArrving.Selected);
                 this.SetTimeOutLabel(this.mtvLeaving.Selected);
+                this.LoadPickers();
             };
             view.FindViewById<ImageButton>(Resource.Id.btnClose).Click += (sender, e) =>
             {
@@ -85,6 +89,7 @@ namespace ValmeRio.Droid.Fragments
                 this.mtvLeaving.Selected = false;
                 this.SetTimeInLabel(this.mtvArrving.Selected);
                 this.SetTimeOutLabel(this.mtvLeaving.Selected);
+                this.LoadPickers();
                 mUpdated = false;
                 mTvError.Visibility = ViewStates.Invisible;
             };
@@ -100,11 +105,12 @@ namespace ValmeRio.Droid.Fragments
 
             datePicker = view.FindViewById<DatePicker>(Resource.Id.datePicker);
 
-            var timePicker = view.FindViewById<TimePicker>(Resource.Id.timePicker);
+            timePicker = view.FindViewById<TimePicker>(Resource.Id.timePicker);
             timePicker.SetIs24HourView(true);
-            // The pickers are filled once here; switching between Arriving and Leaving does not
-            // reload them.
+            // The pickers are filled here with the arrival time; switching between Arriving and
+            // Leaving, or Reset, reloads them through LoadPickers.
             var sel = this.GetSelTime();
+            mYear = sel.Year;
             mMonth = sel.Month;
             MDay = sel.Day;
             mHour = sel.Hour;
@@ -140,7 +146,7 @@ namespace ValmeRio.Droid.Fragments
         private void DatePicker_DateChanged(object sender, DatePicker.DateChangedEventArgs e)
         {
             // MonthOfYear is zero-based, while DateTime months start at 1.
-            this.OnPickerValueChanged(e.MonthOfYear + 1, e.DayOfMonth, mHour, mMin);
+            this.OnPickerValueChanged(e.Year, e.MonthOfYear + 1, e.DayOfMonth, mHour, mMin);
         }
 
         private void SetTimeInLabel(bool bActive)
@@ -184,16 +190,35 @@ namespace ValmeRio.Droid.Fragments
             return this.mtvArrving.Selected ? this.mTimeIn : this.mTimeOut;
         }
 
-        private void OnPickerValueChanged(int month, int day, int hour, int min)
+        /// <summary>
+        /// Loads the selected label's time into the pickers and the stored date and time, so a
+        /// change to one picker keeps the rest of that time.
+        /// </summary>
+        private void LoadPickers()
         {
+            var sel = this.GetSelTime();
+            mYear = sel.Year;
+            mMonth = sel.Month;
+            MDay = sel.Day;
+            mHour = sel.Hour;
+            mMin = sel.Minute;
+            // Setting the pickers can call their listeners; that is no edit by the driver.
+            var updated = mUpdated;
+            datePicker.DateTime = sel;
+            timePicker.Hour = sel.Hour;
+            timePicker.Minute = sel.Minute;
+            mUpdated = updated;
+        }
+
+        private void OnPickerValueChanged(int year, int month, int day, int hour, int min)
+        {
+            this.mYear = year;
             this.mMonth = month;
             MDay = day;
             this.mHour = hour;
             this.mMin = min;
 
-            // The year is always the current one, so a range crossing into the next year is not
-            // represented.
-            DateTime dt = new DateTime(DateTime.Now.Year, month, day, hour, min, 0);
+            DateTime dt = new DateTime(year, month, day, hour, min, 0);
 
             // The error label shows when arrival is not before departure; the value is still
             // stored.
@@ -247,7 +272,8 @@ namespace ValmeRio.Droid.Fragments
         }
 
         /// <summary>
-        /// Carries the stored month and day, so a time change keeps the date last picked.
+        /// Carries the stored year, month and day, so a time change keeps the date of the time being
+        /// edited.
         /// </summary>
         class TimeChangedListenerImp : Java.Lang.Object, TimePicker.IOnTimeChangedListener
         {
@@ -259,7 +285,7 @@ namespace ValmeRio.Droid.Fragments
 
             public void OnTimeChanged(TimePicker view, int hourOfDay, int minute)
             {
-                this.mOwner.OnPickerValueChanged(this.mOwner.mMonth, this.mOwner.MDay, hourOfDay, minute);
+                this.mOwner.OnPickerValueChanged(this.mOwner.mYear, this.mOwner.mMonth, this.mOwner.MDay, hourOfDay, minute);
             }
         }
 
@@ -274,7 +300,7 @@ namespace ValmeRio.Droid.Fragments
             public void OnDateChanged(DatePicker view, int year, int monthOfYear, int dayOfMonth)
             {
                 // Month is zero-based from the platform; the stored hour and minute are kept.
-                this.mOwner.OnPickerValueChanged(monthOfYear+1, dayOfMonth, this.mOwner.mHour, this.mOwner.mMin);
+                this.mOwner.OnPickerValueChanged(year, monthOfYear+1, dayOfMonth, this.mOwner.mHour, this.mOwner.mMin);
             }
         }
     }

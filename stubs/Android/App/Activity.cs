@@ -214,6 +214,7 @@ namespace Android.App
             OnDestroy();
             State = Life.Destroyed;
             Host.Host.CloseWindowsOf(this);
+            window.DecorView.DispatchDetachedFromWindow();
             Each(c => c.OnActivityDestroyed(this));
         }
 

@@ -30,18 +30,21 @@ namespace Android.Widget
         {
             date = value.Date;
             listener?.OnDateChanged(this, date.Year, date.Month - 1, date.Day);
-            DateChanged?.Invoke(this, new DateChangedEventArgs(date.Month - 1, date.Day));
+            DateChanged?.Invoke(this, new DateChangedEventArgs(date.Year, date.Month - 1, date.Day));
         }
 
         internal override string Describe() => "date " + date.ToString("yyyy-MM-dd");
 
         public class DateChangedEventArgs : EventArgs
         {
-            public DateChangedEventArgs(int monthOfYear, int dayOfMonth)
+            public DateChangedEventArgs(int year, int monthOfYear, int dayOfMonth)
             {
+                Year = year;
                 MonthOfYear = monthOfYear;
                 DayOfMonth = dayOfMonth;
             }
+
+            public int Year { get; }
 
             public int MonthOfYear { get; }
 
