@@ -96,11 +96,15 @@ namespace ValmeRio.Droid.Adapters
                 drawableResId = Resource.Drawable.pedDoor;
             }
 
-            // With no matching action the image is left as it was, which on a recycled row is the
+            // With no matching action the image is cleared, so a recycled row does not keep the
             // previous row's icon.
             if(drawableResId != 0)
             {
                 (convertView.Tag as CellDefaultStyleViewHolder).ImgDirView.SetImageResource(drawableResId);
+            }
+            else
+            {
+                (convertView.Tag as CellDefaultStyleViewHolder).ImgDirView.SetImageDrawable(null);
             }
             (convertView.Tag as CellDefaultStyleViewHolder).TitleView.Text = trans.CarParkName;
             (convertView.Tag as CellDefaultStyleViewHolder).SubTitleView.Text = trans.Action + " on " + 

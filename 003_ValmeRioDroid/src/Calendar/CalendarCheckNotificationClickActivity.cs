@@ -21,8 +21,6 @@ namespace ValmeRio.Droid.Calendar
             // Forwards the event data before finishing; when no listener is set yet,
             // CalendarPlugin caches it for later.
             ProcessPushBundle(CalendarPlugin.Active);
-            
-            Finish();
 
             // When the plugin is not active, the main activity is launched so that it can register
             // a listener and receive the cached data.
@@ -39,6 +37,9 @@ namespace ValmeRio.Droid.Calendar
             NotificationManager nfm = GetSystemService(Context.NotificationService) as NotificationManager;
             // Clears all of this app's notifications, not only the calendar one.
             nfm?.CancelAll();
+
+            // Finished here rather than in OnCreate, which would skip OnResume and the clearing.
+            Finish();
         }
 
         private void ProcessPushBundle(bool bPluginActived)

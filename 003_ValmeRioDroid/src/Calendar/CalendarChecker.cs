@@ -116,6 +116,7 @@ namespace ValmeRio.Droid.Calendar
             // nothing.
             if(currentLocation == null)
             {
+                mGoogleApiClient.Disconnect();
                 return;
             }
 

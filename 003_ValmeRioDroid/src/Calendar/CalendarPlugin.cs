@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content;
+using Android.OS;
 
 using EventModel = ValmeRio.Droid.Calendar.EventModel;
 using Org.Json;
@@ -65,9 +66,10 @@ namespace ValmeRio.Droid.Calendar
 
             SetRunning(context, false);
 
-            // The elapsed-realtime wakeup alarm counts from boot and wakes the device; being
-            // inexact, the system may batch or shift the ticks.
-            mgr.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, DELAY_MS, interval, pendingIntent);
+            // The elapsed-realtime wakeup alarm counts from boot and wakes the device, so the first
+            // tick is set DELAY_MS after the current uptime; being inexact, the system may batch or
+            // shift the ticks.
+            mgr.SetInexactRepeating(AlarmType.ElapsedRealtimeWakeup, SystemClock.ElapsedRealtime() + DELAY_MS, interval, pendingIntent);
         
             var pref = context.GetSharedPreferences("ElbeZa", FileCreationMode.Private);
             pref.Edit().PutInt("CalendarCheckerInterval", interval).
@@ -89,13 +91,13 @@ namespace ValmeRio.Droid.Calendar
 
         /// <summary>
         /// Setting a listener immediately delivers and clears any data that arrived while none was
-        /// set.
+        /// set; clearing the listener keeps the data for the next one.
         /// </summary>
         public static void SetListener(ICalendarPluginListener listener)
         {
             mListener = listener;
 
-            if (mCachedData != null)
+            if (listener != null && mCachedData != null)
             {
                 ExecuteListener(mCachedData);
                 mCachedData = null;

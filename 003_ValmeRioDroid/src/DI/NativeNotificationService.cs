@@ -99,10 +99,13 @@ namespace ValmeRio.Droid.DI
             NotificationManager mngr = (NotificationManager)mContext.GetSystemService(Context.NotificationService);
             // Notification channels exist only from API 26, where the channel is created once and
             // reused.
-            NotificationChannel channel = mngr.GetNotificationChannel(ONRANGE_NOTIFICATION_CHANNEL_ID);
-            if (channel == null) {
-                channel = new NotificationChannel(ONRANGE_NOTIFICATION_CHANNEL_ID, ONRANGE_NOTIFICATION_CHANNEL_ID, NotificationImportance.High);
-                mngr.CreateNotificationChannel(channel);
+            if ((int)Build.VERSION.SdkInt >= 26)
+            {
+                NotificationChannel channel = mngr.GetNotificationChannel(ONRANGE_NOTIFICATION_CHANNEL_ID);
+                if (channel == null) {
+                    channel = new NotificationChannel(ONRANGE_NOTIFICATION_CHANNEL_ID, ONRANGE_NOTIFICATION_CHANNEL_ID, NotificationImportance.High);
+                    mngr.CreateNotificationChannel(channel);
+                }
             }
 
             AudioAttributes attributes = new AudioAttributes.Builder()

@@ -25,8 +25,12 @@ namespace Android.App
         {
         }
 
-        /// <summary>Posts the service's ongoing notification, as Android shows it.</summary>
-        public void StartForeground(int id, Notification notification) => NotificationManager.Post(id, notification);
+        /// <summary>Posts the service's ongoing notification, as Android shows it (CancelAll leaves it).</summary>
+        public void StartForeground(int id, Notification notification)
+        {
+            notification.Foreground = true;
+            NotificationManager.Post(id, notification);
+        }
 
     }
 
@@ -180,6 +184,7 @@ namespace Android.App
         internal string Title;
         internal string Text;
         internal bool AutoCancel;
+        internal bool Foreground;
         internal PendingIntent ContentIntent;
     }
 
@@ -246,7 +251,7 @@ namespace Android.App
         {
             lock (Posted)
             {
-                Posted.Clear();
+                Posted.RemoveAll(p => !p.Notification.Foreground);
             }
         }
 

@@ -84,6 +84,12 @@ namespace Android.OS
         }
     }
 
+    /// <summary>The uptime is the stand-in clock, which starts at 0 when the app is launched.</summary>
+    public static class SystemClock
+    {
+        public static long ElapsedRealtime() => Host.Host.NowMillis;
+    }
+
     public sealed class PowerManager : Java.Lang.Object
     {
         public bool IsIgnoringBatteryOptimizations(string packageName) => true;
