@@ -93,11 +93,8 @@ namespace ValmeRio.Droid
 			/// </summary>
 			private void StartNoticeFetcher()
 			{
-				lock (mLocker)
-				{
-					if (mHasNoticeFetcherRunning) return;
-					mHasNoticeFetcherRunning = true;
-				}
+				if (mHasNoticeFetcherRunning) return;
+				mHasNoticeFetcherRunning = true;
 				Task.Run(async () =>
 				{
 					// At most one server request every 5 seconds, sending only the batch collected
@@ -129,9 +126,6 @@ namespace ValmeRio.Droid
 						await Task.Delay(MIN_BEACON_TRIGER_INTERVAL);
 					}
 					mHasNoticeFetcherRunning = false;
-					// Back in the background already, a trigger that came while the loop ended
-					// found the flag still set; a new loop sends its batch.
-					if (!mIsInForeground) StartNoticeFetcher();
 				});
 			}
 

@@ -142,13 +142,6 @@ namespace Android.Views
         {
         }
 
-        protected virtual void OnDetachedFromWindow()
-        {
-        }
-
-        /// <summary>Tells the view (a group: its children first) that its window is gone, as Android does when the activity is destroyed.</summary>
-        internal virtual void DispatchDetachedFromWindow() => OnDetachedFromWindow();
-
         protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
         }
@@ -272,12 +265,6 @@ namespace Android.Views
 
         /// <summary>The views shown inside this one, in tree order (list views add their rows).</summary>
         internal virtual IEnumerable<View> ShownChildren => Children;
-
-        internal override void DispatchDetachedFromWindow()
-        {
-            Children.ToList().ForEach(c => c.DispatchDetachedFromWindow());
-            base.DispatchDetachedFromWindow();
-        }
 
         internal override View Find(Func<View, bool> match)
         {
