@@ -108,16 +108,8 @@ namespace ValmeRio.Droid.Fragments
             timePicker = view.FindViewById<TimePicker>(Resource.Id.timePicker);
             timePicker.SetIs24HourView(true);
             // The pickers are filled here with the arrival time; switching between Arriving and
-            // Leaving, or Reset, reloads them through LoadPickers.
-            var sel = this.GetSelTime();
-            mYear = sel.Year;
-            mMonth = sel.Month;
-            MDay = sel.Day;
-            mHour = sel.Hour;
-            mMin = sel.Minute;
-            datePicker.DateTime = sel;
-            timePicker.Hour = sel.Hour;
-            timePicker.Minute = sel.Minute;
+            // Leaving, or Reset, reloads them the same way.
+            this.LoadPickers();
             timePicker.SetOnTimeChangedListener(new TimeChangedListenerImp(this));
 
             // From API 26 the listener is set directly; older versions use the event, which
