@@ -4,7 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using ValmeRio.DI;
 using ValmeRio.Helpers;
-using ValmeRio.Helpers.Ext;
 using ValmeRio.Models;
 using ValmeRio.Services.ApiCommon;
 using ValmeRio.Services.CarPark;

@@ -15,7 +15,6 @@ using Android.Views;
 using Android.Views.InputMethods;
 
 using Acr.UserDialogs;
-using ValmeRio.Draw;
 using ValmeRio.ViewModels;
 
 using Xamarin.Facebook;

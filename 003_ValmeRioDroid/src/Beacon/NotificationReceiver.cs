@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 
-using ValmeRio.Factories;
 
 namespace ValmeRio.Droid.Beacon
 {

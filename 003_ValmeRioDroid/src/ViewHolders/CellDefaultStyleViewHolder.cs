@@ -5,7 +5,6 @@ using AHelper = ValmeRio.Droid.Utilities.AndroidUtilities;
 using AddUtility = ValmeRio.Droid.Utilities.AddressUtilities;
 using Java.Util;
 using Android.Runtime;
-using ValmeRio.Enums;
 using ValmeRio.Helpers;
 using ValmeRio.Models;
 using UModels = ValmeRio.Models;

@@ -11,7 +11,6 @@ using Android.Views;
 using Android.Widget;
 using ValmeRio.Droid.Utilities;
 using ValmeRio.Droid.Views;
-using ValmeRio.Interfaces;
 using Android.Graphics.Drawables;
 using Android.Support.Constraints;
 using Android.Text;

@@ -17,7 +17,6 @@ using ValmeRio.Droid.Activities;
 using ValmeRio.Droid.Utilities;
 using ValmeRio.Droid.Views;
 using ValmeRio.Helpers;
-using ValmeRio.Interfaces;
 using ValmeRio.Models;
 using ValmeRio.ViewModels;
 
