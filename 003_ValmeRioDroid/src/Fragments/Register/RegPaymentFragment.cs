@@ -14,7 +14,6 @@ using Android.Widget;
 using System;
 
 using ValmeRio.Droid.Activities;
-using ValmeRio.Droid.Dialogs;
 using ValmeRio.Droid.Utilities;
 using ValmeRio.Droid.Views;
 using ValmeRio.Helpers;
