@@ -24,9 +24,6 @@ namespace ValmeRio {
 		/// </summary>
 		public async Task<SearchResult> Search(double neLat, double neLng, double swLat, double swLng) {
 			try {
-				var result = new SearchResult();
-				var serializer = new JsonSerializer();
-
 				var request = new SearchRequest {
 					Bounds = new Bounds(),
 				};
@@ -49,11 +46,9 @@ namespace ValmeRio {
 					response.EnsureSuccessStatusCode();
 					using (HttpContent httpContent = response.Content) {
 						// ... Read the string.
-						string result_ = await response.Content.ReadAsStringAsync();
+						string json = await response.Content.ReadAsStringAsync();
 
-						var res11 = JsonConvert.DeserializeObject<SearchResult>(result_);
-
-						return res11;
+						return JsonConvert.DeserializeObject<SearchResult>(json);
 					}
 				}
 			} catch (Exception) {
