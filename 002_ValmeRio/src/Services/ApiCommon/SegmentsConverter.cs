@@ -29,7 +29,7 @@ namespace ValmeRio.Services.ApiCommon
 			if (reader.TokenType == JsonToken.Null)
 				return null;
 
-			object obj = null;
+			object result = null;
 			// Any token other than null or an array yields null.
 			if (reader.TokenType == JsonToken.StartArray)
 			{
@@ -49,10 +49,10 @@ namespace ValmeRio.Services.ApiCommon
 					}
 				}
 
-				obj = segments;
+				result = segments;
 			}
 
-			return obj;
+			return result;
 		}
 
 		public override void WriteJson(JsonWriter writer, object value, JsonSerializer serializer)
