@@ -507,8 +507,7 @@ namespace ValmeRio.ViewModels
 
         public async Task<CarParkDetailModel> GetCarParkDetail(string beaconID)
         {
-            var result = await _carParkAPIService.GetCarParkDetailAsync(0, beaconID);
-            return result;
+            return await _carParkAPIService.GetCarParkDetailAsync(0, beaconID);
         }
 
         public CarParkDetailModel GetCarPark(LaneModel lane)
