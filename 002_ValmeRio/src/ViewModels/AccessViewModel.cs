@@ -584,8 +584,8 @@ namespace ValmeRio.ViewModels
 
             List<LaneModel.LaneType> acceptableLaneTypes = GetAcceptableLaneTypes();
 
-            var existing = _lanes.RemoveAll(x => x.CarParkID != carParkModel.CarParkID || !acceptableLaneTypes.Contains(x.Type));
-            if (existing > 0)
+            var removed = _lanes.RemoveAll(x => x.CarParkID != carParkModel.CarParkID || !acceptableLaneTypes.Contains(x.Type));
+            if (removed > 0)
             {
                 bModified = true;
             }
