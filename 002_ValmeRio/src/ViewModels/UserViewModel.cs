@@ -59,9 +59,7 @@ namespace ValmeRio.ViewModels
 
             string regex = @"^(?:\+?61|0)4[0-9]{8}$";
 
-            var match = Regex.IsMatch(phone, regex);
-
-            return match;
+            return Regex.IsMatch(phone, regex);
         }
 
         /// <summary>
@@ -88,9 +86,7 @@ namespace ValmeRio.ViewModels
 
             string regex = "^(([^<>()\\[\\]\\.,;:\\s@\"]+(\\.[^<>()\\[\\]\\.,;:\\s@\"]+)*)|(\".+\"))@((\\[[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}\\.[0-9]{1,3}])|(([a-zA-Z\\-0-9]+\\.)+[a-zA-Z]{2,}))$";
 
-            var match = Regex.IsMatch(email, regex);
-
-            return match;
+            return Regex.IsMatch(email, regex);
         }
 
         public async Task<CmdResult> IsEmailTaken(string email)
@@ -416,7 +412,7 @@ namespace ValmeRio.ViewModels
                     result.Message = "Your request has been sent. Please wait for response or contact the administrator";
                 }
 
-                return await Task.FromResult(result);
+                return result;
             }
 
             response = await _userAPIService.ChangeCarParkAsync(carPark);
