@@ -23,8 +23,8 @@ namespace ValmeRio.ViewModels
         /// </summary>
         public override async Task<CmdResult> Init()
         {
-            var settingView = new UserViewModel();
-            await settingView.GetCurUserStatus();
+            var userViewModel = new UserViewModel();
+            await userViewModel.GetCurUserStatus();
             return await LoadCarParks();
         }
 
@@ -35,10 +35,10 @@ namespace ValmeRio.ViewModels
         private async Task<CmdResult> LoadCarParks()
         {
             CmdResult result = new CmdResult { Result = Status.Success };
-            var regionResp = await _carParkAPIService.GetVallaraAccessParksAsync();
-            if (regionResp != null && regionResp.Result == Status.Success)
+            var response = await _carParkAPIService.GetVallaraAccessParksAsync();
+            if (response != null && response.Result == Status.Success)
             {
-                CarParks = regionResp.CarParks;
+                CarParks = response.CarParks;
             }
             else
             {
