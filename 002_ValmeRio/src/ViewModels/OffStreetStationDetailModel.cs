@@ -28,10 +28,10 @@ namespace ValmeRio.ViewModels
         public static async Task<VallaraStationModel> LoadStationDetail(int nStationId, DateTime timeIn, DateTime timeOut)
         {
             SearchAPIService searchService = new SearchAPIService();
-            StationDetailResponse st = await searchService.GetStationDetailAsync(nStationId, timeIn, timeOut);
-            if (st != null && st.Result == Status.Success)
+            StationDetailResponse response = await searchService.GetStationDetailAsync(nStationId, timeIn, timeOut);
+            if (response != null && response.Result == Status.Success)
             {
-                return st.Station;
+                return response.Station;
             }
 
             return null;
@@ -53,11 +53,11 @@ namespace ValmeRio.ViewModels
         {
             var userId = VallaraApp.Instance.CurrentUser != null ? VallaraApp.Instance.CurrentUser.UserId : -1;
             var model = FavouritesStationViewModel.GetFavouriteBy(userId, Station.StationId);
-            bool isInCollect = false;
+            bool isFavourite = false;
             if (model != null)
             {
                 FavouritesStationViewModel.RemoveFromFavourite(model);
-                isInCollect = false;
+                isFavourite = false;
             }
             else
             {
@@ -72,7 +72,7 @@ namespace ValmeRio.ViewModels
                 };
 
                 FavouritesStationViewModel.AddToFavourite(model);
-                isInCollect = true;
+                isFavourite = true;
 
                 // The audit event is logged in the background for additions only, and nothing
                 // waits for its result.
@@ -83,7 +83,7 @@ namespace ValmeRio.ViewModels
                 });
             }
 
-            return isInCollect;
+            return isFavourite;
         }
 
         public ZoneModel GetZoneModel()
