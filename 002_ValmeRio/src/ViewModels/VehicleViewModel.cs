@@ -48,7 +48,7 @@ namespace ValmeRio.ViewModels
 
             if(result.Result == Status.Success)
             {
-                CountryModel country = (mCountries).Where(c => c.Code == "aus").FirstOrDefault();
+                CountryModel country = mCountries.Where(c => c.Code == "aus").FirstOrDefault();
 
                 if(country != null)
                 {
@@ -74,7 +74,7 @@ namespace ValmeRio.ViewModels
         {
              // Relies on Init having loaded the "aus" country; if it is missing, FirstOrDefault
              // returns null and this throws.
-             model.CountryId = (mCountries).Where(c => c.Code == "aus").FirstOrDefault().CountryId;
+             model.CountryId = mCountries.Where(c => c.Code == "aus").FirstOrDefault().CountryId;
 
              VallaraApiResonse response = await _vehicleAPIService.AddVehicleAsync(model);
 
@@ -188,7 +188,7 @@ namespace ValmeRio.ViewModels
 
             if(response.Result == Status.Success)
             {
-                (mCountries).AddRange(response.Countries);
+                mCountries.AddRange(response.Countries);
             }
 
             return result;
