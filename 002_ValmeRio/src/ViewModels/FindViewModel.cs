@@ -23,16 +23,16 @@ namespace ValmeRio.ViewModels
         {
             get
             {
-                return _mapModel;
+                return _mapMode;
             }
             set
             {
-                _mapModel = value;
+                _mapMode = value;
                 OnPropertyChanged("MapMode");
             }
         }
 
-        private bool _mapModel = true;
+        private bool _mapMode = true;
 
         public bool IsTriggerByLocate { get; set; }
 
