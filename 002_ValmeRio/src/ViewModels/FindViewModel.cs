@@ -230,30 +230,30 @@ namespace ValmeRio.ViewModels
         /// </summary>
         public string GetTimeRangeDesc()
         {
-            var sb = ArrivalTime.ToString("dd/MM/yy HH:mm");
+            var desc = ArrivalTime.ToString("dd/MM/yy HH:mm");
             var timeRange = DepartureTime - ArrivalTime;
             if (timeRange.TotalDays > 1)
             {
-                sb += " for more than " + ((int)timeRange.TotalDays).ToString() + " days";
+                desc += " for more than " + ((int)timeRange.TotalDays).ToString() + " days";
             }
             else if (timeRange.TotalDays == 1)
             {
-                sb += " for 1 day";
+                desc += " for 1 day";
             }
             else if (timeRange.TotalHours == 1)
             {
-                sb += " for 1 hour";
+                desc += " for 1 hour";
             }
             else if (timeRange.TotalHours > 1)
             {
-                sb += " for " + ((int)timeRange.TotalHours).ToString() + " hours";
+                desc += " for " + ((int)timeRange.TotalHours).ToString() + " hours";
             }
             else if (timeRange.TotalMinutes > 0)
             {
-                sb += " for " + ((int)timeRange.TotalMinutes).ToString() + " mins";
+                desc += " for " + ((int)timeRange.TotalMinutes).ToString() + " mins";
             }
 
-            return sb;
+            return desc;
         }
 
         public void LocateMe()
