@@ -48,31 +48,31 @@ namespace ValmeRio.Utilities
         /// </summary>
         public static string GetScoreText(PasswordScore score)
         {
-            string str = null;
+            string text = null;
 
             switch(score)
             {
                 case PasswordScore.Blank:
-                    str = "Blank";
+                    text = "Blank";
                     break;
                 case PasswordScore.VeryWeak:
-                    str = "Very Weak";
+                    text = "Very Weak";
                     break;
                 case PasswordScore.Weak:
-                    str = "Weak";
+                    text = "Weak";
                     break;
                 case PasswordScore.Strong:
-                    str = "Strong";
+                    text = "Strong";
                     break;
                 case PasswordScore.VeryStrong:
-                    str = "Very Strong";
+                    text = "Very Strong";
                     break;
                 case PasswordScore.Medium:
-                    str = "Medium";
+                    text = "Medium";
                     break;
             }
 
-            return str;
+            return text;
         }
         
     }
