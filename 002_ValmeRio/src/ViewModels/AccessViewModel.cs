@@ -506,8 +506,7 @@ namespace ValmeRio.ViewModels
 
         public async Task<CarParkDetailModel> GetCarParkDetail(string beaconID)
         {
-            var result = await _carParkAPIService.GetCarParkDetailAsync(0, beaconID);
-            return result;
+            return await _carParkAPIService.GetCarParkDetailAsync(0, beaconID);
         }
 
         public CarParkDetailModel GetCarPark(LaneModel lane)
@@ -584,8 +583,8 @@ namespace ValmeRio.ViewModels
 
             List<LaneModel.LaneType> acceptableLaneTypes = GetAcceptableLaneTypes();
 
-            var existing = _lanes.RemoveAll(x => x.CarParkID != carParkModel.CarParkID || !acceptableLaneTypes.Contains(x.Type));
-            if (existing > 0)
+            var removed = _lanes.RemoveAll(x => x.CarParkID != carParkModel.CarParkID || !acceptableLaneTypes.Contains(x.Type));
+            if (removed > 0)
             {
                 bModified = true;
             }
