@@ -201,7 +201,7 @@ namespace ValmeRio.Droid.Activities
 			ISpanned spannedContent = null;
 			// API 24 and later need an explicit parsing mode. Legacy mode matches the behaviour of
 			// the older overload.
-			if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+			if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.N)
 			{
 				spannedContent = Android.Text.Html.FromHtml(structure, FromHtmlOptions.ModeLegacy);
 			}
@@ -253,7 +253,7 @@ namespace ValmeRio.Droid.Activities
 				var locationManager = (LocationManager)this.GetSystemService(Context.LocationService);
 				// On API 28 and later the system-wide location switch is read. Earlier versions
 				// check only the GPS provider.
-				if ((int)Android.OS.Build.VERSION.SdkInt >= 28)
+				if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.P)
 				{
 					isLocationServiceEnabled = locationManager.IsLocationEnabled;
 				}

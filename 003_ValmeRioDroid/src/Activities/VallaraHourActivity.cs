@@ -559,7 +559,7 @@ namespace ValmeRio.Droid.Activities
 
             // Below API 23, permissions are granted at install, so the plugin starts without a
             // runtime check.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 Calendar.CalendarPlugin.Start(ApplicationContext, GlobalConfig.EventLoopingInterval, GlobalConfig.EventBlackList);
                 return;
@@ -628,7 +628,7 @@ namespace ValmeRio.Droid.Activities
             ISpanned html = null;
             // The flags overload of Html.FromHtml exists from API 24. Legacy mode keeps the same
             // result as the older call.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.N)
             {
                 html = Html.FromHtml(strHtml, FromHtmlOptions.ModeLegacy);
             }
@@ -760,7 +760,7 @@ namespace ValmeRio.Droid.Activities
                 strHtml = strHtml.Replace("##fcm##", fcmToken);
 
                 ISpanned html = null;
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     html = Html.FromHtml(strHtml, FromHtmlOptions.ModeLegacy);
                 }

@@ -65,7 +65,10 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        M = 23,
+        N = 24,
         O = 26,
+        P = 28,
     }
 
     public static class Build
