@@ -62,7 +62,7 @@ namespace ValmeRio.Droid.Activities
             // waits on it. Its result and any exception are not observed here.
             System.Threading.Tasks.Task.Run(async () =>
             {
-                var viewModel = BindingContext as HoursViewModel;
+                var viewModel = BindingContext;
                 AuditEventModel param = new AuditEventModel()
                 {
                     EventType = "Viewed Hours",

@@ -328,11 +328,11 @@ namespace ValmeRio.Droid.Activities
 
             constraints.Clone(parent);
 
-            constraints.Connect(mDropDowList.Id, (int)ConstraintSet.Start, containerView.Id, (int)ConstraintSet.Start);
-            constraints.Connect(mDropDowList.Id, (int)ConstraintSet.End, containerView.Id, (int)ConstraintSet.End);
+            constraints.Connect(mDropDowList.Id, ConstraintSet.Start, containerView.Id, ConstraintSet.Start);
+            constraints.Connect(mDropDowList.Id, ConstraintSet.End, containerView.Id, ConstraintSet.End);
 
-            constraints.Connect(mDropDowList.Id, (int)ConstraintSet.Top, containerView.Id, (int)ConstraintSet.Bottom);
-            constraints.Connect(mDropDowList.Id, (int)ConstraintSet.Bottom, parent.Id, (int)ConstraintSet.Bottom);
+            constraints.Connect(mDropDowList.Id, ConstraintSet.Top, containerView.Id, ConstraintSet.Bottom);
+            constraints.Connect(mDropDowList.Id, ConstraintSet.Bottom, parent.Id, ConstraintSet.Bottom);
 
             constraints.ApplyTo(parent);
 

@@ -60,7 +60,7 @@ namespace ValmeRio.Droid.Activities
 		{
 			// Only a result returned as OK from the editor started with EDIT_REQ_CODE triggers a
 			// refresh; a cancelled edit leaves the fields as they are.
-			if (EDIT_REQ_CODE == requestCode && (int)Result.Ok == (int)resultCode)
+			if (EDIT_REQ_CODE == requestCode && Result.Ok == resultCode)
 			{
 				UpdateUserDetailUI();
 			}
