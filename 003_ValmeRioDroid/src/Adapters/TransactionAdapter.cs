@@ -25,7 +25,7 @@ namespace ValmeRio.Droid.Adapters
             mContext = context;
             mDataSource = trans;
             // The inflater is looked up once here and reused for every row GetView has to create.
-            mInflater = mContext.GetSystemService("layout_inflater") as LayoutInflater;
+            mInflater = mContext.GetSystemService(Context.LayoutInflaterService) as LayoutInflater;
         }
 
         public override int Count
