@@ -303,7 +303,7 @@ namespace ValmeRio.Droid.Activities
         {
             // The same "ElbeZa" preferences file also holds "fcmToken", which the support
             // e-mails read.
-            var prefs = GetSharedPreferences($"ElbeZa", FileCreationMode.Private);
+            var prefs = GetSharedPreferences("ElbeZa", FileCreationMode.Private);
             var appearingNotifyEnabled = VallaraApp.Instance.LocationServiceEnabled;
             // With no stored unit, kilometres is the default, and the switch then shows as
             // checked.
@@ -608,7 +608,7 @@ namespace ValmeRio.Droid.Activities
             strHtml = strHtml.Replace("##manufacturer##", Android.OS.Build.Manufacturer);
             strHtml = strHtml.Replace("##model##", Android.OS.Build.Model);
             strHtml = strHtml.Replace("##type##", Droid.Utilities.BundleService.DeviceType);
-            strHtml = strHtml.Replace("##os##", $"Android");
+            strHtml = strHtml.Replace("##os##", "Android");
             strHtml = strHtml.Replace("##osversion##", Android.OS.Build.VERSION.Release);
             strHtml = strHtml.Replace("##sdk##", Android.OS.Build.VERSION.Sdk);
             strHtml = strHtml.Replace("##uuid##", Droid.Utilities.BundleService.UUID);
@@ -618,7 +618,7 @@ namespace ValmeRio.Droid.Activities
             strHtml = strHtml.Replace("##height##", Droid.Utilities.BundleService.HeightPixel.ToString());
             strHtml = strHtml.Replace("##scale##", Droid.Utilities.BundleService.Scale.ToString());
             var fcmToken = "Not Set";
-            var prefs = GetSharedPreferences($"ElbeZa", FileCreationMode.Private);
+            var prefs = GetSharedPreferences("ElbeZa", FileCreationMode.Private);
             if (prefs != null)
             {
                 fcmToken = prefs.GetString("fcmToken", "Not Set");
@@ -742,7 +742,7 @@ namespace ValmeRio.Droid.Activities
                 strHtml = strHtml.Replace("##manufacturer##", Android.OS.Build.Manufacturer);
                 strHtml = strHtml.Replace("##model##", Android.OS.Build.Model);
                 strHtml = strHtml.Replace("##type##", Droid.Utilities.BundleService.DeviceType);
-                strHtml = strHtml.Replace("##os##", $"Android");
+                strHtml = strHtml.Replace("##os##", "Android");
                 strHtml = strHtml.Replace("##osversion##", Android.OS.Build.VERSION.Release);
                 strHtml = strHtml.Replace("##sdk##", Android.OS.Build.VERSION.Sdk);
                 strHtml = strHtml.Replace("##uuid##", Droid.Utilities.BundleService.UUID);
@@ -752,7 +752,7 @@ namespace ValmeRio.Droid.Activities
                 strHtml = strHtml.Replace("##height##", Droid.Utilities.BundleService.HeightPixel.ToString());
                 strHtml = strHtml.Replace("##scale##", Droid.Utilities.BundleService.Scale.ToString());
                 var fcmToken = "Not Set";
-                var prefs = GetSharedPreferences($"ElbeZa", FileCreationMode.Private);
+                var prefs = GetSharedPreferences("ElbeZa", FileCreationMode.Private);
                 if (prefs != null)
                 {
                     fcmToken = prefs.GetString("fcmToken", "Not Set");
