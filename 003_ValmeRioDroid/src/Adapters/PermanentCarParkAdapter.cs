@@ -18,10 +18,10 @@ namespace ValmeRio.Droid.Adapters
         Context mContext;
         LayoutInflater mInflater;
 
-        public PermanentCarParkAdapter(Context context, List<CarParkModel> trans)
+        public PermanentCarParkAdapter(Context context, List<CarParkModel> carParks)
         {
             mContext = context;
-            mDataSource = trans;
+            mDataSource = carParks;
 
             mInflater = mContext.GetSystemService(Context.LayoutInflaterService) as LayoutInflater;
         }
