@@ -227,7 +227,7 @@ namespace ValmeRio.Droid.Activities
                 };
                 // After verification the card is loaded, which leads to either the form or the
                 // card details.
-                mVerifyFragment.OnNext = (paymentView) =>
+                mVerifyFragment.OnNext = (verifyView) =>
                 {
                     LoadCard();
                 };
