@@ -89,7 +89,7 @@ namespace ValmeRio.Droid.Activities
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            var b = true;
+            var isHandled = true;
             if (item.ItemId == Android.Resource.Id.Home)
             {
                 // Closing always finishes the screen, and Result.Ok is set only when ApplyFilter
@@ -104,9 +104,9 @@ namespace ValmeRio.Droid.Activities
             }
             else
             {
-                b = false;
+                isHandled = false;
             }
-            return b;
+            return isHandled;
         }
 
         /// <summary>
