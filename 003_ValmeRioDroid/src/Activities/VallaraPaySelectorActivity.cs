@@ -404,8 +404,8 @@ namespace ValmeRio.Droid.Activities
 
             // Updates the cached entry in place so the list and selection see the new fields; an
             // unknown id is ignored.
-            var vm = BindingContext.Vehicles.FirstOrDefault(v => v.VehicleId == model.VehicleId);
-            vm?.Clone(model);
+            var vehicle = BindingContext.Vehicles.FirstOrDefault(v => v.VehicleId == model.VehicleId);
+            vehicle?.Clone(model);
 
             if ((BindingContext.SelVehicle != null) && (BindingContext.SelVehicle.VehicleId == model.VehicleId))
             {
@@ -421,10 +421,10 @@ namespace ValmeRio.Droid.Activities
 
             // Vehicles are matched by VehicleId rather than by reference, because the payload is a
             // new object parsed from a string.
-            var n = BindingContext.Vehicles.FindIndex(v => v.VehicleId == model.VehicleId);
-            if (n < 0) return;
+            var index = BindingContext.Vehicles.FindIndex(v => v.VehicleId == model.VehicleId);
+            if (index < 0) return;
 
-            BindingContext.Vehicles.RemoveAt(n);
+            BindingContext.Vehicles.RemoveAt(index);
 
             if ((BindingContext.SelVehicle != null) && (BindingContext.SelVehicle.VehicleId == model.VehicleId))
             {
