@@ -77,7 +77,7 @@ namespace ValmeRio.Droid.Activities
             var toTime = fromTime.AddHours(2);
             // The loading dialog is disposed when the using block exits, on both the failure
             // return and after the detail screen is started.
-            using (var authDlg = Acr.UserDialogs.UserDialogs.Instance.Loading("Loading..."))
+            using (Acr.UserDialogs.UserDialogs.Instance.Loading("Loading..."))
             {
                 var station = await ViewModels.OffStreetStationDetailModel.LoadStationDetail(stationId, fromTime, toTime);
                 if (station == null)
@@ -104,9 +104,9 @@ namespace ValmeRio.Droid.Activities
 
             spanString.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
 
-            var mTxtNoFavourite = FindViewById<TextView>(Resource.Id.tvNoFavourate);
-            mTxtNoFavourite.TextFormatted = spanString;
-            mTxtNoFavourite.Visibility = ViewStates.Visible;
+            var txtNoFavourite = FindViewById<TextView>(Resource.Id.tvNoFavourate);
+            txtNoFavourite.TextFormatted = spanString;
+            txtNoFavourite.Visibility = ViewStates.Visible;
             mFavView.Visibility = ViewStates.Gone;
         }
 
