@@ -131,11 +131,11 @@ namespace ValmeRio.Droid.Activities
 			string part3 = "Please follow the steps in this email to reset your password.";
 			string text = string.Format("{0}\n{1}\n{2}", part1, part2, part3);
 			var spannableText = new SpannableString(text);
-			int idx = text.IndexOf(part2, 0, System.StringComparison.CurrentCulture);
-			int idx2 = idx + part2.Length;
+			int start = text.IndexOf(part2, 0, System.StringComparison.CurrentCulture);
+			int end = start + part2.Length;
 			// The size is 22 in device-independent units, because the second argument is true.
-			spannableText.SetSpan(new AbsoluteSizeSpan(22, true), idx, idx2, SpanTypes.InclusiveInclusive);
-			spannableText.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), idx, idx2, SpanTypes.InclusiveInclusive);
+			spannableText.SetSpan(new AbsoluteSizeSpan(22, true), start, end, SpanTypes.InclusiveInclusive);
+			spannableText.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.InclusiveInclusive);
 
 			mtvResetFinised.TextFormatted = spannableText;
 
