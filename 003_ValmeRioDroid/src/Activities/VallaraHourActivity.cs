@@ -259,10 +259,10 @@ namespace ValmeRio.Droid.Activities
         {
             base.OnResume();
 
-            var showType = Intent.GetIntExtra("LayoutId", -1);
+            var layoutId = Intent.GetIntExtra("LayoutId", -1);
             // Re-checks the stored flag on each resume, so the developer row stays hidden until it
             // is turned on. Invisible still keeps its space in the layout.
-            if (showType == Resource.Layout.AppSetting_layout)
+            if (layoutId == Resource.Layout.AppSetting_layout)
             {
                 bool showDev = VallaraApp.Instance.PreferenceStorage.GetBooleanValueForKey(GlobalConfig.KEY_ENABLE_DEV_MODE);
                 if (!showDev)
@@ -304,16 +304,16 @@ namespace ValmeRio.Droid.Activities
             // The same "ElbeZa" preferences file also holds "fcmToken", which the support
             // e-mails read.
             var prefs = GetSharedPreferences("ElbeZa", FileCreationMode.Private);
-            var appearingNotifyEnabled = VallaraApp.Instance.LocationServiceEnabled;
+            var locationEnabled = VallaraApp.Instance.LocationServiceEnabled;
             // With no stored unit, kilometres is the default, and the switch then shows as
             // checked.
             var distanceUnit = prefs.GetString("DistanceUnits", Resources.GetString(Resource.String.unit_km));
 
-            menuView.FindViewById<TextView>(Resource.Id.tvLoc).Text = (appearingNotifyEnabled) ? "On" : "Off";
-            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Text = (appearingNotifyEnabled) ? string.Empty : "You aren't able to access car parks by VallaraAccess";
-            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Visibility = (appearingNotifyEnabled) ? ViewStates.Gone : ViewStates.Visible;
+            menuView.FindViewById<TextView>(Resource.Id.tvLoc).Text = (locationEnabled) ? "On" : "Off";
+            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Text = (locationEnabled) ? string.Empty : "You aren't able to access car parks by VallaraAccess";
+            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Visibility = (locationEnabled) ? ViewStates.Gone : ViewStates.Visible;
             // Calendar checks follow the location state.
-            EnableCalendar(appearingNotifyEnabled);
+            EnableCalendar(locationEnabled);
             // Checked means kilometres and unchecked means miles. The stored value is the
             // localized unit string, so comparisons must use the same resource.
             menuView.FindViewById<Switch>(Resource.Id.swchUnit).Checked = distanceUnit == Resources.GetString(Resource.String.unit_km);
