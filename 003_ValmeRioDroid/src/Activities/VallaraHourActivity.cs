@@ -60,7 +60,7 @@ namespace ValmeRio.Droid.Activities
             // waits on it. Its result and any exception are not observed here.
             System.Threading.Tasks.Task.Run(async () =>
             {
-                var viewModel = BindingContext as HoursViewModel;
+                var viewModel = BindingContext;
                 AuditEventModel param = new AuditEventModel()
                 {
                     EventType = "Viewed Hours",
@@ -257,10 +257,10 @@ namespace ValmeRio.Droid.Activities
         {
             base.OnResume();
 
-            var showType = Intent.GetIntExtra("LayoutId", -1);
+            var layoutId = Intent.GetIntExtra("LayoutId", -1);
             // Re-checks the stored flag on each resume, so the developer row stays hidden until it
             // is turned on. Invisible still keeps its space in the layout.
-            if (showType == Resource.Layout.AppSetting_layout)
+            if (layoutId == Resource.Layout.AppSetting_layout)
             {
                 bool showDev = VallaraApp.Instance.PreferenceStorage.GetBooleanValueForKey(GlobalConfig.KEY_ENABLE_DEV_MODE);
                 if (!showDev)
@@ -301,17 +301,17 @@ namespace ValmeRio.Droid.Activities
         {
             // The same "ElbeZa" preferences file also holds "fcmToken", which the support
             // e-mails read.
-            var prefs = GetSharedPreferences($"ElbeZa", FileCreationMode.Private);
-            var appearingNotifyEnabled = VallaraApp.Instance.LocationServiceEnabled;
+            var prefs = GetSharedPreferences("ElbeZa", FileCreationMode.Private);
+            var locationEnabled = VallaraApp.Instance.LocationServiceEnabled;
             // With no stored unit, kilometres is the default, and the switch then shows as
             // checked.
             var distanceUnit = prefs.GetString("DistanceUnits", Resources.GetString(Resource.String.unit_km));
 
-            menuView.FindViewById<TextView>(Resource.Id.tvLoc).Text = (appearingNotifyEnabled) ? "On" : "Off";
-            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Text = (appearingNotifyEnabled) ? string.Empty : "You aren't able to access car parks by VallaraAccess";
-            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Visibility = (appearingNotifyEnabled) ? ViewStates.Gone : ViewStates.Visible;
+            menuView.FindViewById<TextView>(Resource.Id.tvLoc).Text = (locationEnabled) ? "On" : "Off";
+            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Text = (locationEnabled) ? string.Empty : "You aren't able to access car parks by VallaraAccess";
+            menuView.FindViewById<TextView>(Resource.Id.tvLocDesc).Visibility = (locationEnabled) ? ViewStates.Gone : ViewStates.Visible;
             // Calendar checks follow the location state.
-            EnableCalendar(appearingNotifyEnabled);
+            EnableCalendar(locationEnabled);
             // Checked means kilometres and unchecked means miles. The stored value is the
             // localized unit string, so comparisons must use the same resource.
             menuView.FindViewById<Switch>(Resource.Id.swchUnit).Checked = distanceUnit == Resources.GetString(Resource.String.unit_km);
@@ -557,7 +557,7 @@ namespace ValmeRio.Droid.Activities
 
             // Below API 23, permissions are granted at install, so the plugin starts without a
             // runtime check.
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 Calendar.CalendarPlugin.Start(ApplicationContext, GlobalConfig.EventLoopingInterval, GlobalConfig.EventBlackList);
                 return;
@@ -606,7 +606,7 @@ namespace ValmeRio.Droid.Activities
             strHtml = strHtml.Replace("##manufacturer##", Android.OS.Build.Manufacturer);
             strHtml = strHtml.Replace("##model##", Android.OS.Build.Model);
             strHtml = strHtml.Replace("##type##", Droid.Utilities.BundleService.DeviceType);
-            strHtml = strHtml.Replace("##os##", $"Android");
+            strHtml = strHtml.Replace("##os##", "Android");
             strHtml = strHtml.Replace("##osversion##", Android.OS.Build.VERSION.Release);
             strHtml = strHtml.Replace("##sdk##", Android.OS.Build.VERSION.Sdk);
             strHtml = strHtml.Replace("##uuid##", Droid.Utilities.BundleService.UUID);
@@ -616,7 +616,7 @@ namespace ValmeRio.Droid.Activities
             strHtml = strHtml.Replace("##height##", Droid.Utilities.BundleService.HeightPixel.ToString());
             strHtml = strHtml.Replace("##scale##", Droid.Utilities.BundleService.Scale.ToString());
             var fcmToken = "Not Set";
-            var prefs = GetSharedPreferences($"ElbeZa", FileCreationMode.Private);
+            var prefs = GetSharedPreferences("ElbeZa", FileCreationMode.Private);
             if (prefs != null)
             {
                 fcmToken = prefs.GetString("fcmToken", "Not Set");
@@ -626,7 +626,7 @@ namespace ValmeRio.Droid.Activities
             ISpanned html = null;
             // The flags overload of Html.FromHtml exists from API 24. Legacy mode keeps the same
             // result as the older call.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+            if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.N)
             {
                 html = Html.FromHtml(strHtml, FromHtmlOptions.ModeLegacy);
             }
@@ -740,7 +740,7 @@ namespace ValmeRio.Droid.Activities
                 strHtml = strHtml.Replace("##manufacturer##", Android.OS.Build.Manufacturer);
                 strHtml = strHtml.Replace("##model##", Android.OS.Build.Model);
                 strHtml = strHtml.Replace("##type##", Droid.Utilities.BundleService.DeviceType);
-                strHtml = strHtml.Replace("##os##", $"Android");
+                strHtml = strHtml.Replace("##os##", "Android");
                 strHtml = strHtml.Replace("##osversion##", Android.OS.Build.VERSION.Release);
                 strHtml = strHtml.Replace("##sdk##", Android.OS.Build.VERSION.Sdk);
                 strHtml = strHtml.Replace("##uuid##", Droid.Utilities.BundleService.UUID);
@@ -750,7 +750,7 @@ namespace ValmeRio.Droid.Activities
                 strHtml = strHtml.Replace("##height##", Droid.Utilities.BundleService.HeightPixel.ToString());
                 strHtml = strHtml.Replace("##scale##", Droid.Utilities.BundleService.Scale.ToString());
                 var fcmToken = "Not Set";
-                var prefs = GetSharedPreferences($"ElbeZa", FileCreationMode.Private);
+                var prefs = GetSharedPreferences("ElbeZa", FileCreationMode.Private);
                 if (prefs != null)
                 {
                     fcmToken = prefs.GetString("fcmToken", "Not Set");
@@ -758,7 +758,7 @@ namespace ValmeRio.Droid.Activities
                 strHtml = strHtml.Replace("##fcm##", fcmToken);
 
                 ISpanned html = null;
-                if ((int)Android.OS.Build.VERSION.SdkInt >= 24)
+                if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.N)
                 {
                     html = Html.FromHtml(strHtml, FromHtmlOptions.ModeLegacy);
                 }

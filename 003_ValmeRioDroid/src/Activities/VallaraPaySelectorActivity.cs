@@ -328,11 +328,11 @@ namespace ValmeRio.Droid.Activities
 
             constraints.Clone(parent);
 
-            constraints.Connect(mDropDowList.Id, (int)ConstraintSet.Start, containerView.Id, (int)ConstraintSet.Start);
-            constraints.Connect(mDropDowList.Id, (int)ConstraintSet.End, containerView.Id, (int)ConstraintSet.End);
+            constraints.Connect(mDropDowList.Id, ConstraintSet.Start, containerView.Id, ConstraintSet.Start);
+            constraints.Connect(mDropDowList.Id, ConstraintSet.End, containerView.Id, ConstraintSet.End);
 
-            constraints.Connect(mDropDowList.Id, (int)ConstraintSet.Top, containerView.Id, (int)ConstraintSet.Bottom);
-            constraints.Connect(mDropDowList.Id, (int)ConstraintSet.Bottom, parent.Id, (int)ConstraintSet.Bottom);
+            constraints.Connect(mDropDowList.Id, ConstraintSet.Top, containerView.Id, ConstraintSet.Bottom);
+            constraints.Connect(mDropDowList.Id, ConstraintSet.Bottom, parent.Id, ConstraintSet.Bottom);
 
             constraints.ApplyTo(parent);
 
@@ -404,8 +404,8 @@ namespace ValmeRio.Droid.Activities
 
             // Updates the cached entry in place so the list and selection see the new fields; an
             // unknown id is ignored.
-            var vm = BindingContext.Vehicles.FirstOrDefault(v => v.VehicleId == model.VehicleId);
-            vm?.Clone(model);
+            var vehicle = BindingContext.Vehicles.FirstOrDefault(v => v.VehicleId == model.VehicleId);
+            vehicle?.Clone(model);
 
             if ((BindingContext.SelVehicle != null) && (BindingContext.SelVehicle.VehicleId == model.VehicleId))
             {
@@ -421,10 +421,10 @@ namespace ValmeRio.Droid.Activities
 
             // Vehicles are matched by VehicleId rather than by reference, because the payload is a
             // new object parsed from a string.
-            var n = BindingContext.Vehicles.FindIndex(v => v.VehicleId == model.VehicleId);
-            if (n < 0) return;
+            var index = BindingContext.Vehicles.FindIndex(v => v.VehicleId == model.VehicleId);
+            if (index < 0) return;
 
-            BindingContext.Vehicles.RemoveAt(n);
+            BindingContext.Vehicles.RemoveAt(index);
 
             if ((BindingContext.SelVehicle != null) && (BindingContext.SelVehicle.VehicleId == model.VehicleId))
             {
