@@ -38,7 +38,7 @@ namespace ValmeRio.Droid
 
             // Runtime permissions only exist from API 23, so older devices stop here; the
             // Bluetooth prompt above still runs on every version.
-            if ((int)Build.VERSION.SdkInt < 23)
+            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.M)
             {
                 return;
             }
@@ -65,7 +65,7 @@ namespace ValmeRio.Droid
 
         private bool LocationPermissionsEnabled()
         {
-            if ((int)Build.VERSION.SdkInt < 23)
+            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.M)
             {
                 VallaraApp.Instance.ErrStripMsg = string.Empty;
                 VallaraApp.Instance.LocationServiceEnabled = true;
@@ -87,8 +87,7 @@ namespace ValmeRio.Droid
 
         private void ShowLocationServicesAlert()
         {
-            // Theme is passed as a raw resource id rather than a named constant.
-            using (AlertDialog.Builder alert = new AlertDialog.Builder(_activity, 16974394))
+            using (AlertDialog.Builder alert = new AlertDialog.Builder(_activity, Android.Resource.Style.ThemeMaterialLightDialogAlert))
             {
                 alert.SetTitle("");
                 alert.SetMessage("This app requires Location Services to run. Would you like to enable Location Services now?");

@@ -22,6 +22,11 @@ namespace Android
                 ? new XElement("TextView", new XAttribute(Host.AppResources.AndroidNs + "id", "@android:id/text1"))
                 : null;
         }
+
+        public sealed class Style
+        {
+            public const int ThemeMaterialLightDialogAlert = 16974394;
+        }
     }
 
     public static class Manifest

@@ -65,6 +65,7 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        M = 23,
         O = 26,
     }
 
