@@ -92,8 +92,8 @@ namespace ValmeRio.Droid.Views
 			if (!shouldCreateAnimation) return;
 
 			this.mAnimation.RepeatMode = RepeatMode.Restart;
-			// -1 repeats without end; StopProgress is the only way out.
-			this.mAnimation.RepeatCount = -1;
+			// Repeats without end; StopProgress is the only way out.
+			this.mAnimation.RepeatCount = Animation.Infinite;
 			this.StartAnimation(mAnimation);
 		}
 

@@ -155,10 +155,10 @@ namespace ValmeRio.Droid.Views
 					view.ScaleY = 0;
 					var scaleXAnimator = ObjectAnimator.OfFloat(view, "ScaleX", 1.0f);
 					scaleXAnimator.RepeatMode = ValueAnimatorRepeatMode.Restart;
-					scaleXAnimator.RepeatCount = -1;
+					scaleXAnimator.RepeatCount = ValueAnimator.Infinite;
 					var scaleYAnimator = ObjectAnimator.OfFloat(view, "ScaleY", 1.0f);
 					scaleYAnimator.RepeatMode = ValueAnimatorRepeatMode.Restart;
-					scaleYAnimator.RepeatCount = -1;
+					scaleYAnimator.RepeatCount = ValueAnimator.Infinite;
 					this.mAnimatorSet.Play(scaleXAnimator).With(scaleYAnimator);
 				});
 				this.mAnimatorSet.SetDuration(3000);

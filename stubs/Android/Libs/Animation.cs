@@ -59,6 +59,8 @@ namespace Android.Animation
 
     public class ValueAnimator : Animator
     {
+        public const int Infinite = -1;
+
         public class AnimatorUpdateEventArgs : EventArgs
         {
             public AnimatorUpdateEventArgs(ValueAnimator animation)
@@ -182,6 +184,8 @@ namespace Android.Views.Animations
 
     public abstract class Animation : Java.Lang.Object
     {
+        public const int Infinite = -1;
+
         public long Duration { get; set; }
         public int RepeatCount { get; set; }
         public RepeatMode RepeatMode { get; set; }
