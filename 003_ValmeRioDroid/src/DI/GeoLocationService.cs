@@ -53,8 +53,8 @@ namespace ValmeRio.Droid.DI
             mContext = context;
             mFusedLocPrvClient = LocationServices.GetFusedLocationProviderClient(mContext);
             mLocRequest = new LocationRequest()
-                .SetInterval(10 * 1000)
-                .SetFastestInterval(5 * 1000)
+                .SetInterval(INTERVAL_UPDATE)
+                .SetFastestInterval(INTERVAL_FASTEST_UPDATE)
                 .SetPriority(LocationRequest.PriorityHighAccuracy);
             mLocSettingsReq = new LocationSettingsRequest.Builder()
                 .AddLocationRequest(mLocRequest)

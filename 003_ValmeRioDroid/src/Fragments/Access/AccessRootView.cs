@@ -143,9 +143,8 @@ namespace ValmeRio.Droid.Fragments.Access
                 // the fragment in mFragments.
                 view.Tag = key;
                 view.Id = GenerateViewId();
-                // -1 is MATCH_PARENT, so every step view fills this layout and the top one covers
-                // the rest.
-                var para = new LayoutParams(-1, -1);
+                // Every step view fills this layout, so the top one covers the rest.
+                var para = new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
                 para.AddRule(LayoutRules.AlignParentStart, view.Id);
                 para.AddRule(LayoutRules.AlignParentEnd, view.Id);
                 para.AddRule(LayoutRules.AlignParentTop, view.Id);
