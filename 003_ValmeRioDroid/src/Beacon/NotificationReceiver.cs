@@ -17,7 +17,6 @@ namespace ValmeRio.Droid.Beacon
 
         public override void OnReceive(Context context, Intent intent)
         {
-            string act = string.Empty;
         }
 
         // StartElbeZa is not called from OnReceive.

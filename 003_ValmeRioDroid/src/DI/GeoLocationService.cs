@@ -105,7 +105,7 @@ namespace ValmeRio.Droid.DI
             {
                 // A failed settings check throws ApiException and skips the update request, so the
                 // tracking flag stays false and a later call tries again.
-                var response = await mSettingsClient.CheckLocationSettingsAsync(mLocSettingsReq);
+                await mSettingsClient.CheckLocationSettingsAsync(mLocSettingsReq);
                 await mFusedLocPrvClient.RequestLocationUpdatesAsync(mLocRequest, mLocationCallbackImpl, null);
                 mIsReqeustTrackingLoc = true;
             }

@@ -173,8 +173,7 @@ namespace ValmeRio.Droid.Fragments
 
         private string Time2String(DateTime time)
         {
-            string _dateFormat = time.ToString("ddd dd MMM HH:mm ");
-            return _dateFormat;
+            return time.ToString("ddd dd MMM HH:mm ");
         }
 
         private DateTime GetSelTime()

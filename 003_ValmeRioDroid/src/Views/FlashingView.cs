@@ -55,10 +55,10 @@ namespace ValmeRio.Droid.Views
 				// Each pass clones the current constraints so earlier layers keep theirs when
 				// ApplyTo runs.
 				constraintSet.Clone(this);
-				constraintSet.Connect(imgView.Id, (int)ConstraintSet.Top, this.Id, (int)ConstraintSet.Top);
-				constraintSet.Connect(imgView.Id, (int)ConstraintSet.Bottom, this.Id, (int)ConstraintSet.Bottom);
-				constraintSet.Connect(imgView.Id, (int)ConstraintSet.Start, this.Id, (int)ConstraintSet.Start);
-				constraintSet.Connect(imgView.Id, (int)ConstraintSet.End, this.Id, (int)ConstraintSet.End);
+				constraintSet.Connect(imgView.Id, ConstraintSet.Top, this.Id, ConstraintSet.Top);
+				constraintSet.Connect(imgView.Id, ConstraintSet.Bottom, this.Id, ConstraintSet.Bottom);
+				constraintSet.Connect(imgView.Id, ConstraintSet.Start, this.Id, ConstraintSet.Start);
+				constraintSet.Connect(imgView.Id, ConstraintSet.End, this.Id, ConstraintSet.End);
 				constraintSet.ConstrainWidth(imgView.Id, 0);
 				constraintSet.ConstrainHeight(imgView.Id, 0);
 				constraintSet.ConstrainPercentWidth(imgView.Id, sizePercent);
@@ -72,10 +72,10 @@ namespace ValmeRio.Droid.Views
 				this.AddView(this.mCenterView);
 				ConstraintSet constraintSet = new ConstraintSet();
 				constraintSet.Clone(this);
-				constraintSet.Connect(this.mCenterView.Id, (int)ConstraintSet.Top, this.Id, (int)ConstraintSet.Top);
-				constraintSet.Connect(this.mCenterView.Id, (int)ConstraintSet.Bottom, this.Id, (int)ConstraintSet.Bottom);
-				constraintSet.Connect(this.mCenterView.Id, (int)ConstraintSet.Start, this.Id, (int)ConstraintSet.Start);
-				constraintSet.Connect(this.mCenterView.Id, (int)ConstraintSet.End, this.Id, (int)ConstraintSet.End);
+				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.Top, this.Id, ConstraintSet.Top);
+				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.Bottom, this.Id, ConstraintSet.Bottom);
+				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.Start, this.Id, ConstraintSet.Start);
+				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.End, this.Id, ConstraintSet.End);
 				constraintSet.ConstrainWidth(this.mCenterView.Id, 0);
 				constraintSet.ConstrainHeight(this.mCenterView.Id, 0);
 				constraintSet.ConstrainPercentWidth(this.mCenterView.Id, sizePercent);

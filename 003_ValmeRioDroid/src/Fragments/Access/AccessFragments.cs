@@ -122,18 +122,17 @@ namespace ValmeRio.Droid.Fragments.Access
             // newline.
             var end = mContext.GetString(Resource.String.cannotcontectcarpark).Length;
             var graycolor = AndroidUtilities.GetColor(mContext, Resource.Color.dark_gray);
-            var firstPartTitle = new SpannableString(originTitle);
-            firstPartTitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
-            firstPartTitle.SetSpan(new AbsoluteSizeSpan(20, true), start, end, SpanTypes.ExclusiveExclusive);
-            firstPartTitle.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new AbsoluteSizeSpan(20, true), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
 
             // The rest, from the newline through the car park name, stays gray but not bold or
             // enlarged.
             start = end;
             end = originTitle.Length;
-            firstPartTitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
 
-            SetFormattedTitle(firstPartTitle);
+            SetFormattedTitle(formattedtitle);
 
             SetBackgroundColor(Resource.Color.accessviewnormalbk);
         }
@@ -160,16 +159,15 @@ namespace ValmeRio.Droid.Fragments.Access
             var start = 0;
             var end = mContext.GetString(Resource.String.sthwrong).Length;
             var graycolor = AndroidUtilities.GetColor(mContext, Resource.Color.dark_gray);
-            var firstPartTitle = new SpannableString(originTitle);
-            firstPartTitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
-            firstPartTitle.SetSpan(new AbsoluteSizeSpan(20, true), start, end, SpanTypes.ExclusiveExclusive);
-            firstPartTitle.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new AbsoluteSizeSpan(20, true), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
 
             start = end;
             end = originTitle.Length;
-            firstPartTitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
 
-            SetFormattedTitle(firstPartTitle);
+            SetFormattedTitle(formattedtitle);
 
             SetBackgroundColor(Resource.Color.accessviewnormalbk);
         }
@@ -218,16 +216,15 @@ namespace ValmeRio.Droid.Fragments.Access
             var start = 0;
             var end = doorStatus.Length;
             var graycolor = AndroidUtilities.GetColor(mContext, Resource.Color.dark_gray);
-            var firstPartTitle = new SpannableString(originTitle);
-            firstPartTitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
-            firstPartTitle.SetSpan(new AbsoluteSizeSpan(20, true), start, end, SpanTypes.ExclusiveExclusive);
-            firstPartTitle.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new AbsoluteSizeSpan(20, true), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new StyleSpan(Android.Graphics.TypefaceStyle.Bold), start, end, SpanTypes.ExclusiveExclusive);
 
             start = end;
             end = originTitle.Length;
-            firstPartTitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
+            formattedtitle.SetSpan(new ForegroundColorSpan(graycolor), start, end, SpanTypes.ExclusiveExclusive);
 
-            SetFormattedTitle(firstPartTitle);
+            SetFormattedTitle(formattedtitle);
 
             SetBackgroundColor(Resource.Color.accessviewnormalbk);
 

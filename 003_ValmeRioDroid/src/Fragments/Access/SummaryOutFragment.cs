@@ -209,9 +209,7 @@ namespace ValmeRio.Droid.Fragments.Access
             int hr = (int)minutes / 60;
             int min = (int)minutes % 60;
 
-            string durationText = string.Format("{0:D2}:{1:D2}", hr, min);
-
-            return durationText;
+            return string.Format("{0:D2}:{1:D2}", hr, min);
         }
     }
 }
