@@ -17,11 +17,11 @@ namespace ValmeRio.Droid.Fragments
         /// </summary>
         public Action<float> OnValueChanged { get; set; }
         /// <summary>
-        /// mInteger holds the whole part (0..9) and mFiction the fraction in hundredths, always a
+        /// mInteger holds the whole part (0..9) and mFraction the fraction in hundredths, always a
         /// multiple of 5 once a picker has moved.
         /// </summary>
         int mInteger;
-        int mFiction;
+        int mFraction;
         float mClearance;
 
         TextView mTvClearance;
@@ -32,7 +32,7 @@ namespace ValmeRio.Droid.Fragments
             // key reads as 0, which shows "N/A".
             mClearance= args.GetFloat("Clearance");
             // Must run before the pickers are given their start values, since they read mInteger
-            // and mFiction.
+            // and mFraction.
             SeperateParts(mClearance);
             var view = inflater.Inflate(Resource.Layout.ClearanceFilterPicker, container, false);
 
@@ -60,14 +60,14 @@ namespace ValmeRio.Droid.Fragments
             var numEndPicker = view.FindViewById<NumberPicker>(Resource.Id.numEnd);
             numEndPicker.MinValue = 0;
             numEndPicker.MaxValue = 19;
-            // The picker index counts fifths of hundredths: 0.35 gives mFiction 35 and index 7.
-            numEndPicker.Value = mFiction / 5;
+            // The picker index counts fifths of hundredths: 0.35 gives mFraction 35 and index 7.
+            numEndPicker.Value = mFraction / 5;
             // Shows each index as two-digit hundredths, so index 7 reads "35" and 19 reads "95".
             numEndPicker.SetFormatter(new FictionParkFormaterImp());
             numEndPicker.ValueChanged += (sender, e) =>
             {
                 // Index 19 gives 95, so the largest pickable clearance is 9.95.
-                mFiction = e.NewVal * 5;
+                mFraction = e.NewVal * 5;
                 CalculateClearance();
                 UpdateClearanceTitle(mClearance);
             };
@@ -85,7 +85,7 @@ namespace ValmeRio.Droid.Fragments
                 }
                 else
                 {
-                    this.mClearance = this.mInteger + this.mFiction / 100.0f;
+                    this.mClearance = this.mInteger + this.mFraction / 100.0f;
                 }
                 UpdateClearanceTitle(this.mClearance);
             };
@@ -94,7 +94,7 @@ namespace ValmeRio.Droid.Fragments
 
         private void CalculateClearance()
         {
-            mClearance = mInteger + mFiction / 100.0f;
+            mClearance = mInteger + mFraction / 100.0f;
         }
 
         private void UpdateClearanceTitle(float clearance)
@@ -125,7 +125,7 @@ namespace ValmeRio.Droid.Fragments
                 return;
             }
             mInteger = (int)clearance;
-            mFiction = (int)Math.Round((clearance - mInteger) * 100);
+            mFraction = (int)Math.Round((clearance - mInteger) * 100);
         }
 
         class FictionParkFormaterImp : Java.Lang.Object, NumberPicker.IFormatter
