@@ -30,7 +30,7 @@ namespace ValmeRio.Droid.Fragments
         TimePicker timePicker;
         int mYear;
         int mMonth;
-        public int MDay { get; set; }
+        int mDay;
         int mHour;
         int mMin;
         /// <summary>
@@ -190,7 +190,7 @@ namespace ValmeRio.Droid.Fragments
             var sel = this.GetSelTime();
             mYear = sel.Year;
             mMonth = sel.Month;
-            MDay = sel.Day;
+            mDay = sel.Day;
             mHour = sel.Hour;
             mMin = sel.Minute;
             // Setting the pickers can call their listeners; that is no edit by the driver.
@@ -205,7 +205,7 @@ namespace ValmeRio.Droid.Fragments
         {
             this.mYear = year;
             this.mMonth = month;
-            MDay = day;
+            mDay = day;
             this.mHour = hour;
             this.mMin = min;
 
@@ -276,7 +276,7 @@ namespace ValmeRio.Droid.Fragments
 
             public void OnTimeChanged(TimePicker view, int hourOfDay, int minute)
             {
-                this.mOwner.OnPickerValueChanged(this.mOwner.mYear, this.mOwner.mMonth, this.mOwner.MDay, hourOfDay, minute);
+                this.mOwner.OnPickerValueChanged(this.mOwner.mYear, this.mOwner.mMonth, this.mOwner.mDay, hourOfDay, minute);
             }
         }
 
