@@ -323,14 +323,14 @@ namespace ValmeRio.Droid.Views
                 if (mOwner.OnEditing == null) return;
                 if (mDisableOnTextChanged) return;
                 mDisableOnTextChanged = true;
-                var s1 = mOwner.OnEditing(s.ToString());
-                if(s1 != null)
+                var replacement = mOwner.OnEditing(s.ToString());
+                if(replacement != null)
                 {
                     // Writing Text also fires OnTextChanged, which keeps the editor active and
                     // clears HasVerified.
-                    mOwner.mEditor.Text = s1;
+                    mOwner.mEditor.Text = replacement;
                     // 光标定位到文本末尾
-                    mOwner.mEditor.SetSelection(s1.Length);
+                    mOwner.mEditor.SetSelection(replacement.Length);
                 }
                 mDisableOnTextChanged = false;
             }

@@ -40,15 +40,15 @@ namespace ValmeRio.Droid.Fragments.Access
         {
             base.OnBring2Front();
 
-            string carParkName = mContext.GetString(Resource.String.searchCarPark);
+            string title = mContext.GetString(Resource.String.searchCarPark);
 
             Color foreColor = AndroidUtilities.GetColor(mContext, Resource.Color.accessText);
 
-            SpannableString ss = new SpannableString(carParkName);
+            SpannableString ss = new SpannableString(title);
             // All three spans cover the whole string because the title has only one part.
-            ss.SetSpan(new ForegroundColorSpan(foreColor), 0, carParkName.Length, SpanTypes.InclusiveInclusive);
-            ss.SetSpan(new AbsoluteSizeSpan(20, true), 0, carParkName.Length, SpanTypes.InclusiveInclusive); //dp
-            ss.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, carParkName.Length, SpanTypes.InclusiveInclusive);
+            ss.SetSpan(new ForegroundColorSpan(foreColor), 0, title.Length, SpanTypes.InclusiveInclusive);
+            ss.SetSpan(new AbsoluteSizeSpan(20, true), 0, title.Length, SpanTypes.InclusiveInclusive); //dp
+            ss.SetSpan(new StyleSpan(TypefaceStyle.Bold), 0, title.Length, SpanTypes.InclusiveInclusive);
 
 
             SetFormattedTitle(ss);

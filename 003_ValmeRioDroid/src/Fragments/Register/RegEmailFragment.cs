@@ -136,17 +136,17 @@ namespace ValmeRio.Droid.Fragments.Register
             };
 
             // format text
-            var str0 = "By signing up you agree to our";
-            var str1 = "Terms & Conditions";
+            var agreeText = "By signing up you agree to our";
+            var termsText = "Terms & Conditions";
 
             // The link text goes on its own line after the newline.
-            var totalString = string.Format("{0}\n{1}", str0, str1);
+            var totalString = string.Format("{0}\n{1}", agreeText, termsText);
             var formattedOutputString = new SpannableString(totalString);
 
             var start = 0;
-            // For example, str0 is 30 characters long, so the grey span covers 0–30. The link span
-            // runs from 30 to the end, and includes the newline.
-            var end = str0.Length;
+            // For example, agreeText is 30 characters long, so the grey span covers 0–30. The link
+            // span runs from 30 to the end, and includes the newline.
+            var end = agreeText.Length;
 
             formattedOutputString.SetSpan(new ForegroundColorSpan(AndroidUtilities.GetColor(mContext, Resource.Color.dark_gray)), start, end, SpanTypes.InclusiveInclusive);
             // Sizes are given in dp, since the second argument is true, so the text scales with

@@ -71,16 +71,16 @@ namespace ValmeRio.Droid.Fragments.Register
             };
 
             // format text
-            var str0 = "By signing up you agree to our";
-            var str1 = "Terms & Conditions";
+            var agreeText = "By signing up you agree to our";
+            var termsText = "Terms & Conditions";
 
             // Uses the same layout as the email step: grey lead-in text, then an underlined link
             // on the next line.
-            var totalString = string.Format("{0}\n{1}", str0, str1);
+            var totalString = string.Format("{0}\n{1}", agreeText, termsText);
             var formattedOutputString = new SpannableString(totalString);
 
             var start = 0;
-            var end = str0.Length;
+            var end = agreeText.Length;
 
             formattedOutputString.SetSpan(new ForegroundColorSpan(AndroidUtilities.GetColor(mContext, Resource.Color.dark_gray)), start, end, SpanTypes.InclusiveInclusive);
             formattedOutputString.SetSpan(new AbsoluteSizeSpan(14, true), start, end, SpanTypes.InclusiveInclusive);
