@@ -310,12 +310,12 @@ namespace ValmeRio.Droid.Beacon
                             String entryNotificationChannelDescription = "Close to car park entry";
                             // Creating a channel that already exists has no effect, so doing this
                             // on every event is harmless.
-                            NotificationChannel notificationChannel = new NotificationChannel(VallaraBeaconService.ENTRY_NOTIFICATION_CHANNEL, entryNotificationChannelDescription, Android.App.NotificationImportance.High);
-                            notificationManager.CreateNotificationChannel(notificationChannel);
+                            NotificationChannel entryNotificationChannel = new NotificationChannel(VallaraBeaconService.ENTRY_NOTIFICATION_CHANNEL, entryNotificationChannelDescription, Android.App.NotificationImportance.High);
+                            notificationManager.CreateNotificationChannel(entryNotificationChannel);
 
                             String exitNotificationChannelDescription = "Close to car park exit";
-                            NotificationChannel notificationChannel2 = new NotificationChannel(VallaraBeaconService.EXIT_NOTIFICATION_CHANNEL, exitNotificationChannelDescription, Android.App.NotificationImportance.High);
-                            notificationManager.CreateNotificationChannel(notificationChannel2);
+                            NotificationChannel exitNotificationChannel = new NotificationChannel(VallaraBeaconService.EXIT_NOTIFICATION_CHANNEL, exitNotificationChannelDescription, Android.App.NotificationImportance.High);
+                            notificationManager.CreateNotificationChannel(exitNotificationChannel);
                         }
 
                         bool isInCarPark = VallaraApp.Instance.InCarPark();

@@ -108,16 +108,16 @@ namespace ValmeRio.Droid.Views
 		protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
 		{
 			base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
-			int width = this.MeasureSize(mDefaultSize, heightMeasureSpec);
+			int height = this.MeasureSize(mDefaultSize, heightMeasureSpec);
 			// Side is the smaller of the two measured sizes, so the ring stays round.
-			int height = Math.Min(this.MeasureSize(mDefaultSize, widthMeasureSpec), width);
-			this.SetMeasuredDimension(height, height);
+			int side = Math.Min(this.MeasureSize(mDefaultSize, widthMeasureSpec), height);
+			this.SetMeasuredDimension(side, side);
 			// The arc rectangle is inset by half the stroke so the thick, round-capped line is not
 			// clipped, e.g. 10px stroke in 100px gives 5..95; smaller views keep the previous
 			// rectangle.
-			if (height >= this.mBarWidth * 2)
+			if (side >= this.mBarWidth * 2)
 			{
-				this.mRectF.Set(this.mBarWidth / 2f, this.mBarWidth / 2f, height - this.mBarWidth / 2f, height - this.mBarWidth / 2f);
+				this.mRectF.Set(this.mBarWidth / 2f, this.mBarWidth / 2f, side - this.mBarWidth / 2f, side - this.mBarWidth / 2f);
 			}
 
 		}
