@@ -57,19 +57,19 @@ namespace ValmeRio.Droid.Fragments.Access
             Color foreColor = AndroidUtilities.GetColor(mContext, Resource.Color.dark_gray);
 
 
-            SpannableString ss1 = new SpannableString(msg);
+            SpannableString formattedTitle = new SpannableString(msg);
             // Only the first line is enlarged to 20dp and bolded; the span ends at title.Length,
             // so the newline and car park name stay normal size.
-            ss1.SetSpan(new ForegroundColorSpan(foreColor), sIndex, eIndex, SpanTypes.InclusiveInclusive);
-            ss1.SetSpan(new AbsoluteSizeSpan(20, true), sIndex, eIndex, SpanTypes.InclusiveInclusive); //dp
-            ss1.SetSpan(new StyleSpan(TypefaceStyle.Bold), sIndex, eIndex, SpanTypes.InclusiveInclusive);
+            formattedTitle.SetSpan(new ForegroundColorSpan(foreColor), sIndex, eIndex, SpanTypes.InclusiveInclusive);
+            formattedTitle.SetSpan(new AbsoluteSizeSpan(20, true), sIndex, eIndex, SpanTypes.InclusiveInclusive); //dp
+            formattedTitle.SetSpan(new StyleSpan(TypefaceStyle.Bold), sIndex, eIndex, SpanTypes.InclusiveInclusive);
 
             // The second colour span starts at the newline, so it covers the car park name through
             // the end of msg.
             sIndex = eIndex;
             eIndex = msg.Length;
-            ss1.SetSpan(new ForegroundColorSpan(foreColor), sIndex, eIndex, SpanTypes.InclusiveInclusive);
-            SetFormattedTitle(ss1);
+            formattedTitle.SetSpan(new ForegroundColorSpan(foreColor), sIndex, eIndex, SpanTypes.InclusiveInclusive);
+            SetFormattedTitle(formattedTitle);
 
             SetBackgroundColor(Resource.Color.accessviewnormalbk);
         }

@@ -44,15 +44,15 @@ namespace ValmeRio.Droid.Fragments.Access
             Color foreColor = AndroidUtilities.GetColor(mContext, Resource.Color.white);
 
 
-            SpannableString ss1 = new SpannableString(msg);
-            ss1.SetSpan(new ForegroundColorSpan(foreColor), sIndex, eIndex, SpanTypes.InclusiveInclusive);
-            ss1.SetSpan(new AbsoluteSizeSpan(20, true), sIndex, eIndex, SpanTypes.InclusiveInclusive); //dp
-            ss1.SetSpan(new StyleSpan(TypefaceStyle.Bold), sIndex, eIndex, SpanTypes.InclusiveInclusive);
+            SpannableString formattedTitle = new SpannableString(msg);
+            formattedTitle.SetSpan(new ForegroundColorSpan(foreColor), sIndex, eIndex, SpanTypes.InclusiveInclusive);
+            formattedTitle.SetSpan(new AbsoluteSizeSpan(20, true), sIndex, eIndex, SpanTypes.InclusiveInclusive); //dp
+            formattedTitle.SetSpan(new StyleSpan(TypefaceStyle.Bold), sIndex, eIndex, SpanTypes.InclusiveInclusive);
            
             sIndex = eIndex;
             eIndex = msg.Length;
-            ss1.SetSpan(new ForegroundColorSpan(foreColor), sIndex, eIndex, SpanTypes.InclusiveInclusive);
-            SetFormattedTitle(ss1);
+            formattedTitle.SetSpan(new ForegroundColorSpan(foreColor), sIndex, eIndex, SpanTypes.InclusiveInclusive);
+            SetFormattedTitle(formattedTitle);
 
             SetBackgroundColor(Resource.Color.green);
         }

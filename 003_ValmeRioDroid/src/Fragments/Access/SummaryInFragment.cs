@@ -78,7 +78,7 @@ namespace ValmeRio.Droid.Fragments.Access
 
         private void AddShape()
         {
-            Color cl = AndroidUtilities.GetColor(mContext, Resource.Color.white);
+            Color fillColor = AndroidUtilities.GetColor(mContext, Resource.Color.white);
             Color borderColor = AndroidUtilities.GetColor(mContext, Resource.Color.borderInactive);
 
             GradientDrawable shape = new GradientDrawable();
@@ -86,7 +86,7 @@ namespace ValmeRio.Droid.Fragments.Access
             // The entrance and duration boxes share one drawable instance, so a change to it
             // affects both.
             shape.SetCornerRadius(5);
-            shape.SetColor(cl);
+            shape.SetColor(fillColor);
             shape.SetStroke(1, borderColor);
             mTvEntranceTime.Background = shape;
             mTvEntranceTime.Elevation = 2;
@@ -94,22 +94,22 @@ namespace ValmeRio.Droid.Fragments.Access
             mTvDuration.Background = shape;
             mTvDuration.Elevation = 2;
 
-            Color cl2 = AndroidUtilities.GetColor(mContext, Resource.Color.actionButtonBackground);
+            Color costFillColor = AndroidUtilities.GetColor(mContext, Resource.Color.actionButtonBackground);
 
-            GradientDrawable shape2 = new GradientDrawable();
-            shape2.SetShape(ShapeType.Rectangle);
-            shape2.SetCornerRadius(5);
-            shape2.SetColor(cl2);
-            mTvCost.Background = shape2;
+            GradientDrawable costShape = new GradientDrawable();
+            costShape.SetShape(ShapeType.Rectangle);
+            costShape.SetCornerRadius(5);
+            costShape.SetColor(costFillColor);
+            mTvCost.Background = costShape;
             mTvCost.Elevation = 2;
 
-            GradientDrawable shape3 = new GradientDrawable();
-            shape3.SetColor(cl);
+            GradientDrawable ratesShape = new GradientDrawable();
+            ratesShape.SetColor(fillColor);
             // A large corner radius gives the rates button pill-shaped ends.
-            shape3.SetCornerRadius(50);
-            shape3.SetStroke(1, borderColor);
+            ratesShape.SetCornerRadius(50);
+            ratesShape.SetStroke(1, borderColor);
 
-            mbtnRates.Background = shape3;
+            mbtnRates.Background = ratesShape;
 
 
 

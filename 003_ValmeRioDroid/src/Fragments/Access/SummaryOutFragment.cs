@@ -45,13 +45,13 @@ namespace ValmeRio.Droid.Fragments.Access
 
         private void AddShape()
         {
-            Color cl = AndroidUtilities.GetColor(mContext, Resource.Color.white);
+            Color fillColor = AndroidUtilities.GetColor(mContext, Resource.Color.white);
             Color borderColor = AndroidUtilities.GetColor(mContext, Resource.Color.borderInactive);
 
             GradientDrawable shape = new GradientDrawable();
             shape.SetShape(ShapeType.Rectangle);
             shape.SetCornerRadius(5);
-            shape.SetColor(cl);
+            shape.SetColor(fillColor);
             shape.SetStroke(1, borderColor);
             mTvEntranceTime.Background = shape;
             mTvEntranceTime.Elevation = 2;
@@ -60,13 +60,13 @@ namespace ValmeRio.Droid.Fragments.Access
             mTvDuration.Background = shape;
             mTvDuration.Elevation = 2;
 
-            Color cl2 = AndroidUtilities.GetColor(mContext, Resource.Color.actionButtonBackground);
+            Color costFillColor = AndroidUtilities.GetColor(mContext, Resource.Color.actionButtonBackground);
 
-            GradientDrawable shape2 = new GradientDrawable();
-            shape2.SetShape(ShapeType.Rectangle);
-            shape2.SetCornerRadius(5);
-            shape2.SetColor(cl2);
-            mTvCost.Background = shape2;
+            GradientDrawable costShape = new GradientDrawable();
+            costShape.SetShape(ShapeType.Rectangle);
+            costShape.SetCornerRadius(5);
+            costShape.SetColor(costFillColor);
+            mTvCost.Background = costShape;
             mTvCost.Elevation = 2;
         }
         private void SetEntranceTime()
