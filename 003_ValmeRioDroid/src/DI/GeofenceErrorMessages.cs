@@ -37,20 +37,20 @@ namespace ValmeRio.Droid.DI
          */
         public static string GetErrorString(Context context, int errorCode)
         {
-            var mResources = context.Resources;
+            var resources = context.Resources;
             switch (errorCode)
             {
                 case GeofenceStatusCodes.GeofenceNotAvailable:
-                    return mResources.GetString(Resource.String.geofence_not_available);
+                    return resources.GetString(Resource.String.geofence_not_available);
 
                 case GeofenceStatusCodes.GeofenceTooManyGeofences:
-                    return mResources.GetString(Resource.String.geofence_too_many_geofences);
+                    return resources.GetString(Resource.String.geofence_too_many_geofences);
 
                 case GeofenceStatusCodes.GeofenceTooManyPendingIntents:
-                    return mResources.GetString(Resource.String.geofence_too_many_pending_intents);
+                    return resources.GetString(Resource.String.geofence_too_many_pending_intents);
 
                 default:
-                    return mResources.GetString(Resource.String.unknown_geofence_error);
+                    return resources.GetString(Resource.String.unknown_geofence_error);
             }
         }
     }

@@ -21,9 +21,9 @@ namespace ValmeRio.Droid.DI
         static int JOB_ID = 999;
         static readonly string TAG = "GeofenceService";
 
-        public static void EnqueueWork(Context content, Intent intent)
+        public static void EnqueueWork(Context context, Intent intent)
         {
-            EnqueueWork(content, Java.Lang.Class.FromType(typeof(GeofenceService)), JOB_ID, intent);
+            EnqueueWork(context, Java.Lang.Class.FromType(typeof(GeofenceService)), JOB_ID, intent);
         }
 
         protected override void OnHandleWork(Intent intent)

@@ -42,13 +42,13 @@ namespace ValmeRio.Droid.Fragments
 
         private void AddLayout()
         {
-            var parent = LayoutInflater.From(this.Context).Inflate(Resource.Layout.VallaraSessionFragment, this, false);
+            var layout = LayoutInflater.From(this.Context).Inflate(Resource.Layout.VallaraSessionFragment, this, false);
             var layoutParams = new LinearLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
-            parent.LayoutParameters = layoutParams;
+            layout.LayoutParameters = layoutParams;
 
-            this.AddView(parent);
+            this.AddView(layout);
 
-            this.InitView(parent);
+            this.InitView(layout);
         }
         private void InitView(View view)
         {

@@ -302,10 +302,10 @@ namespace ValmeRio.Droid.Fragments.Access
 
         private void AddShape()
         {
-            var backBtnShape = new GradientDrawable();
-            backBtnShape.SetColor((int)Color.White);
-            backBtnShape.SetCornerRadius(50f);
-            mBtnMoreLanes.Background = backBtnShape;
+            var moreLanesBtnShape = new GradientDrawable();
+            moreLanesBtnShape.SetColor((int)Color.White);
+            moreLanesBtnShape.SetCornerRadius(50f);
+            mBtnMoreLanes.Background = moreLanesBtnShape;
         }
 
         private void Update2Date()
