@@ -59,8 +59,8 @@ namespace ValmeRio.Droid.Views
 				constraintSet.Connect(imgView.Id, ConstraintSet.Bottom, this.Id, ConstraintSet.Bottom);
 				constraintSet.Connect(imgView.Id, ConstraintSet.Start, this.Id, ConstraintSet.Start);
 				constraintSet.Connect(imgView.Id, ConstraintSet.End, this.Id, ConstraintSet.End);
-				constraintSet.ConstrainWidth(imgView.Id, 0);
-				constraintSet.ConstrainHeight(imgView.Id, 0);
+				constraintSet.ConstrainWidth(imgView.Id, ConstraintSet.MatchConstraint);
+				constraintSet.ConstrainHeight(imgView.Id, ConstraintSet.MatchConstraint);
 				constraintSet.ConstrainPercentWidth(imgView.Id, sizePercent);
 				constraintSet.ConstrainPercentHeight(imgView.Id, sizePercent);
 				constraintSet.ApplyTo(this);
@@ -76,8 +76,8 @@ namespace ValmeRio.Droid.Views
 				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.Bottom, this.Id, ConstraintSet.Bottom);
 				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.Start, this.Id, ConstraintSet.Start);
 				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.End, this.Id, ConstraintSet.End);
-				constraintSet.ConstrainWidth(this.mCenterView.Id, 0);
-				constraintSet.ConstrainHeight(this.mCenterView.Id, 0);
+				constraintSet.ConstrainWidth(this.mCenterView.Id, ConstraintSet.MatchConstraint);
+				constraintSet.ConstrainHeight(this.mCenterView.Id, ConstraintSet.MatchConstraint);
 				constraintSet.ConstrainPercentWidth(this.mCenterView.Id, sizePercent);
 				constraintSet.ConstrainPercentHeight(this.mCenterView.Id, sizePercent);
 				constraintSet.ApplyTo(this);

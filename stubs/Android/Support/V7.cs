@@ -96,6 +96,7 @@ namespace Android.Support.Constraints
         public const int Start = 6;
         public const int End = 7;
         public const int ChainPacked = 2;
+        public const int MatchConstraint = 0;
 
         public void Clone(ConstraintLayout constraintLayout)
         {
