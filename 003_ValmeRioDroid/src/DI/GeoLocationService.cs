@@ -53,8 +53,8 @@ namespace ValmeRio.Droid.DI
             mContext = context;
             mFusedLocPrvClient = LocationServices.GetFusedLocationProviderClient(mContext);
             mLocRequest = new LocationRequest()
-                .SetInterval(10 * 1000)
-                .SetFastestInterval(5 * 1000)
+                .SetInterval(INTERVAL_UPDATE)
+                .SetFastestInterval(INTERVAL_FASTEST_UPDATE)
                 .SetPriority(LocationRequest.PriorityHighAccuracy);
             mLocSettingsReq = new LocationSettingsRequest.Builder()
                 .AddLocationRequest(mLocRequest)
@@ -105,7 +105,7 @@ namespace ValmeRio.Droid.DI
             {
                 // A failed settings check throws ApiException and skips the update request, so the
                 // tracking flag stays false and a later call tries again.
-                var response = await mSettingsClient.CheckLocationSettingsAsync(mLocSettingsReq);
+                await mSettingsClient.CheckLocationSettingsAsync(mLocSettingsReq);
                 await mFusedLocPrvClient.RequestLocationUpdatesAsync(mLocRequest, mLocationCallbackImpl, null);
                 mIsReqeustTrackingLoc = true;
             }

@@ -30,7 +30,7 @@ namespace ValmeRio.Droid.Fragments
         TimePicker timePicker;
         int mYear;
         int mMonth;
-        public int MDay { get; set; }
+        int mDay;
         int mHour;
         int mMin;
         /// <summary>
@@ -114,7 +114,7 @@ namespace ValmeRio.Droid.Fragments
 
             // From API 26 the listener is set directly; older versions use the event, which
             // OnDestroyView unhooks.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
             {
                 datePicker.SetOnDateChangedListener(new DateChangedListenerImp(this));
             }
@@ -128,7 +128,7 @@ namespace ValmeRio.Droid.Fragments
 
         public override void OnDestroyView()
         {
-            if ((int)Build.VERSION.SdkInt < 26)
+            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.O)
             {
                 datePicker.DateChanged -= DatePicker_DateChanged;
             }
@@ -173,8 +173,7 @@ namespace ValmeRio.Droid.Fragments
 
         private string Time2String(DateTime time)
         {
-            string _dateFormat = time.ToString("ddd dd MMM HH:mm ");
-            return _dateFormat;
+            return time.ToString("ddd dd MMM HH:mm ");
         }
 
         private DateTime GetSelTime()
@@ -191,7 +190,7 @@ namespace ValmeRio.Droid.Fragments
             var sel = this.GetSelTime();
             mYear = sel.Year;
             mMonth = sel.Month;
-            MDay = sel.Day;
+            mDay = sel.Day;
             mHour = sel.Hour;
             mMin = sel.Minute;
             // Setting the pickers can call their listeners; that is no edit by the driver.
@@ -206,7 +205,7 @@ namespace ValmeRio.Droid.Fragments
         {
             this.mYear = year;
             this.mMonth = month;
-            MDay = day;
+            mDay = day;
             this.mHour = hour;
             this.mMin = min;
 
@@ -277,7 +276,7 @@ namespace ValmeRio.Droid.Fragments
 
             public void OnTimeChanged(TimePicker view, int hourOfDay, int minute)
             {
-                this.mOwner.OnPickerValueChanged(this.mOwner.mYear, this.mOwner.mMonth, this.mOwner.MDay, hourOfDay, minute);
+                this.mOwner.OnPickerValueChanged(this.mOwner.mYear, this.mOwner.mMonth, this.mOwner.mDay, hourOfDay, minute);
             }
         }
 

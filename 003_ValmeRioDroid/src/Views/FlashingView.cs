@@ -55,12 +55,12 @@ namespace ValmeRio.Droid.Views
 				// Each pass clones the current constraints so earlier layers keep theirs when
 				// ApplyTo runs.
 				constraintSet.Clone(this);
-				constraintSet.Connect(imgView.Id, (int)ConstraintSet.Top, this.Id, (int)ConstraintSet.Top);
-				constraintSet.Connect(imgView.Id, (int)ConstraintSet.Bottom, this.Id, (int)ConstraintSet.Bottom);
-				constraintSet.Connect(imgView.Id, (int)ConstraintSet.Start, this.Id, (int)ConstraintSet.Start);
-				constraintSet.Connect(imgView.Id, (int)ConstraintSet.End, this.Id, (int)ConstraintSet.End);
-				constraintSet.ConstrainWidth(imgView.Id, 0);
-				constraintSet.ConstrainHeight(imgView.Id, 0);
+				constraintSet.Connect(imgView.Id, ConstraintSet.Top, this.Id, ConstraintSet.Top);
+				constraintSet.Connect(imgView.Id, ConstraintSet.Bottom, this.Id, ConstraintSet.Bottom);
+				constraintSet.Connect(imgView.Id, ConstraintSet.Start, this.Id, ConstraintSet.Start);
+				constraintSet.Connect(imgView.Id, ConstraintSet.End, this.Id, ConstraintSet.End);
+				constraintSet.ConstrainWidth(imgView.Id, ConstraintSet.MatchConstraint);
+				constraintSet.ConstrainHeight(imgView.Id, ConstraintSet.MatchConstraint);
 				constraintSet.ConstrainPercentWidth(imgView.Id, sizePercent);
 				constraintSet.ConstrainPercentHeight(imgView.Id, sizePercent);
 				constraintSet.ApplyTo(this);
@@ -72,12 +72,12 @@ namespace ValmeRio.Droid.Views
 				this.AddView(this.mCenterView);
 				ConstraintSet constraintSet = new ConstraintSet();
 				constraintSet.Clone(this);
-				constraintSet.Connect(this.mCenterView.Id, (int)ConstraintSet.Top, this.Id, (int)ConstraintSet.Top);
-				constraintSet.Connect(this.mCenterView.Id, (int)ConstraintSet.Bottom, this.Id, (int)ConstraintSet.Bottom);
-				constraintSet.Connect(this.mCenterView.Id, (int)ConstraintSet.Start, this.Id, (int)ConstraintSet.Start);
-				constraintSet.Connect(this.mCenterView.Id, (int)ConstraintSet.End, this.Id, (int)ConstraintSet.End);
-				constraintSet.ConstrainWidth(this.mCenterView.Id, 0);
-				constraintSet.ConstrainHeight(this.mCenterView.Id, 0);
+				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.Top, this.Id, ConstraintSet.Top);
+				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.Bottom, this.Id, ConstraintSet.Bottom);
+				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.Start, this.Id, ConstraintSet.Start);
+				constraintSet.Connect(this.mCenterView.Id, ConstraintSet.End, this.Id, ConstraintSet.End);
+				constraintSet.ConstrainWidth(this.mCenterView.Id, ConstraintSet.MatchConstraint);
+				constraintSet.ConstrainHeight(this.mCenterView.Id, ConstraintSet.MatchConstraint);
 				constraintSet.ConstrainPercentWidth(this.mCenterView.Id, sizePercent);
 				constraintSet.ConstrainPercentHeight(this.mCenterView.Id, sizePercent);
 				constraintSet.ApplyTo(this);
@@ -155,10 +155,10 @@ namespace ValmeRio.Droid.Views
 					view.ScaleY = 0;
 					var scaleXAnimator = ObjectAnimator.OfFloat(view, "ScaleX", 1.0f);
 					scaleXAnimator.RepeatMode = ValueAnimatorRepeatMode.Restart;
-					scaleXAnimator.RepeatCount = -1;
+					scaleXAnimator.RepeatCount = ValueAnimator.Infinite;
 					var scaleYAnimator = ObjectAnimator.OfFloat(view, "ScaleY", 1.0f);
 					scaleYAnimator.RepeatMode = ValueAnimatorRepeatMode.Restart;
-					scaleYAnimator.RepeatCount = -1;
+					scaleYAnimator.RepeatCount = ValueAnimator.Infinite;
 					this.mAnimatorSet.Play(scaleXAnimator).With(scaleYAnimator);
 				});
 				this.mAnimatorSet.SetDuration(3000);
