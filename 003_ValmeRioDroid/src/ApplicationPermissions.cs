@@ -38,7 +38,7 @@ namespace ValmeRio.Droid
 
             // Runtime permissions only exist from API 23, so older devices stop here; the
             // Bluetooth prompt above still runs on every version.
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.M)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 return;
             }
@@ -65,7 +65,7 @@ namespace ValmeRio.Droid
 
         private bool LocationPermissionsEnabled()
         {
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.M)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
             {
                 VallaraApp.Instance.ErrStripMsg = string.Empty;
                 VallaraApp.Instance.LocationServiceEnabled = true;

@@ -159,7 +159,7 @@ namespace ValmeRio.Droid.Beacon
             var notificationChannelId = string.Empty;
             // Notification channels exist only from Android O onward; on older versions the empty
             // channel id is ignored.
-            if ((int)Android.OS.Build.VERSION.SdkInt >= (int)Android.OS.BuildVersionCodes.O)
+            if (Android.OS.Build.VERSION.SdkInt >= Android.OS.BuildVersionCodes.O)
             {
                 notificationChannelId = this.CreateNotificationChannel(BEACON_SERVICE_CHANNEL, "ElbeZa");
             }
@@ -303,7 +303,7 @@ namespace ValmeRio.Droid.Beacon
 
                         NotificationManager notificationManager = (NotificationManager)mOwner.GetSystemService(Context.NotificationService);
 
-                        if ((int)Android.OS.Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+                        if (Android.OS.Build.VERSION.SdkInt >= BuildVersionCodes.O)
                         {
                             Log.Debug(TAG, "SDK = " + Android.OS.Build.VERSION.SdkInt);
 

@@ -110,7 +110,7 @@ namespace ValmeRio.Droid.DI
 
         bool CheckPermissions()
         {
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.M)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                 return true;
 
             // For Android api level 23 or higher version, check if user granted ACCESS_FINE_LOCATION.

@@ -91,7 +91,7 @@ namespace ValmeRio.Droid.DI
             Android.App.TaskStackBuilder stackBuilder = Android.App.TaskStackBuilder.Create(mContext);
             stackBuilder.AddParentStack(notifyIntent.Component);
             stackBuilder.AddNextIntent(notifyIntent);
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 Log.Debug(TAG, "SDK = " + Build.VERSION.SdkInt);
             }
@@ -99,7 +99,7 @@ namespace ValmeRio.Droid.DI
             NotificationManager mngr = (NotificationManager)mContext.GetSystemService(Context.NotificationService);
             // Notification channels exist only from API 26, where the channel is created once and
             // reused.
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 NotificationChannel channel = mngr.GetNotificationChannel(ONRANGE_NOTIFICATION_CHANNEL_ID);
                 if (channel == null) {
@@ -177,7 +177,7 @@ namespace ValmeRio.Droid.DI
         protected void CreatePushNotificationChannel()
         {
             // Below API 26 there are no channels, so nothing is created.
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
                 return;
 
             NotificationManager mngr = (NotificationManager)mContext.GetSystemService(Context.NotificationService);

@@ -114,7 +114,7 @@ namespace ValmeRio.Droid.Fragments
 
             // From API 26 the listener is set directly; older versions use the event, which
             // OnDestroyView unhooks.
-            if ((int)Build.VERSION.SdkInt >= (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 datePicker.SetOnDateChangedListener(new DateChangedListenerImp(this));
             }
@@ -128,7 +128,7 @@ namespace ValmeRio.Droid.Fragments
 
         public override void OnDestroyView()
         {
-            if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.O)
+            if (Build.VERSION.SdkInt < BuildVersionCodes.O)
             {
                 datePicker.DateChanged -= DatePicker_DateChanged;
             }
