@@ -84,11 +84,10 @@ namespace ValmeRio.Droid.Activities
 
             var scaleXFlip = ObjectAnimator.OfFloat(mImgRadar, "ScaleX", 0f, 1f);
             scaleXFlip.RepeatMode = ValueAnimatorRepeatMode.Restart;
-            // A repeat count of -1 makes the animator repeat forever.
-            scaleXFlip.RepeatCount = -1;
+            scaleXFlip.RepeatCount = ValueAnimator.Infinite;
             var scaleYFlip = ObjectAnimator.OfFloat(mImgRadar, "ScaleY", 0f, 1f);
             scaleYFlip.RepeatMode = ValueAnimatorRepeatMode.Restart;
-            scaleYFlip.RepeatCount = -1;
+            scaleYFlip.RepeatCount = ValueAnimator.Infinite;
             mRadarAnimator = new AnimatorSet();
             mRadarAnimator.Play(scaleXFlip).With(scaleYFlip);
             // Each pulse lasts 2000 ms.
