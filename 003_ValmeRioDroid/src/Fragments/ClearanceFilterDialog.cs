@@ -63,7 +63,7 @@ namespace ValmeRio.Droid.Fragments
             // The picker index counts fifths of hundredths: 0.35 gives mFraction 35 and index 7.
             numEndPicker.Value = mFraction / 5;
             // Shows each index as two-digit hundredths, so index 7 reads "35" and 19 reads "95".
-            numEndPicker.SetFormatter(new FictionParkFormaterImp());
+            numEndPicker.SetFormatter(new FractionPartFormatterImp());
             numEndPicker.ValueChanged += (sender, e) =>
             {
                 // Index 19 gives 95, so the largest pickable clearance is 9.95.
@@ -128,7 +128,7 @@ namespace ValmeRio.Droid.Fragments
             mFraction = (int)Math.Round((clearance - mInteger) * 100);
         }
 
-        class FictionParkFormaterImp : Java.Lang.Object, NumberPicker.IFormatter
+        class FractionPartFormatterImp : Java.Lang.Object, NumberPicker.IFormatter
         {
             public string Format(int value)
             {
