@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text;
 using Android.App;
 using Android.Content;
@@ -14,7 +13,6 @@ using ValmeRio.Models;
 using ValmeRio.ViewModels;
 using ValmeRio.Utilities;
 using Android.Support.V4.Content;
-using ValmeRio.Droid.Utilities;
 using Android.Support.V4.App;
 using ValmeRio.Droid.Extensions;
 
